@@ -1,0 +1,34 @@
+#!/usr/bin/env bash
+# Builds BackEnd.sln and runs the tests. Installs (if missing) and starts what the tests need:
+# MariaDB (playing MySQL) with the test database made from SmartSystem.sql, and the mosquitto MQTT broker.
+set -euo pipefail
+cd "$(dirname "$0")/.."
+
+need=()
+command -v mariadbd >/dev/null 2>&1 || need+=(mariadb-server)
+command -v mosquitto >/dev/null 2>&1 || [ -x /usr/sbin/mosquitto ] || need+=(mosquitto)
+if [ ${#need[@]} -gt 0 ]; then
+    apt-get update -qq
+    DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${need[@]}" >/dev/null
+fi
+
+if ! mariadb-admin ping >/dev/null 2>&1; then
+    service mariadb start >/dev/null
+fi
+if ! (exec 3<>/dev/tcp/127.0.0.1/1883) 2>/dev/null; then
+    /usr/sbin/mosquitto -d -p 1883 2>/dev/null || /usr/sbin/mosquitto -d
+fi
+
+# The test database and its user; the tests read BACKEND_TEST_DB (a connection string).
+db=backend_test
+mariadb -e "DROP DATABASE IF EXISTS $db; CREATE DATABASE $db DEFAULT CHARACTER SET utf8mb4;
+  CREATE USER IF NOT EXISTS 'backend'@'127.0.0.1' IDENTIFIED BY 'backend';
+  GRANT ALL ON *.* TO 'backend'@'127.0.0.1'; FLUSH PRIVILEGES;"
+sql=006_ParkSettingManage/Updatedb/SmartSystem.sql
+if [ -f "$sql" ]; then
+    iconv -f gb2312 -t utf-8 "$sql" | mariadb --default-character-set=utf8mb4 "$db"
+fi
+export BACKEND_TEST_DB="server=127.0.0.1;port=3306;database=$db;user id=backend;password=backend;Allow User Variables=True;SslMode=None"
+
+dotnet build BackEnd.sln -nologo -v q
+dotnet test tests/BackEnd.Tests/BackEnd.Tests.csproj --no-build -nologo -v q --logger "console;verbosity=normal"
