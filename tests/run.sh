@@ -20,7 +20,7 @@ if ! (exec 3<>/dev/tcp/127.0.0.1/1883) 2>/dev/null; then
 fi
 
 # The test database and its user; the tests read BACKEND_TEST_DB (a connection string).
-db=backend_test
+db=${BACKEND_TEST_DB_NAME:-backend_test}
 mariadb -e "DROP DATABASE IF EXISTS $db; CREATE DATABASE $db DEFAULT CHARACTER SET utf8mb4;
   CREATE USER IF NOT EXISTS 'backend'@'127.0.0.1' IDENTIFIED BY 'backend';
   GRANT ALL ON *.* TO 'backend'@'127.0.0.1'; FLUSH PRIVILEGES;"
