@@ -208,10 +208,10 @@ namespace Framework.Common.PlatformDataSync
             ProcessChanged(msg , "开始下载SysUser", 93);
             DownloadModel<SysUser>(out msg);//系统用户
            
-            ProcessChanged(msg , "开始下载SysUserRolesMapping", 96);
+            ProcessChanged(msg , "开始下载ParkReserveBit", 96);
             DownloadModel<ParkReserveBit>(out msg);//预留车位
 
-            ProcessChanged(msg, "开始下载ParkReserveBit", 98);
+            ProcessChanged(msg, "开始下载SysUserRolesMapping", 98);
             DownloadModel<SysUserRolesMapping>(out msg);//系统用户的角色
 
             ProcessChanged(msg, "开始下载SysUserScopeMapping", 99);
@@ -289,10 +289,10 @@ namespace Framework.Common.PlatformDataSync
             ProcessChanged(msg, "开始下载SysUser", 84);
             DownloadModel<SysUser>(out msg);//系统用户
 
-            ProcessChanged(msg, "开始下载SysUserRolesMapping", 89);
+            ProcessChanged(msg, "开始下载ParkReserveBit", 89);
             DownloadModel<ParkReserveBit>(out msg);//预留车位
 
-            ProcessChanged(msg, "开始下载ParkReserveBit", 93);
+            ProcessChanged(msg, "开始下载SysUserRolesMapping", 93);
             DownloadModel<SysUserRolesMapping>(out msg);//系统用户的角色
 
             ProcessChanged(msg, "开始下载SysUserScopeMapping", 96);

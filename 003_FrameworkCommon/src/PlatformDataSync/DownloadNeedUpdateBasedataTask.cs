@@ -81,8 +81,8 @@ namespace Framework.Common.PlatformDataSync
         public event OnDownloadProcessChangedEvent OnDownloadProcessChanged;
 
         /// <summary>
-        /// Starting again replaces the running loop. The previous thread is aborted only when
-        /// IsRuning is set, and IsRuning is never cleared in the code shown. IP, ProxyNo and the
+        /// Starting again replaces the running loop: the previous thread leaves it at its next
+        /// check, being no longer _Thread (Abort is not supported on .NET). IP, ProxyNo and the
         /// mode are shared fields, so they are overwritten before the new thread reads them.
         /// </summary>
         public void Start(string ip,string proxyno, bool ischannel = false)
@@ -91,8 +91,8 @@ namespace Framework.Common.PlatformDataSync
             {
                 try
                 {
-                    // Abort can throw, for example if the thread has already ended. The exception
-                    // is swallowed so that a restart always proceeds.
+                    // Abort throws PlatformNotSupportedException on .NET. The exception is swallowed
+                    // so that a restart always proceeds; the loop check in DoTask ends the old thread.
                     _Thread.Abort();
                 }
                 catch { }
@@ -543,9 +543,9 @@ namespace Framework.Common.PlatformDataSync
                 ProcessChanged("暂未开通平台管理功能", "", 0);
                 return;
             }
-            // The loop never exits by itself. It ends only by Abort from Start or at process exit.
+            // The loop ends once Start has replaced this thread, or at process exit.
             // An exception that escapes a pass would end the thread.
-            while (true)
+            while (_Thread == Thread.CurrentThread)
             {
                 if (_IsChannel)
                 {

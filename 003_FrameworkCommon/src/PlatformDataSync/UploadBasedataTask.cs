@@ -59,7 +59,7 @@ namespace Framework.Common.PlatformDataSync
 
 
         /// <summary>
-        /// Aborts any running worker so only one loop runs. isChannel chooses the door-access set
+        /// Replaces any running worker so only one loop runs. isChannel chooses the door-access set
         /// (true) or the parking set (false).
         /// </summary>
         public void Start(string ip, string proxyno, bool isChannel = false)
@@ -134,7 +134,8 @@ namespace Framework.Common.PlatformDataSync
                 ProcessChanged("暂未开通平台管理功能", "", 0);
                 return;
             }
-            while (IsRuning)
+            // Stop clears IsRuning and Start/ReStart replace _Thread (Abort is not supported on .NET).
+            while (IsRuning && _Thread == Thread.CurrentThread)
             {
                 if (this._IsChannel)
                 {
