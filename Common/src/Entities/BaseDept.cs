@@ -1,0 +1,23 @@
+using System;
+
+namespace Common.Entities
+{
+    /// <summary>
+    /// Department of a company; key DeptID. Table BaseDept.
+    /// </summary>
+    public class BaseDept
+    {
+        public int ID { get; set; }
+        public string DeptID { get; set; }
+        public string Remark { get; set; }
+        public string CPID { get; set; }
+        public string DeptName { get; set; }
+        public string DeptNo { get; set; }
+        public string Fax { get; set; }
+        public string MasterID { get; set; }
+        public DateTime LastUpdateTime { get; set; }
+        public int HaveUpdate { get; set; }
+        public DataStatus DataStatus { get; set; }
+        public string Phone { get; set; }
+    }
+}

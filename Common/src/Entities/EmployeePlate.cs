@@ -1,0 +1,21 @@
+using System;
+
+namespace Common.Entities
+{
+    /// <summary>
+    /// Plate of an employee car; key PlateID. Table EmployeePlate.
+    /// </summary>
+    public class EmployeePlate
+    {
+        public int ID { get; set; }
+        public string PlateID { get; set; }
+        public string EmployeeID { get; set; }
+        public string PlateNo { get; set; }
+        public DateTime LastUpdateTime { get; set; }
+        public int HaveUpdate { get; set; }
+        public DataStatus DataStatus { get; set; }
+        public int Color { get; set; }
+        public string CarBrand { get; set; }
+        public decimal Balance { get; set; }
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+
+namespace Common.Entities
+{
+    /// <summary>
+    /// Booth (toll box) of a car park; key BoxID. Table ParkBox.
+    /// </summary>
+    public class ParkBox
+    {
+        public int ID { get; set; }
+        public string BoxID { get; set; }
+        public string BoxNo { get; set; }
+        public string BoxName { get; set; }
+        public string ComputerIP { get; set; }
+        public string AreaID { get; set; }
+        public string Remark { get; set; }
+        public DataStatus DataStatus { get; set; }
+        public int HaveUpdate { get; set; }
+        public DateTime LastUpdateTime { get; set; }
+        public bool IsOnLine { get; set; }
+        public string ProxyNo { get; set; }
+        public int IsProxyClient { get; set; }
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+
+namespace Common.Entities
+{
+    /// <summary>
+    /// Car model (vehicle class) with its fee limits; key CarModelID. Table ParkCarModel.
+    /// </summary>
+    public class ParkCarModel
+    {
+        public int ID { get; set; }
+        public string CarModelID { get; set; }
+        public string CarModelName { get; set; }
+        public string PKID { get; set; }
+        public int IsDefault { get; set; }
+        public DateTime LastUpdateTime { get; set; }
+        public int HaveUpdate { get; set; }
+        public DataStatus DataStatus { get; set; }
+        public decimal MaxUseMoney { get; set; }
+        public bool? IsNaturalDay { get; set; }
+        public int PlateColor { get; set; }
+        public int NoWeightCantOut { get; set; }
+        public decimal DayMaxMoney { get; set; }
+        public decimal NightMaxMoney { get; set; }
+        public string DayStartTime { get; set; }
+        public string DayEndTime { get; set; }
+        public string NightStartTime { get; set; }
+        public string NightEndTime { get; set; }
+        public int NaturalTime { get; set; }
+    }
+}

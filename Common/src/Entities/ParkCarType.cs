@@ -1,0 +1,48 @@
+using System;
+
+namespace Common.Entities
+{
+    /// <summary>
+    /// Car type (card class) with its entry/exit rules; key CarTypeID. Table ParkCarType.
+    /// </summary>
+    public class ParkCarType
+    {
+        public int ID { get; set; }
+        public string CarTypeID { get; set; }
+        public string CarTypeName { get; set; }
+        public string PKID { get; set; }
+        public int BaseTypeID { get; set; }
+        public int RepeatIn { get; set; }
+        public int RepeatOut { get; set; }
+        public int AffirmIn { get; set; }
+        public int AffirmOut { get; set; }
+        public DateTime InBeginTime { get; set; }
+        public DateTime InEdnTime { get; set; }
+        public decimal MaxUseMoney { get; set; }
+        public int AllowLose { get; set; }
+        public int LpDistinguish { get; set; }
+        public int InOutEditCar { get; set; }
+        public double InOutTime { get; set; }
+        public int CarNoLike { get; set; }
+        public DateTime LastUpdateTime { get; set; }
+        public int HaveUpdate { get; set; }
+        public bool IsAllowOnlIne { get; set; }
+        public decimal Amount { get; set; }
+        public int MaxMonth { get; set; }
+        public decimal MaxValue { get; set; }
+        public DataStatus DataStatus { get; set; }
+        public int OverdueToTemp { get; set; }
+        public int LotOccupy { get; set; }
+        public decimal Deposit { get; set; }
+        public double MonthCardExpiredEnterDay { get; set; }
+        public string AffirmBegin { get; set; }
+        public string AffirmEnd { get; set; }
+        public bool IsNeedCapturePaper { get; set; }
+        public bool? IsDispatch { get; set; }
+        public int OnlineUnit { get; set; }
+        public bool? IsIgnoreHZ { get; set; }
+        public bool IsShare { get; set; }
+        public bool? IsReserveBit { get; set; }
+        public bool? ChangeAmount { get; set; }
+    }
+}

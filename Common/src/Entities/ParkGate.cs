@@ -1,0 +1,26 @@
+using System;
+
+namespace Common.Entities
+{
+    /// <summary>
+    /// Lane (gate) of a booth; key GateID. Table ParkGate.
+    /// </summary>
+    public class ParkGate
+    {
+        public int ID { get; set; }
+        public string GateID { get; set; }
+        public string GateNo { get; set; }
+        public string GateName { get; set; }
+        public string BoxID { get; set; }
+        public int IoState { get; set; }
+        public int IsTempInOut { get; set; }
+        public int IsEnterConfirm { get; set; }
+        public int OpenPlateBlurryMatch { get; set; }
+        public string Remark { get; set; }
+        public DataStatus DataStatus { get; set; }
+        public DateTime LastUpdateTime { get; set; }
+        public int HaveUpdate { get; set; }
+        public bool? IsNeedCapturePaper { get; set; }
+        public int PlateNumberAndCard { get; set; }
+    }
+}
