@@ -1,10 +1,7 @@
-using Framework.Common.Model.Hardware;
 using System.Collections.Concurrent;
-using Framework.Common.Model.Offline;
 using Common.Entities.Validation;
 using Common.Services;
 using Common.Core;
-using Common.Entities.GSPData;
 using System.Xml.Serialization;
 using Common.Entities;
 using Common.Entities.Query;

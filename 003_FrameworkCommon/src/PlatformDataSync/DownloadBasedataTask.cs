@@ -1,7 +1,5 @@
 using Common.Core;
 using Common.Core.Helpers;
-using Common.DataAccess.Implements;
-using Common.DataAccess.Interfaces;
 using Common.Entities;
 using Common.Entities.BaseData;
 using Common.Entities.Door;

@@ -1,15 +1,9 @@
 using Common.Core;
-using Common.DttLib.WebCam;
-using Common.DttLib.Websocket;
 using Common.Entities;
 using Common.Entities.BaseData;
 using Common.Entities.Parking;
 using Common.Entities.WX;
 using Common.Utilities.Helpers;
-using Common.Utilities.Securities;
-using Framework.Common.Mqtt;
-using Framework.Common.Mqtt.MqttFramework.Protocol;
-using Framework.Common.Mqtt.MqttProvider;
 using System;
 using System.Collections.Generic;
 using System.Text;

@@ -17,13 +17,8 @@ namespace Framework.Common.PlatformDataSync
     /// local ID column, and returns one UploadResult for every record whose statement changed at
     /// least one row.
     /// </summary>
-    public class UpdateModelStateService
+    public partial class UpdateModelStateService
     {
-
-        /// <summary>
-        /// Logger
-        /// </summary>
-        protected Logger logger;
 
         /// <summary>
         /// Stores each vehicle category in ParkCarType, matched on CarTypeID. An empty list opens

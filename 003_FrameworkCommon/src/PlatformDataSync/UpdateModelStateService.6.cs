@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Data.Common;
 using System.Linq;
 using Common.Core;
-using Common.Entities.BankSave;
 using Common.Entities.Parking;
 using Common.DataAccess;
 using System.Data.OleDb;
-using Common.Entities.PUser;
 using Common.Entities.BaseData;
 using Common.Utilities;
 

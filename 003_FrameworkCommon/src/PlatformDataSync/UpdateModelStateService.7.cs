@@ -8,7 +8,6 @@ using Common.Entities;
 using Common.Services;
 using Common.DataAccess;
 using System.Data.Common;
-using Common.Entities.Authentications;
 using Common.Entities.Query;
 using Common.Entities.Statistics;
 namespace Framework.Common.PlatformDataSync

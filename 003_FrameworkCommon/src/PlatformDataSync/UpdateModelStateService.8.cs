@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common.DataAccess;
-using Common.Entities.Base;
 using Common.Entities.Statistics;
 using Common.Core;
 using System.Data.Common;

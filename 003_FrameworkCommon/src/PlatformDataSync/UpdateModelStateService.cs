@@ -18,9 +18,8 @@ namespace Framework.Common.PlatformDataSync
     /// only the records whose write touched at least one row, so the caller can report exactly
     /// those back as accepted.
     /// </summary>
-    public class UpdateModelStateService
+    public partial class UpdateModelStateService
     {
-        protected Logger logger;
         /// <summary>
         /// 上传银行验签信息
         /// </summary>
