@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Common.Core.Helpers;
+using Common.Entities;
+using Common.Entities.BaseData;
+using Common.Entities.Statistics;
+using Common.Services;
+using Framework.Common.Model;
+using Framework.Common.PlatformDataSync;
+using MySql.Data.MySqlClient;
+using Xunit;
+
+namespace BackEnd.Tests
+{
+    /// <summary>
+    /// 003 platform data sync against the test database: the local upserts of
+    /// UpdateModelStateService and the HaveUpdate cycle of PlatformDataPlugin.
+    /// </summary>
+    public class FrameworkCommonTests
+    {
+        public FrameworkCommonTests()
+        {
+            // As LoginControl does: the saved connection, then the process-wide read connection.
+            OptionHelper.ConnectionString = Environment.GetEnvironmentVariable("BACKEND_TEST_DB");
+            SystemDefaultConfig.ReadConnectionString = OptionHelper.ConnectionString;
+            SystemDefaultConfig.WriteConnectionString = OptionHelper.ConnectionString;
+        }
+
+        private static string NewKey()
+        {
+            return Guid.NewGuid().ToString("N");
+        }
+
+        private static List<object[]> Query(string sql, params object[] args)
+        {
+            List<object[]> rows = new List<object[]>();
+            using (MySqlConnection cnn = new MySqlConnection(SystemDefaultConfig.ReadConnectionString))
+            {
+                cnn.Open();
+                MySqlCommand cmd = new MySqlCommand(sql, cnn);
+                for (int i = 0; i < args.Length; i++)
+                {
+                    cmd.Parameters.AddWithValue("@p" + i, args[i]);
+                }
+                using (MySqlDataReader rd = cmd.ExecuteReader())
+                {
+                    while (rd.Read())
+                    {
+                        object[] row = new object[rd.FieldCount];
+                        rd.GetValues(row);
+                        rows.Add(row);
+                    }
+                }
+            }
+            return rows;
+        }
+
+        [Fact]
+        public void BaseParkinfo_download_inserts_then_updates_the_same_PKID()
+        {
+            string pkid = NewKey();
+            UpdateModelStateService service = new UpdateModelStateService();
+
+            List<UploadResult> first = service.UpdateBaseParkinfo(new List<BaseParkinfo> { new BaseParkinfo { PKID = pkid, PKName = "一号车场", CarBitNum = 100, PlatformIP = "http://127.0.0.1:9000", PlatformMqttIP = "127.0.0.1", PlatformMqttPort = 1883 } });
+            List<UploadResult> second = service.UpdateBaseParkinfo(new List<BaseParkinfo> { new BaseParkinfo { PKID = pkid, PKName = "二号车场", CarBitNum = 80, PlatformIP = "http://127.0.0.1:9000", PlatformMqttIP = "127.0.0.1", PlatformMqttPort = 1883 } });
+
+            Assert.Equal(pkid, first.Single().RecordID);
+            Assert.Equal(pkid, second.Single().RecordID);
+            object[] row = Query("select PKName, CarBitNum, HaveUpdate from BaseParkinfo where PKID=@p0", pkid).Single();
+            Assert.Equal("二号车场", row[0]);
+            Assert.Equal(80, Convert.ToInt32(row[1]));
+            Assert.Equal(0, Convert.ToInt32(row[2]));
+        }
+
+        [Fact]
+        public void BaseParkinfo_without_platform_address_takes_the_locally_stored_one()
+        {
+            UpdateModelStateService service = new UpdateModelStateService();
+            service.UpdateBaseParkinfo(new List<BaseParkinfo> { new BaseParkinfo { PKID = NewKey(), PKName = "已配置车场", PlatformIP = "http://127.0.0.1:9000", PlatformMqttIP = "127.0.0.1", PlatformMqttPort = 1883 } });
+            string pkid = NewKey();
+
+            service.UpdateBaseParkinfo(new List<BaseParkinfo> { new BaseParkinfo { PKID = pkid, PKName = "未配置车场", PlatformIP = "", PlatformMqttIP = null, PlatformMqttPort = 0 } });
+
+            object[] row = Query("select PlatformIP, PlatformMqttIP, PlatformMqttPort from BaseParkinfo where PKID=@p0", pkid).Single();
+            Assert.False(string.IsNullOrEmpty(CompanyServices.PlatformIP));
+            Assert.Equal(CompanyServices.PlatformIP, row[0]);
+            Assert.Equal(CompanyServices.PlatformMqttIP, row[1]);
+            Assert.Equal(CompanyServices.PlatformMqttPort, Convert.ToInt32(row[2]));
+        }
+
+        [Fact]
+        public void ParkGrant_download_stores_unset_dates_as_null_updates_by_GID_and_skips_rows_without_GID()
+        {
+            string gid = NewKey();
+            UpdateModelStateService service = new UpdateModelStateService();
+
+            List<UploadResult> inserted = service.UpdateParkGrant(new List<ParkGrant>
+            {
+                new ParkGrant { GID = gid, PKID = "P1", EndDate = new DateTime(2030, 6, 30) },
+                new ParkGrant { GID = null, PKID = "P1", EndDate = new DateTime(2030, 6, 30) }
+            });
+            object[] row = Query("select BeginDate, EndDate from ParkGrant where GID=@p0", gid).Single();
+            Assert.Equal(DBNull.Value, row[0]);
+            Assert.Equal(new DateTime(2030, 6, 30), row[1]);
+
+            List<UploadResult> updated = service.UpdateParkGrant(new List<ParkGrant> { new ParkGrant { GID = gid, PKID = "P1", BeginDate = new DateTime(2030, 1, 1), EndDate = new DateTime(2030, 12, 31), PKLotNum = 2 } });
+
+            Assert.Equal(gid, inserted.Single().RecordID);
+            Assert.Equal(gid, updated.Single().RecordID);
+            row = Query("select BeginDate, EndDate, PKLotNum from ParkGrant where GID=@p0", gid).Single();
+            Assert.Equal(new DateTime(2030, 1, 1), row[0]);
+            Assert.Equal(new DateTime(2030, 12, 31), row[1]);
+            Assert.Equal(2.0, Convert.ToDouble(row[2]));
+        }
+
+        [Fact]
+        public void GatherLongTime_matches_on_park_and_time_and_keeps_the_stored_RecordID()
+        {
+            string parkingId = NewKey();
+            string recordId = NewKey();
+            DateTime gatherTime = new DateTime(2024, 5, 1, 10, 0, 0);
+            UpdateModelStateService service = new UpdateModelStateService();
+
+            service.UpdateGatherLongTime(new List<Statistics_GatherLongTime> { new Statistics_GatherLongTime { ParkingID = parkingId, GatherTime = gatherTime, RecordID = recordId, LTime = 30, Times = 1 } });
+            service.UpdateGatherLongTime(new List<Statistics_GatherLongTime> { new Statistics_GatherLongTime { ParkingID = parkingId, GatherTime = gatherTime, RecordID = NewKey(), LTime = 90, Times = 3 } });
+
+            object[] row = Query("select RecordID, LTime, Times from Statistics_GatherLongTime where ParkingID=@p0", parkingId).Single();
+            Assert.Equal(recordId, row[0]);
+            Assert.Equal(90, Convert.ToInt32(row[1]));
+            Assert.Equal(3, Convert.ToInt32(row[2]));
+        }
+
+        [Fact]
+        public void Upload_picks_pending_rows_then_marks_only_still_picked_rows_as_sent()
+        {
+            string pkid = NewKey();
+            DateTime before = DateTime.Now.AddMinutes(-1);
+            Query("insert into ParkCarBitGroup(RecordID,CarBitName,CarBitNum,PKID,LastUpdateTime,HaveUpdate,DataStatus) values(@p0,'A',5,@p2,@p3,1,0),(@p1,'B',6,@p2,@p3,1,0)", pkid + "a", pkid + "b", pkid, before);
+
+            List<ParkCarBitGroup> picked = PlatformDataPlugin.GetInstance().GetNeedUpdateModles<ParkCarBitGroup>(50).Where(m => m.PKID == pkid).OrderBy(m => m.RecordID).ToList();
+
+            Assert.Equal(new[] { "A", "B" }, picked.Select(m => m.CarBitName).ToArray());
+            Assert.Equal(new[] { 5, 6 }, picked.Select(m => m.CarBitNum).ToArray());
+            Assert.All(Query("select HaveUpdate from ParkCarBitGroup where PKID=@p0", pkid), r => Assert.Equal(2, Convert.ToInt32(r[0])));
+
+            // Row B changes locally again while the upload is under way.
+            Query("update ParkCarBitGroup set HaveUpdate=1 where RecordID=@p0", pkid + "b");
+            PlatformDataPlugin.GetInstance().UpdateModlesStatus<ParkCarBitGroup>(picked.Select(m => m.ID.ToString()).ToList());
+
+            List<object[]> rows = Query("select CarBitName, HaveUpdate from ParkCarBitGroup where PKID=@p0 order by CarBitName", pkid);
+            Assert.Equal(0, Convert.ToInt32(rows[0][1]));
+            Assert.Equal(1, Convert.ToInt32(rows[1][1]));
+        }
+
+        [Fact]
+        public void Upsert_failure_is_logged_and_the_database_error_rethrown()
+        {
+            UpdateModelStateService service = new UpdateModelStateService();
+
+            // PKID is varchar(255): the strict server refuses the longer value.
+            Assert.Throws<MySqlException>(() => service.UpdateParkGrant(new List<ParkGrant> { new ParkGrant { GID = NewKey(), PKID = new string('x', 300) } }));
+        }
+
+        [Fact]
+        public void Mqtt_link_subscribes_to_the_proxy_topic_and_hands_on_platform_messages()
+        {
+            string proxyNo = NewKey();
+            MqttClientServices mqtt = new MqttClientServices();
+            PlatformMqttReModel received = null;
+            ManualResetEventSlim arrived = new ManualResetEventSlim(false);
+            mqtt.OnMessageRecvied += m => { received = m; arrived.Set(); };
+
+            Assert.True(mqtt.Start("127.0.0.1", 1883, proxyNo));
+            Assert.True(mqtt.IsConnected);
+            Assert.True(mqtt.SendMessage(new PlatformMqttReModel { uuid = "u1", serverTopic = proxyNo, type = "ParkGrant", biz_content = "[\"g1\"]", needAnswer = true }));
+
+            Assert.True(arrived.Wait(5000));
+            Assert.Equal("u1", received.uuid);
+            Assert.Equal("[\"g1\"]", received.biz_content);
+            Assert.True(received.needAnswer);
+            Assert.False(mqtt.SendMessage(new PlatformMqttReModel { uuid = "u2" }));
+        }
+    }
+}
