@@ -31,4 +31,10 @@ fi
 export BACKEND_TEST_DB="server=127.0.0.1;port=3306;database=$db;user id=backend;password=backend;Allow User Variables=True;SslMode=None"
 
 dotnet build BackEnd.sln -nologo -v q
-dotnet test tests/BackEnd.Tests/BackEnd.Tests.csproj --no-build -nologo -v q --logger "console;verbosity=normal"
+out=$(mktemp)
+status=0
+dotnet test tests/BackEnd.Tests/BackEnd.Tests.csproj --no-build -nologo -v q --logger "console;verbosity=normal" | tee "$out" || status=$?
+passed=$(grep -oP '^\s*Passed:\s*\K[0-9]+' "$out" | tail -n 1 || true)
+failed=$(grep -oP '^\s*Failed:\s*\K[0-9]+' "$out" | tail -n 1 || true)
+echo "${passed:-0} passed, ${failed:-0} failed"
+exit $status
