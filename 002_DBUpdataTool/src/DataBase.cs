@@ -651,7 +651,7 @@ namespace DBUpdataTool
                     // the provider infer the type.
                     if (val != null && val.GetType() == typeof(byte[]))
                     {
-                        MySqlParameter p = sqlCommand.Parameters.Add(kvp.Key, SqlDbType.Binary);
+                        MySqlParameter p = sqlCommand.Parameters.Add(kvp.Key, MySqlDbType.Binary);
                         p.Value = (byte[])(kvp.Value);
                     }
                     else

@@ -224,7 +224,7 @@ namespace DBUpdataTool
                     object value = keyValue.Value;
                     if (value != null && value.GetType() == typeof(Byte[]))
                     {
-                        MySqlParameter sqlpara = sqlCommand.Parameters.Add(keyValue.Key, (object)SqlDbType.Binary);
+                        MySqlParameter sqlpara = sqlCommand.Parameters.Add(keyValue.Key, MySqlDbType.Binary);
                         sqlpara.Value = (Byte[])keyValue.Value;
                     }
                     else
