@@ -71,32 +71,32 @@ namespace Framework.Utils
 
             #region 图片分配
             // UserControl collapses the icon and keeps any earlier Source; the rest load a packed
-            // image from the themes assembly.
+            // image from this assembly.
             switch (messageType)
             {
                 case MessageType.Exception:
-                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Framework.Themes;component/Images/MessageIcon/Exception.png", System.UriKind.Relative));
+                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Framework.Utils;component/Images/MessageIcon/Exception.png", System.UriKind.Relative));
                     break;
                 case MessageType.Fail:
-                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Framework.Themes;component/Images/MessageIcon/Fail.png", System.UriKind.Relative));
+                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Framework.Utils;component/Images/MessageIcon/Fail.png", System.UriKind.Relative));
                     break;
                 case MessageType.Ok:
-                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Framework.Themes;component/Images/MessageIcon/Ok.png", System.UriKind.Relative));
+                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Framework.Utils;component/Images/MessageIcon/Ok.png", System.UriKind.Relative));
                     break;
                 case MessageType.Stop:
-                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Framework.Themes;component/Images/MessageIcon/Stop.png", System.UriKind.Relative));
+                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Framework.Utils;component/Images/MessageIcon/Stop.png", System.UriKind.Relative));
                     break;
                 case MessageType.Warn:
-                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Framework.Themes;component/Images/MessageIcon/Warning.png", System.UriKind.Relative));
+                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Framework.Utils;component/Images/MessageIcon/Warning.png", System.UriKind.Relative));
                     break;
                 case MessageType.Error:
-                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Framework.Themes;component/Images/MessageIcon/Error.png", System.UriKind.Relative));
+                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Framework.Utils;component/Images/MessageIcon/Error.png", System.UriKind.Relative));
                     break;
                 case MessageType.UserControl:
                     img.Visibility = System.Windows.Visibility.Collapsed;
                     break;
                 default:
-                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Psap.Utils;component/Images/Ok.png", System.UriKind.Relative));
+                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Framework.Utils;component/Images/MessageIcon/Ok.png", System.UriKind.Relative));
                     break;
             }
             #endregion
@@ -154,28 +154,28 @@ namespace Framework.Utils
             switch (messageType)
             {
                 case MessageType.Exception:
-                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Framework.Themes;component/Images/MessageIcon/Exception.png", System.UriKind.Relative));
+                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Framework.Utils;component/Images/MessageIcon/Exception.png", System.UriKind.Relative));
                     break;
                 case MessageType.Fail:
-                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Framework.Themes;component/Images/MessageIcon/Fail.png", System.UriKind.Relative));
+                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Framework.Utils;component/Images/MessageIcon/Fail.png", System.UriKind.Relative));
                     break;
                 case MessageType.Ok:
-                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Framework.Themes;component/Images/MessageIcon/Ok.png", System.UriKind.Relative));
+                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Framework.Utils;component/Images/MessageIcon/Ok.png", System.UriKind.Relative));
                     break;
                 case MessageType.Stop:
-                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Framework.Themes;component/Images/MessageIcon/Stop.png", System.UriKind.Relative));
+                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Framework.Utils;component/Images/MessageIcon/Stop.png", System.UriKind.Relative));
                     break;
                 case MessageType.Warn:
-                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Framework.Themes;component/Images/MessageIcon/Warning.png", System.UriKind.Relative));
+                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Framework.Utils;component/Images/MessageIcon/Warning.png", System.UriKind.Relative));
                     break;
                 case MessageType.Error:
-                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Framework.Themes;component/Images/MessageIcon/Error.png", System.UriKind.Relative));
+                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Framework.Utils;component/Images/MessageIcon/Error.png", System.UriKind.Relative));
                     break;
                 case MessageType.UserControl:
                     img.Visibility = System.Windows.Visibility.Collapsed;
                     break;
                 default:
-                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Psap.Utils;component/Images/Ok.png", System.UriKind.Relative));
+                    img.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/Framework.Utils;component/Images/MessageIcon/Ok.png", System.UriKind.Relative));
                     break;
             }
             #endregion
