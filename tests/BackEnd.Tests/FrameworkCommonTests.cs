@@ -64,14 +64,15 @@ namespace BackEnd.Tests
             UpdateModelStateService service = new UpdateModelStateService();
 
             List<UploadResult> first = service.UpdateBaseParkinfo(new List<BaseParkinfo> { new BaseParkinfo { PKID = pkid, PKName = "一号车场", CarBitNum = 100, PlatformIP = "http://127.0.0.1:9000", PlatformMqttIP = "127.0.0.1", PlatformMqttPort = 1883 } });
-            List<UploadResult> second = service.UpdateBaseParkinfo(new List<BaseParkinfo> { new BaseParkinfo { PKID = pkid, PKName = "二号车场", CarBitNum = 80, PlatformIP = "http://127.0.0.1:9000", PlatformMqttIP = "127.0.0.1", PlatformMqttPort = 1883 } });
+            List<UploadResult> second = service.UpdateBaseParkinfo(new List<BaseParkinfo> { new BaseParkinfo { PKID = pkid, PKName = "二号车场", CarBitNum = 80, PlatformIP = "http://127.0.0.1:9000", PlatformMqttIP = "127.0.0.1", PlatformMqttPort = 1884 } });
 
             Assert.Equal(pkid, first.Single().RecordID);
             Assert.Equal(pkid, second.Single().RecordID);
-            object[] row = Query("select PKName, CarBitNum, HaveUpdate from BaseParkinfo where PKID=@p0", pkid).Single();
+            object[] row = Query("select PKName, CarBitNum, HaveUpdate, PlatformMqttPort from BaseParkinfo where PKID=@p0", pkid).Single();
             Assert.Equal("二号车场", row[0]);
             Assert.Equal(80, Convert.ToInt32(row[1]));
             Assert.Equal(0, Convert.ToInt32(row[2]));
+            Assert.Equal(1884, Convert.ToInt32(row[3]));
         }
 
         [Fact]
@@ -91,28 +92,36 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void ParkGrant_download_stores_unset_dates_as_null_updates_by_GID_and_skips_rows_without_GID()
+        public void ParkGrant_download_stores_unset_dates_as_null_and_keeps_a_later_local_end_date()
         {
             string gid = NewKey();
             UpdateModelStateService service = new UpdateModelStateService();
 
             List<UploadResult> inserted = service.UpdateParkGrant(new List<ParkGrant>
             {
-                new ParkGrant { GID = gid, PKID = "P1", EndDate = new DateTime(2030, 6, 30) },
+                new ParkGrant { GID = gid, PKID = "P1", EndDate = new DateTime(2030, 6, 30), PKLotNum = 1 },
                 new ParkGrant { GID = null, PKID = "P1", EndDate = new DateTime(2030, 6, 30) }
             });
-            object[] row = Query("select BeginDate, EndDate from ParkGrant where GID=@p0", gid).Single();
+            Assert.Equal(gid, inserted.Single().RecordID);
+            object[] row = Query("select BeginDate, EndDate, PKLotNum from ParkGrant where GID=@p0", gid).Single();
             Assert.Equal(DBNull.Value, row[0]);
             Assert.Equal(new DateTime(2030, 6, 30), row[1]);
+            Assert.Equal(1.0, Convert.ToDouble(row[2]));
 
-            List<UploadResult> updated = service.UpdateParkGrant(new List<ParkGrant> { new ParkGrant { GID = gid, PKID = "P1", BeginDate = new DateTime(2030, 1, 1), EndDate = new DateTime(2030, 12, 31), PKLotNum = 2 } });
-
-            Assert.Equal(gid, inserted.Single().RecordID);
-            Assert.Equal(gid, updated.Single().RecordID);
+            // A later end date from the platform is taken over.
+            service.UpdateParkGrant(new List<ParkGrant> { new ParkGrant { GID = gid, PKID = "P1", BeginDate = new DateTime(2030, 1, 1), EndDate = new DateTime(2030, 12, 31), PKLotNum = 2 } });
             row = Query("select BeginDate, EndDate, PKLotNum from ParkGrant where GID=@p0", gid).Single();
             Assert.Equal(new DateTime(2030, 1, 1), row[0]);
             Assert.Equal(new DateTime(2030, 12, 31), row[1]);
             Assert.Equal(2.0, Convert.ToDouble(row[2]));
+
+            // An earlier one leaves the local dates; the other columns are still updated.
+            List<UploadResult> updated = service.UpdateParkGrant(new List<ParkGrant> { new ParkGrant { GID = gid, PKID = "P1", BeginDate = new DateTime(2029, 1, 1), EndDate = new DateTime(2029, 12, 31), PKLotNum = 3 } });
+            Assert.Equal(gid, updated.Single().RecordID);
+            row = Query("select BeginDate, EndDate, PKLotNum from ParkGrant where GID=@p0", gid).Single();
+            Assert.Equal(new DateTime(2030, 1, 1), row[0]);
+            Assert.Equal(new DateTime(2030, 12, 31), row[1]);
+            Assert.Equal(3.0, Convert.ToDouble(row[2]));
         }
 
         [Fact]

@@ -594,7 +594,7 @@ namespace Framework.Common.PlatformDataSync
                                 // The reader is released before the update can be executed.
                                 reader.Close();
                                 sqlform = string.Format(@"update DoorTimePeriod set EndTime1=@EndTime1,EndTime2=@EndTime2,EndTime3=@EndTime3,PeriodName=@PeriodName,RecordID=@RecordID,StartTime1=@StartTime1,
-                                                StartTime2=@StartTime2,StartTime3=@StartTime3,HaveUpdate=@HaveUpdate,DataStatus=@DataStatus,LastUpdateTime=@LastUpdateTime  
+                                                StartTime2=@StartTime2,StartTime3=@StartTime3,HaveUpdate=@HaveUpdate,DataStatus=@DataStatus,LastUpdateTime=@LastUpdateTime,VID=@VID  
                                                 where RecordId=@RecordId ");
                                 db.ClearParameters();
 

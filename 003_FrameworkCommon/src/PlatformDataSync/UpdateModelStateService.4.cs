@@ -45,7 +45,7 @@ namespace Framework.Common.PlatformDataSync
                         {
                             // Existence is decided by the platform key GID, not by the local ID
                             // column. The local ID is never used to match rows.
-                            StringBuilder sql = new StringBuilder(@"select ID from ParkGrant where GID=@GID ");
+                            StringBuilder sql = new StringBuilder(@"select ID,BeginDate,EndDate from ParkGrant where GID=@GID ");
                             // The same operator is reused for every record and every statement, so
                             // parameters left over from the previous statement must be cleared
                             // first.
@@ -98,6 +98,11 @@ namespace Framework.Common.PlatformDataSync
                                             dbOperator.AddParameter("EndDate", ParkGrant.EndDate);
                                         }
                                     }
+                                    else
+                                    {
+                                        dbOperator.AddParameter("BeginDate", m.BeginDate == System.DateTime.MinValue ? (object)DBNull.Value : m.BeginDate);
+                                        dbOperator.AddParameter("EndDate", m.EndDate);
+                                    }
                                     dbOperator.AddParameter("CarTypeID", ParkGrant.CarTypeID);
                                     dbOperator.AddParameter("CarModelID", ParkGrant.CarModelID);
                                     dbOperator.AddParameter("PKLot", ParkGrant.PKLot);
@@ -131,9 +136,9 @@ namespace Framework.Common.PlatformDataSync
                                     // The insert sets GID explicitly, so later downloads with the
                                     // same GID take the update path.
                                     sql = new StringBuilder(string.Format(@"insert into ParkGrant(GID,PKID,BeginDate,EndDate,CarTypeID,
-                                                                CarModelID,PKLot,PlateID,LastUpdateTime,HaveUpdate,ComdState,AreaIDS,GateID,State,DataStatus )
+                                                                CarModelID,PKLot,PlateID,LastUpdateTime,HaveUpdate,ComdState,AreaIDS,GateID,State,DataStatus,PKLotNum )
                                                                 values(@GID,@PKID,@BeginDate,@EndDate,@CarTypeID,
-                                                                @CarModelID,@PKLot,@PlateID,@LastUpdateTime,@HaveUpdate,@ComdState,@AreaIDS,@GateID,@State,@DataStatus)"));
+                                                                @CarModelID,@PKLot,@PlateID,@LastUpdateTime,@HaveUpdate,@ComdState,@AreaIDS,@GateID,@State,@DataStatus,@PKLotNum)"));
                                     dbOperator.ClearParameters();
                                     dbOperator.AddParameter("GID", ParkGrant.GID);
                                     dbOperator.AddParameter("PKID", ParkGrant.PKID);
@@ -164,6 +169,7 @@ namespace Framework.Common.PlatformDataSync
                                     dbOperator.AddParameter("GateID", ParkGrant.GateID);
                                     dbOperator.AddParameter("State", ParkGrant.State);
                                     dbOperator.AddParameter("DataStatus", ParkGrant.DataStatus);
+                                    dbOperator.AddParameter("PKLotNum", ParkGrant.PKLotNum);
                                     if (dbOperator.ExecuteNonQuery(sql.ToString()) > 0)
                                     {
                                         list.Add(new UploadResult() { RecordID = ParkGrant.GID, ID = ParkGrant.ID });

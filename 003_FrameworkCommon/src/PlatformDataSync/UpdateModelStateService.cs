@@ -326,7 +326,7 @@ namespace Framework.Common.PlatformDataSync
                                                  FeeRemark=@FeeRemark,OnLine=@OnLine,Remark=@Remark,LastUpdateTime=@LastUpdateTime,HaveUpdate=@HaveUpdate,CityID=@CityID,VID=@VID,DataStatus=@DataStatus,DataSaveDays=@DataSaveDays,
                                                 PictureSaveDays=@PictureSaveDays,IsOnLineGathe=@IsOnLineGathe,IsLine=@IsLine,ExpiredAdvanceRemindDay=@ExpiredAdvanceRemindDay,PoliceFree=@PoliceFree,OnlineDiscount=@OnlineDiscount,IsOnlineDiscount=@IsOnlineDiscount,IsNoPlateConfirm=@IsNoPlateConfirm    
                                                 ,OuterringCharge=@OuterringCharge,MonthCarTurnTempEnterType=@MonthCarTurnTempEnterType,EncryptionModel=@EncryptionModel,Secretkey=@Secretkey,CalculationFee=@CalculationFee,NewFeeUnit=@NewFeeUnit,ReserveBitNum=@ReserveBitNum,
-                                               PlatformMqttIP=@PlatformMqttIP,PlatformIP=@PlatformIP,PlatformPort=@PlatformPort where PKID=@PKID ");
+                                               PlatformMqttIP=@PlatformMqttIP,PlatformIP=@PlatformIP,PlatformPort=@PlatformPort,PlatformMqttPort=@PlatformMqttPort where PKID=@PKID ");
                                 // Parameters are matched by name, so the order of the AddParameter
                                 // calls below is free and does not have to follow the SET list.
                                 oper.ClearParameters();
