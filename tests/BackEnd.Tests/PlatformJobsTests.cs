@@ -154,8 +154,8 @@ namespace BackEnd.Tests
 
         /// <summary>
         /// Before the platform enables the site only the village, company and park go up; after it
-        /// is enabled ReStart asks again and every row with HaveUpdate 1 is posted and marked 0,
-        /// except the type the platform refuses. Start again leaves one loop: the replaced one runs
+        /// is enabled ReStart asks again and every row with HaveUpdate 1 is posted and marked 0
+        /// (ParkCardSuspendPlan, keyed Id, too), except the type the platform refuses. Start again leaves one loop: the replaced one runs
         /// no further cycle.
         /// </summary>
         [Fact]
@@ -167,6 +167,7 @@ namespace BackEnd.Tests
             Execute("insert into BaseParkinfo (PKID, PKName, HaveUpdate, LastUpdateTime, DataStatus) values (@k, '二号停车场', 1, @t, 0)", "PK" + _Tag);
             Execute("insert into ParkBlacklist (RecordID, PKID, PlateNumber, HaveUpdate, LastUpdateTime, DataStatus, Status) values (@k, 'PK', '粤C12345', 1, @t, 0, 1)", "BL" + _Tag);
             Execute("insert into ParkGate (GateID, GateName, HaveUpdate, LastUpdateTime, DataStatus) values (@k, '北门', 1, @t, 0)", "G" + _Tag);
+            Execute("insert into ParkCardSuspendPlan (RecordId, GrantID, HaveUpdate, LastUpdateTime, DataStatus) values (@k, 'GR', 1, @t, 0)", "SP" + _Tag);
 
             UploadBasedataTask task = UploadBasedataTask.GetInstance();
             List<Tuple<string, string, double, int>> events = new List<Tuple<string, string, double, int>>();
@@ -204,6 +205,7 @@ namespace BackEnd.Tests
             }
             Assert.Contains("BL" + _Tag, KeysOf("uploaded/ParkBlacklist.json", "RecordID"));
             Assert.Equal("0", Scalar("select HaveUpdate from ParkBlacklist where RecordID=@k", "BL" + _Tag));
+            Assert.Equal("0", Scalar("select HaveUpdate from ParkCardSuspendPlan where RecordId=@k", "SP" + _Tag));
             Assert.NotEqual("0", Scalar("select HaveUpdate from ParkGate where GateID=@k", "G" + _Tag));
         }
 

@@ -439,9 +439,9 @@ namespace Framework.Common.PlatformDataSync
                     {
 
                         Type type = typeof(T);
-                        // Rows of a type without an ID property are uploaded but never marked, so
-                        // they are sent again on every cycle.
-                        PropertyInfo idp = type.GetProperty("ID");
+                        // The key is found whatever its case (ParkCardSuspendPlan has Id). Rows of a
+                        // type without one are uploaded but never marked, so they are sent again.
+                        PropertyInfo idp = type.GetProperty("ID", BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
                         if (idp != null)
                         {
                             string id = idp.GetValue(t, null).ToString();
@@ -510,7 +510,7 @@ namespace Framework.Common.PlatformDataSync
                 foreach (T t in models)
                 {
                     Type type = typeof(T);
-                    PropertyInfo idp = type.GetProperty("ID");
+                    PropertyInfo idp = type.GetProperty("ID", BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
                     if (idp != null)
                     {
                         string id = idp.GetValue(t, null).ToString();
