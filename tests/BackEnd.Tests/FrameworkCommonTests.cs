@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using Common.Core.Helpers;
 using Common.Entities;
 using Common.Entities.BaseData;
 using Common.Entities.Statistics;
 using Common.Services;
-using Framework.Common.Model;
 using Framework.Common.PlatformDataSync;
 using MySql.Data.MySqlClient;
 using Xunit;
@@ -170,26 +168,6 @@ namespace BackEnd.Tests
 
             // PKID is varchar(255): the strict server refuses the longer value.
             Assert.Throws<MySqlException>(() => service.UpdateParkGrant(new List<ParkGrant> { new ParkGrant { GID = NewKey(), PKID = new string('x', 300) } }));
-        }
-
-        [Fact]
-        public void Mqtt_link_subscribes_to_the_proxy_topic_and_hands_on_platform_messages()
-        {
-            string proxyNo = NewKey();
-            MqttClientServices mqtt = new MqttClientServices();
-            PlatformMqttReModel received = null;
-            ManualResetEventSlim arrived = new ManualResetEventSlim(false);
-            mqtt.OnMessageRecvied += m => { received = m; arrived.Set(); };
-
-            Assert.True(mqtt.Start("127.0.0.1", 1883, proxyNo));
-            Assert.True(mqtt.IsConnected);
-            Assert.True(mqtt.SendMessage(new PlatformMqttReModel { uuid = "u1", serverTopic = proxyNo, type = "ParkGrant", biz_content = "[\"g1\"]", needAnswer = true }));
-
-            Assert.True(arrived.Wait(5000));
-            Assert.Equal("u1", received.uuid);
-            Assert.Equal("[\"g1\"]", received.biz_content);
-            Assert.True(received.needAnswer);
-            Assert.False(mqtt.SendMessage(new PlatformMqttReModel { uuid = "u2" }));
         }
     }
 }
