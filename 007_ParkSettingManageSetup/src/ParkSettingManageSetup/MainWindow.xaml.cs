@@ -241,8 +241,8 @@ namespace ParkSettingManageSetup
 
                         var path = System.IO.Path.Combine(fileDir, filename);
 
-                        //是否保存配置,如果不保存.则跳过复制配置文件.
-                        if ((!isSaveSetting) && SettingFiles.Contains(filename) && File.Exists(path))
+                        //保留原有配置时,跳过已存在的配置文件.
+                        if (isSaveSetting && SettingFiles.Contains(filename) && File.Exists(path))
                         {
                             continue;
                         }
@@ -362,6 +362,7 @@ namespace ParkSettingManageSetup
                 return;
             batPro.StartInfo.WorkingDirectory = fi.Directory.FullName;
             batPro.StartInfo.FileName = batPath;
+            batPro.StartInfo.UseShellExecute = true;
             batPro.StartInfo.CreateNoWindow = false;
             batPro.Start();
             batPro.WaitForExit();
