@@ -16,7 +16,7 @@ namespace DBUpdataTool
     public partial class MainPageWin : Window
     {
         public static string xmlName = "UpdataDBSql.xml";
-        private ObservableCollection<SqlContent> _SqlContentes = new ObservableCollection<SqlContent>();
+        internal ObservableCollection<SqlContent> _SqlContentes = new ObservableCollection<SqlContent>();
         /// <summary>
         /// 项集合
         /// </summary>
@@ -178,7 +178,7 @@ namespace DBUpdataTool
         /// 加载数据
         /// </summary>
         /// <returns></returns>
-        void LoadData()
+        internal void LoadData()
         {
             _SqlContentes.Clear();
             try

@@ -10,20 +10,19 @@ namespace DBUpdataTool
     /// </summary>
     public partial class MainWindow : Window
     {
-        private ObservableCollection<SqlContent> _SqlContentes = new ObservableCollection<SqlContent>();
+        private ObservableCollection<SqlContent> _SqlContentes;
 
         public MainWindow()
         {
             InitializeComponent();
-            try
+            // 脚本由打开本窗口的升级窗口读取，编辑的就是它执行的那份
+            Loaded += (sender, e) =>
             {
-                _SqlContentes = SqlContent.Load(MainPageWin.xmlName);
-            }
-            catch (Exception ex)
-            {
-                MessageBox.Show("加载数据错误：" + ex.Message);
-            }
-            dgContent.ItemsSource = _SqlContentes;
+                MainPageWin owner = (MainPageWin)Owner;
+                owner.LoadData();
+                _SqlContentes = owner._SqlContentes;
+                dgContent.ItemsSource = _SqlContentes;
+            };
         }
 
         private void btnSave_Click(object sender, RoutedEventArgs e)

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.IO;
 using System.Xml.Linq;
 
 namespace DBUpdataTool
@@ -44,42 +43,6 @@ namespace DBUpdataTool
         /// 脚本语句，按顺序执行
         /// </summary>
         public ObservableCollection<SqlItem> SqlItems { get; private set; }
-
-        /// <summary>
-        /// 读取脚本文件，供脚本编辑窗口使用；文件不存在时返回空集合
-        /// </summary>
-        /// <param name="fileName">脚本文件</param>
-        /// <returns></returns>
-        public static ObservableCollection<SqlContent> Load(string fileName)
-        {
-            ObservableCollection<SqlContent> list = new ObservableCollection<SqlContent>();
-            if (!File.Exists(fileName))
-                return list;
-
-            foreach (XElement xContent in XDocument.Load(fileName).Root.Elements("SqlContent"))
-            {
-                SqlContent content = new SqlContent();
-                content.Name = (string)xContent.Attribute("Name");
-                content.Remark = (string)xContent.Attribute("Remark");
-                content.Date = (string)xContent.Attribute("Date");
-                content.UserName = (string)xContent.Attribute("UserName");
-                int version = 0;
-                int.TryParse((string)xContent.Attribute("Version"), out version);
-                content.Version = version;
-
-                foreach (XElement xItem in xContent.Elements("SqlItem"))
-                {
-                    SqlItem item = new SqlItem();
-                    int index = 0;
-                    int.TryParse((string)xItem.Attribute("Index"), out index);
-                    item.Index = index;
-                    item.Content = (string)xItem.Attribute("Content");
-                    content.SqlItems.Add(item);
-                }
-                list.Add(content);
-            }
-            return list;
-        }
 
         /// <summary>
         /// 保存脚本文件，写出执行升级时读取的全部属性

@@ -134,11 +134,11 @@ namespace BackEnd.Tests
             SqlContent.Save(file, new[] { content });
 
             List<string> results = Upgrade(file);
-            SqlContent reread = SqlContent.Load(file).Single();
+            IEnumerable<string> reread = XDocument.Load(file).Root.Element("SqlContent").Elements("SqlItem").Select(x => x.Attribute("Content").Value);
 
             Assert.Equal(new[] { "执行成功.", "执行成功." }, results);
             Assert.Equal(1, Count("SELECT COUNT(*) FROM t_dbtool_edit"));
-            Assert.Equal(content.SqlItems.Select(i => i.Content), reread.SqlItems.Select(i => i.Content));
+            Assert.Equal(content.SqlItems.Select(i => i.Content), reread);
         }
 
         /// <summary>
