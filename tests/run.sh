@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # Builds BackEnd.sln and runs the tests. Installs (if missing) and starts what the tests need:
 # MariaDB (playing MySQL) with the test database made from SmartSystem.sql, and the mosquitto MQTT broker.
+# Arguments go to dotnet test (e.g. --filter FullyQualifiedName~AccountsTests).
 set -euo pipefail
 cd "$(dirname "$0")/.."
 export PATH="$PATH:/usr/local/sbin:/usr/sbin:/sbin"
@@ -34,7 +35,7 @@ export BACKEND_TEST_DB="server=127.0.0.1;port=3306;database=$db;user id=backend;
 dotnet build BackEnd.sln -nologo -v q
 out=$(mktemp)
 status=0
-dotnet test tests/BackEnd.Tests/BackEnd.Tests.csproj --no-build -nologo -v q --logger "console;verbosity=normal" | tee "$out" || status=$?
+dotnet test tests/BackEnd.Tests/BackEnd.Tests.csproj --no-build -nologo -v q --logger "console;verbosity=normal" "$@" | tee "$out" || status=$?
 passed=$(grep -oP '^\s*Passed:\s*\K[0-9]+' "$out" | tail -n 1 || true)
 failed=$(grep -oP '^\s*Failed:\s*\K[0-9]+' "$out" | tail -n 1 || true)
 echo "${passed:-0} passed, ${failed:-0} failed"

@@ -14,6 +14,7 @@ namespace Common.DataAccess
     {
         private readonly MySqlConnection _Connection;
         private readonly List<MySqlParameter> _Parameters = new List<MySqlParameter>();
+        private MySqlTransaction _Transaction;
 
         /// <summary>
         /// 按连接字符串打开连接
@@ -69,9 +70,66 @@ namespace Common.DataAccess
             }
         }
 
+        /// <summary>
+        /// 执行查询，返回第一行第一列；没有结果时为 null
+        /// </summary>
+        public object ExecuteScalar(string sql)
+        {
+            using (MySqlCommand cmd = CreateCommand(sql))
+            {
+                object value = cmd.ExecuteScalar();
+                return value == DBNull.Value ? null : value;
+            }
+        }
+
+        /// <summary>
+        /// 执行查询，每一行按列名填成一个实体（见 DataReaderToModel）
+        /// </summary>
+        public List<T> ExecuteList<T>(string sql) where T : new()
+        {
+            List<T> list = new List<T>();
+            using (DbDataReader reader = ExecuteReader(sql))
+            {
+                while (reader.Read())
+                {
+                    list.Add(DataReaderToModel<T>.ToModel(reader));
+                }
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// 开始事务：之后的命令都在事务中执行，直到提交或回滚
+        /// </summary>
+        public void BeginTransaction()
+        {
+            _Transaction = _Connection.BeginTransaction();
+        }
+
+        /// <summary>
+        /// 提交事务
+        /// </summary>
+        public void CommitTransaction()
+        {
+            _Transaction.Commit();
+            _Transaction = null;
+        }
+
+        /// <summary>
+        /// 回滚事务（没有未提交的事务时什么也不做）
+        /// </summary>
+        public void RollbackTransaction()
+        {
+            if (_Transaction != null)
+            {
+                _Transaction.Rollback();
+                _Transaction = null;
+            }
+        }
+
         private MySqlCommand CreateCommand(string sql)
         {
-            MySqlCommand cmd = new MySqlCommand(sql, _Connection);
+            MySqlCommand cmd = new MySqlCommand(sql, _Connection, _Transaction);
             cmd.CommandType = CommandType.Text;
             foreach (MySqlParameter p in _Parameters)
             {

@@ -8,7 +8,12 @@ namespace Common.Entities
         /// <summary>
         /// 正常
         /// </summary>
-        Normal = 0
+        Normal = 0,
+
+        /// <summary>
+        /// 已删除：本地删除只置此状态（HaveUpdate 1 时上传给平台），查询只取 DataStatus&lt;2 的行
+        /// </summary>
+        Delete = 2
     }
 
     /// <summary>
