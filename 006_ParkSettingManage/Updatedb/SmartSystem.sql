@@ -1106,6 +1106,19 @@ CREATE TABLE IF NOT EXISTS ParkIORecord (
   KEY IX_ParkIORecord (RecordID)
 ) ENGINE=InnoDB;
 
+CREATE TABLE IF NOT EXISTS ParkInterim (
+  ID int NOT NULL AUTO_INCREMENT,
+  RecordID varchar(255) DEFAULT NULL,
+  IORecordID varchar(255) DEFAULT NULL,
+  StartInterimTime datetime DEFAULT NULL,
+  EndInterimTime datetime DEFAULT NULL,
+  LastUpdateTime datetime DEFAULT CURRENT_TIMESTAMP,
+  HaveUpdate int NOT NULL DEFAULT 0,
+  DataStatus int DEFAULT 0,
+  PRIMARY KEY (ID),
+  KEY IX_ParkInterim (RecordID)
+) ENGINE=InnoDB;
+
 CREATE TABLE IF NOT EXISTS ParkOrder (
   ID int NOT NULL AUTO_INCREMENT,
   RecordID varchar(255) DEFAULT NULL,

@@ -12,7 +12,7 @@ namespace Common.Entities
         public string SellerID { get; set; }
         public string Name { get; set; }
         public int DerateSwparate { get; set; }
-        public int DerateType { get; set; }
+        public DerateType DerateType { get; set; }
         public decimal DerateMoney { get; set; }
         public int FreeTime { get; set; }
         public DateTime StartTime { get; set; }
@@ -25,5 +25,10 @@ namespace Common.Entities
         public int MaxTimes { get; set; }
         public int ValidityTime { get; set; }
         public int DerateNum { get; set; }
+
+        /// <summary>
+        /// 减免类型的文字（显示用，不存库）
+        /// </summary>
+        public string StrDerateType { get; set; }
     }
 }

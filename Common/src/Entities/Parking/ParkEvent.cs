@@ -37,5 +37,14 @@ namespace Common.Entities.Parking
         public DateTime? BirthDate { get; set; }
         public string Address { get; set; }
         public string CertificateImage { get; set; }
+
+        /// <summary>
+        /// 以下为显示用（不存库）
+        /// </summary>
+        public string CarTypeName { get; set; }
+        public string CarModelName { get; set; }
+        public string GateName { get; set; }
+        public string EventName { get; set; }
+        public string Operator { get; set; }
     }
 }

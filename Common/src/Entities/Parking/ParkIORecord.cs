@@ -50,5 +50,22 @@ namespace Common.Entities.Parking
         public string ExitNation { get; set; }
         public DateTime? ExitBirthDate { get; set; }
         public string ExitAddress { get; set; }
+
+        /// <summary>
+        /// 以下为显示用（不存库）：车类、车型与通道名称，停车时长及订单金额合计，车主信息，
+        /// 车类的基础类型（查询时由 ParkCarType 带出）
+        /// </summary>
+        public string CarTypeName { get; set; }
+        public string CarModelName { get; set; }
+        public string InGateName { get; set; }
+        public string OutGateName { get; set; }
+        public string LongTime { get; set; }
+        public decimal Money { get; set; }
+        public decimal PayAmount { get; set; }
+        public decimal DiscountAmount { get; set; }
+        public string EmployeeName { get; set; }
+        public string MobilePhone { get; set; }
+        public string ExittimeName { get; set; }
+        public int BaseTypeID { get; set; }
     }
 }

@@ -23,5 +23,12 @@ namespace Common.Entities.Parking
         public int HaveUpdate { get; set; }
         public DataStatus DataStatus { get; set; }
         public int ReleaseType { get; set; }
+
+        /// <summary>
+        /// 以下为显示用（不存库）：所属的进出记录（查询时带出车牌、车类、车型）与通道名称
+        /// </summary>
+        public ParkIORecord IORecord { get; set; }
+        public string InGateName { get; set; }
+        public string OutGateName { get; set; }
     }
 }

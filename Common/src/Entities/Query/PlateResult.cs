@@ -1,3 +1,5 @@
+using System;
+
 namespace Common.Entities.Query
 {
     /// <summary>
@@ -5,5 +7,9 @@ namespace Common.Entities.Query
     /// </summary>
     public class PlateResult
     {
+        /// <summary>
+        /// 触发识别的时间
+        /// </summary>
+        public DateTime TriggerTime { get; set; }
     }
 }

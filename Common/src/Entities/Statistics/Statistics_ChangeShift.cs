@@ -55,5 +55,13 @@ namespace Common.Entities.Statistics
         public int CashDiscount_Count { get; set; }
         public decimal OnLineDiscount_Amount { get; set; }
         public int OnLineDiscount_Count { get; set; }
+
+        /// <summary>
+        /// 以下为显示用（不存库）：车场、收费员与岗亭名称，储值卡现金收款（现金减临时车现金）
+        /// </summary>
+        public string ParkingName { get; set; }
+        public string AdminName { get; set; }
+        public string BoxName { get; set; }
+        public decimal StordCard_CashAmount { get; set; }
     }
 }

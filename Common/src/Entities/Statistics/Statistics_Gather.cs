@@ -53,5 +53,10 @@ namespace Common.Entities.Statistics
         public int CashDiscount_Count { get; set; }
         public decimal OnLineDiscount_Amount { get; set; }
         public int OnLineDiscount_Count { get; set; }
+
+        /// <summary>
+        /// 储值卡现金收款（显示用，不存库）
+        /// </summary>
+        public decimal StordCard_CashAmount { get; set; }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Common.Entities.WX
 {
@@ -52,5 +53,13 @@ namespace Common.Entities.WX
         public int PassStatus { get; set; }
         public string HandleUser { get; set; }
         public string ResourceInfoID { get; set; }
+
+        /// <summary>
+        /// 以下不存库：访客所属车场的关联（新增时一并写入 ParkVisitor），进出记录的订单金额合计
+        /// </summary>
+        public List<ParkVisitor> ParkVisitors { get; set; }
+        public decimal Amount { get; set; }
+        public decimal PayAmount { get; set; }
+        public decimal UnPayAmount { get; set; }
     }
 }

@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+using Common.DataAccess;
+using Common.Entities;
+
+namespace Common.Services.Park
+{
+    /// <summary>
+    /// 商家服务
+    /// </summary>
+    public static class ParkSellerServices
+    {
+        /// <summary>
+        /// 全部商家（按编号）
+        /// </summary>
+        public static List<ParkSeller> QueryAll()
+        {
+            using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
+            {
+                return dbOperator.ExecuteList<ParkSeller>("select * from ParkSeller where DataStatus<2 order by SellerNo");
+            }
+        }
+    }
+}
