@@ -278,7 +278,7 @@ namespace ParkSettingManage
         {
             string errMsg = "";
             //加载车场主数据
-            if (ShareData.InitLoginData(ref errMsg))
+            if (ShareData.InitLoginData(out errMsg))
             {
                 
                 this.Dispatcher.BeginInvoke((Action)(() =>

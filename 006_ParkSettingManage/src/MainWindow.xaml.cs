@@ -13,14 +13,12 @@ using ParkSetting.Common;
 using Common.Core.Helpers;
 using ParkSetting.Common.Enums;
 using Common.DataAccess;
-using Common.DataAccess.Mysql_impl.CommonModuleImpl;
 using Common.Entities;
 using System.Threading;
 using Framework.Common;
 using System.Diagnostics;
 using Common.Utilities.Helpers;
 using MySql.Data.MySqlClient;
-using MySql.Data.MySqlClient.Memcache;
 using ParkSettingManage.Controls;
 using ParkSettingManage.Windows;
 using ParkSettingManage.Models;
@@ -283,7 +281,7 @@ namespace ParkSettingManage
                         continue;
 
                     var el =
-                       CreateMenu(EnumHelper.GetEnumbyEnumTypeStr(ManageMenuType.MenuBasicInfo, _EnumContext.EnumString));
+                       CreateMenu(EnumHelper.GetEnumbyEnumTypeStr(ManageMenuType.BaseSetting, _EnumContext.EnumString));
                     if (el == null)
                         continue;
                     this.spMenu.Children.Add(el);
@@ -315,31 +313,31 @@ namespace ParkSettingManage
 
             switch (menutype)
             {
-                case ManageMenuType.MenuBasicInfo://基础资料维护菜单
+                case ManageMenuType.BaseSetting://基础资料维护菜单
                     btn.ImageSource = new BitmapImage(
                         new Uri("/Images/Menu/Base-Menu.png", UriKind.Relative));
                     break;
-                case ManageMenuType.MenuCarOtherInfo:
+                case ManageMenuType.CarManageSetting:
                     btn.ImageSource = new BitmapImage(
                         new Uri("/Images/Menu/Car-Menu.png", UriKind.Relative));
                     break;
-                case ManageMenuType.VisitorManage:
+                case ManageMenuType.VisitorSetting:
                     btn.ImageSource = new BitmapImage(
                         new Uri("/Images/Menu/Visitor-Menu.png", UriKind.Relative));
                     break;
-                case ManageMenuType.RemoteSales:
+                case ManageMenuType.DerateSetting:
                     btn.ImageSource = new BitmapImage(
                         new Uri("/Images/Menu/Sales-Menu.png", UriKind.Relative));
                     break;
-                case ManageMenuType.DataAnalyze:
+                case ManageMenuType.ReportSetting:
                     btn.ImageSource = new BitmapImage(
                        new Uri("/Images/Menu/DataAnalysis-Menu.png", UriKind.Relative));
                     break;
-                case ManageMenuType.DataChart:
+                case ManageMenuType.AnalisysSetting:
                     btn.ImageSource = new BitmapImage(
                        new Uri("/Images/Menu/DataHistogram-Menu.png", UriKind.Relative));
                     break;
-                case ManageMenuType.AuthManage:
+                case ManageMenuType.UserPurviewSetting:
                     btn.ImageSource = new BitmapImage(
                         new Uri("/Images/Menu/Auth-Menu.png", UriKind.Relative));
                     break;
@@ -459,7 +457,7 @@ namespace ParkSettingManage
             path = AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "智慧停车场管理系统简易使用说明.docx";
             try
             {
-                Process.Start(path);
+                Process.Start(new ProcessStartInfo(path) { UseShellExecute = true });
 
             }
             catch

@@ -1,7 +1,6 @@
 using Common.Core;
 using Common.Entities;
 using Common.Services;
-using Common.Utilities.Extensions;
 using Framework.Controls;
 using Framework.Utils;
 using Framework.Utils.Enums;

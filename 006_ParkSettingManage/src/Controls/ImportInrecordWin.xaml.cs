@@ -2,7 +2,6 @@ using Common.Entities;
 using Common.Entities.Parking;
 using Common.Services;
 using Common.Utilities;
-using Dispatcher.Common.Entities;
 using Framework.Controls;
 using Microsoft.Win32;
 using ParkSetting.Common;

@@ -46,7 +46,7 @@ namespace ParkSettingManage.Controls
             switch (type)
             {
                 //基础设置
-                case ManageMenuType.BaseInfoSetting:
+                case ManageMenuType.BaseSetting:
                     if (this._BaseSettingControl == null)
                     {
                         this._BaseSettingControl = new ParkSettingManage.Controls.BaseInfoSetting.BaseSettingControl();
@@ -71,7 +71,7 @@ namespace ParkSettingManage.Controls
                     break;
                
                 //优惠管理
-                case ManageMenuType.Derate:
+                case ManageMenuType.DerateSetting:
                     if (this._DerateSettingControl == null)
                     {
                         this._DerateSettingControl = new ParkSettingManage.Controls.DerateSetting.DerateSettingControl();
@@ -79,7 +79,7 @@ namespace ParkSettingManage.Controls
                     transitionElement.Content = this._DerateSettingControl;
                     break; 
                 //日志管理
-                case ManageMenuType.LogManage:
+                case ManageMenuType.LogSetting:
                     if (this._LogSettingControl == null)
                     {
                         this._LogSettingControl = new ParkSettingManage.Controls.LogSetting.LogSettingControl();
@@ -87,7 +87,7 @@ namespace ParkSettingManage.Controls
                     transitionElement.Content = this._LogSettingControl;
                     break;
                 //数据管理
-                case ManageMenuType.RecordManage:
+                case ManageMenuType.ReportSetting:
                     if (this._RecordSettingControl == null)
                     {
                         this._RecordSettingControl = new ParkSettingManage.Controls.RecordSetting.RecordSettingControl();
@@ -95,7 +95,7 @@ namespace ParkSettingManage.Controls
                     transitionElement.Content = this._RecordSettingControl;
                     break;
                 //统计管理
-                case ManageMenuType.StatisticsManage:
+                case ManageMenuType.AnalisysSetting:
                     if (this._StatisticsSettingControl == null)
                     {
                         this._StatisticsSettingControl = new ParkSettingManage.Controls.StatisticsSetting.StatisticsSettingControl();
@@ -103,7 +103,7 @@ namespace ParkSettingManage.Controls
                     transitionElement.Content = this._StatisticsSettingControl;
                     break;
                 //用户管理
-                case ManageMenuType.UserManage:
+                case ManageMenuType.UserPurviewSetting:
                     if (this._UserSettingControl == null)
                     {
                         this._UserSettingControl = new ParkSettingManage.Controls.UserSetting.UserSettingControl();
@@ -112,7 +112,7 @@ namespace ParkSettingManage.Controls
 
                     break;
                 //报表管理
-                case ManageMenuType.ReportManage:
+                case ManageMenuType.MainPage:
                     if (this._ReportMainControl == null)
                     {
                         this._ReportMainControl = new ReportMainControl();
@@ -138,7 +138,7 @@ namespace ParkSettingManage.Controls
             switch (type)
             {
                 //基础设置
-                case ManageMenuType.BaseInfoSetting:
+                case ManageMenuType.BaseSetting:
                     pageType = "PK0101";
                     break;
                 case ManageMenuType.CarManageSetting:
@@ -147,22 +147,22 @@ namespace ParkSettingManage.Controls
                 case ManageMenuType.VisitorSetting:
                     pageType = "VR0101";
                     break;
-                case ManageMenuType.Derate:
+                case ManageMenuType.DerateSetting:
                     pageType = "PK0103";
                     break;
-                case ManageMenuType.LogManage:
+                case ManageMenuType.LogSetting:
                     pageType = "PK0108";
                     break;
-                case ManageMenuType.RecordManage:
+                case ManageMenuType.ReportSetting:
                     pageType = "PK0104";
                     break;
-                case ManageMenuType.StatisticsManage:
+                case ManageMenuType.AnalisysSetting:
                     pageType = "PK0105";
                     break;
-                case ManageMenuType.UserManage:
+                case ManageMenuType.UserPurviewSetting:
                     pageType = "PK0106";
                     break;
-                case ManageMenuType.ReportManage:
+                case ManageMenuType.MainPage:
                     // Reports have no right code, so the check below is skipped and every
                     // logged-in user may open them.
                     pageType = "";

@@ -117,7 +117,7 @@ namespace ParkSettingManage.Controls
 
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
-            if (bdShouldpayfee.Visibility == Visibility)
+            if (bdShouldpayfee.Visibility == Visibility.Visible)
             {
                 if (Framework.Utils.Helpers.MessageHelper.MessageYesNo(this, "有待结算的临停费用，确定要继续续期么？") != System.Windows.MessageBoxResult.Yes)
                 {

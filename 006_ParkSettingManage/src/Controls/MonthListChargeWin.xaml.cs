@@ -1,9 +1,7 @@
 using Common.Entities;
-using Common.Entities.Access;
 using Common.Entities.Parking;
 using Common.Entities.Validation;
 using Common.Services;
-using Common.Services.Access;
 using Common.Services.Park;
 using Framework.Controls;
 using Framework.Utils.Enums;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ParkSetting.Common;
-using Common.Entities.Common;
 using System.Threading;
 using Common.Services.Statistics;
 using System.Data;

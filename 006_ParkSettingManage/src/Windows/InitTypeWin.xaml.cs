@@ -55,7 +55,7 @@ namespace ParkSettingManage.Windows
         private void _InitFromLocalControl_OnInitCompeleted(object sender, EventArgs e)
         {
             MessageHelper.Show("初始化完成", Framework.Utils.Enums.MessageType.WARNING, 5);
-            this.Close();
+            this.DialogResult = true;
         }
 
 
@@ -131,7 +131,7 @@ namespace ParkSettingManage.Windows
 
                 this.IsEnabled = true;
                 MessageHelper.Show("还原数据库成功", Framework.Utils.Enums.MessageType.WARNING, 5);
-                this.Close();
+                this.DialogResult = true;
             }
             catch (Exception ex)
             {

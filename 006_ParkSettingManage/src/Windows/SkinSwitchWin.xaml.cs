@@ -1,4 +1,3 @@
-using Framework.Common.DataDownLoad;
 using Framework.Controls;
 using Framework.Utils;
 using System;

@@ -12,6 +12,7 @@ using System.Collections.ObjectModel;
 using Framework.Utils;
 using System.Threading;
 using Framework.Utils.Helpers;
+using Framework.Utils.Enums;
 using MySql.Data.MySqlClient;
 using System.IO;
 using Framework.Controls;
@@ -24,10 +25,7 @@ using ParkSetting.Common;
 using ParkSettingManage.Windows;
 using Common.Utilities.Helpers;
 using Framework.Common;
-using Common.Services.Config;
 using System.Windows.Threading;
-using Common.Core.Broadcast;
-using Common.Core.Websocket;
 
 namespace ParkSettingManage.Controls.RecordSetting
 {

@@ -4,7 +4,6 @@ using Common.Entities.Parking;
 using Common.Services.Park;
 using Framework.Controls;
 using ParkSetting.Common;
-using ParkSettingManage.Common;
 using System;
 using System.Collections.Generic;
 using System.Windows;

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Common.Entities;
-using Common.Extensions;
 using Common.Services;
 using Framework.Utils.Helpers;
 using ParkSetting.Common;

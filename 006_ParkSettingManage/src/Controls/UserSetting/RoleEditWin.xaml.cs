@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Common.Entities;
-using Common.Extensions;
 using Common.Services;
 using Framework.Controls;
 using Framework.Utils.Helpers;

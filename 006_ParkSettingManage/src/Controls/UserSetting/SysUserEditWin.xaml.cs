@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using Common.Core.Security;
 using Common.Entities;
-using Common.Extensions;
 using Common.Services;
 using Common.Utilities;
 using Framework.Controls;

@@ -4,8 +4,6 @@ using Common.Services;
 using Framework.Controls;
 using Framework.Utils.Helpers;
 using ParkSetting.Common;
-using ParkSetting.Common.Accounts;
-using ParkSettingManage.Controls.ParkPriceSetting;
 using System.Windows;
 using System.Windows.Controls;
 
