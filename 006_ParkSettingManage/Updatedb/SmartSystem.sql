@@ -109,6 +109,7 @@ CREATE TABLE IF NOT EXISTS BaseParkinfo (
   PlatformIP varchar(255) DEFAULT NULL,
   PlatformPort int DEFAULT 0,
   PlatformMqttPort int DEFAULT 0,
+  ImagePath varchar(255) DEFAULT NULL,
   PRIMARY KEY (ID),
   KEY IX_BaseParkinfo (PKID)
 ) ENGINE=InnoDB;
@@ -1466,6 +1467,9 @@ CREATE TABLE IF NOT EXISTS SysUser (
   HaveUpdate int NOT NULL DEFAULT 0,
   LastUpdateTime datetime DEFAULT CURRENT_TIMESTAMP,
   DataStatus int DEFAULT 0,
+  AddUserRecordId varchar(255) DEFAULT NULL,
+  DisPlayFeeScale decimal(18,2) DEFAULT 1,
+  IsDefaultUser int DEFAULT 0,
   PRIMARY KEY (ID),
   KEY IX_SysUser (RecordID)
 ) ENGINE=InnoDB;

@@ -19,5 +19,15 @@ namespace Common.Entities
         public int HaveUpdate { get; set; }
         public DataStatus DataStatus { get; set; }
         public string Secretkey { get; set; }
+
+        /// <summary>
+        /// 创建默认用户时的账号（不存库）
+        /// </summary>
+        public string UserAccount { get; set; }
+
+        /// <summary>
+        /// 创建默认用户时的密码明文（不存库）
+        /// </summary>
+        public string UserPassword { get; set; }
     }
 }

@@ -53,5 +53,15 @@ namespace Common.Entities
         public string PlatformIP { get; set; }
         public int PlatformPort { get; set; }
         public int PlatformMqttPort { get; set; }
+
+        /// <summary>
+        /// 图片保存路径
+        /// </summary>
+        public string ImagePath { get; set; }
+
+        /// <summary>
+        /// 车场所属小区（登录时加载，不存库）
+        /// </summary>
+        public BaseVillage Village { get; set; }
     }
 }

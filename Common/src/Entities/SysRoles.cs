@@ -14,5 +14,10 @@ namespace Common.Entities
         public int HaveUpdate { get; set; }
         public DateTime LastUpdateTime { get; set; }
         public DataStatus DataStatus { get; set; }
+
+        /// <summary>
+        /// 界面上是否选中（仅用于显示）
+        /// </summary>
+        public bool IsChecked { get; set; }
     }
 }
