@@ -90,7 +90,7 @@ namespace ParkSetting.Common
         /// </summary>
         /// <param name="errMsg"></param>
         /// <returns></returns>
-        public static bool InitLoginData(ref string errMsg)
+        public static bool InitLoginData(out string errMsg)
         {
             // Cleared up front so every early return below leaves a defined message, and a
             // successful run returns an empty one.
