@@ -484,6 +484,7 @@ CREATE TABLE IF NOT EXISTS EmployeePlate (
   Color int DEFAULT 0,
   CarBrand varchar(255) DEFAULT NULL,
   Balance decimal(18,2) DEFAULT 0,
+  CarColor varchar(255) DEFAULT NULL,
   PRIMARY KEY (ID),
   KEY IX_EmployeePlate (PlateID)
 ) ENGINE=InnoDB;
@@ -537,6 +538,7 @@ CREATE TABLE IF NOT EXISTS ParkArea (
   TwoCameraWait int DEFAULT 0,
   Remark varchar(255) DEFAULT NULL,
   DataStatus int DEFAULT 0,
+  AreaNo varchar(255) DEFAULT NULL,
   PRIMARY KEY (ID),
   KEY IX_ParkArea (AreaID)
 ) ENGINE=InnoDB;
@@ -555,6 +557,8 @@ CREATE TABLE IF NOT EXISTS ParkAreaFeeRuleEX (
   DataStatus int DEFAULT 0,
   AreaTimeReriodDes text,
   AreaTimeReriodToString text,
+  FeeType int DEFAULT 0,
+  FeeRuleText text,
   PRIMARY KEY (ID),
   KEY IX_ParkAreaFeeRuleEX (RecordID)
 ) ENGINE=InnoDB;
@@ -569,6 +573,7 @@ CREATE TABLE IF NOT EXISTS ParkBlacklist (
   HaveUpdate int NOT NULL DEFAULT 0,
   DataStatus int DEFAULT 0,
   Status int DEFAULT 0,
+  EndTime datetime DEFAULT NULL,
   PRIMARY KEY (ID),
   KEY IX_ParkBlacklist (RecordID)
 ) ENGINE=InnoDB;
@@ -587,6 +592,11 @@ CREATE TABLE IF NOT EXISTS ParkBox (
   IsOnLine tinyint(1) DEFAULT 0,
   ProxyNo varchar(255) DEFAULT NULL,
   IsProxyClient int DEFAULT 0,
+  IsCenterPayment int DEFAULT 0,
+  IsTalkback tinyint(1) DEFAULT 0,
+  TalkbackIP varchar(255) DEFAULT NULL,
+  TalkbackUser varchar(255) DEFAULT NULL,
+  Talkbackpwd varchar(255) DEFAULT NULL,
   PRIMARY KEY (ID),
   KEY IX_ParkBox (BoxID)
 ) ENGINE=InnoDB;
@@ -665,6 +675,7 @@ CREATE TABLE IF NOT EXISTS ParkCarModel (
   NightStartTime varchar(255) DEFAULT NULL,
   NightEndTime varchar(255) DEFAULT NULL,
   NaturalTime int DEFAULT 0,
+  CarLimitEnter varchar(255) DEFAULT NULL,
   PRIMARY KEY (ID),
   KEY IX_ParkCarModel (CarModelID)
 ) ENGINE=InnoDB;
@@ -707,6 +718,10 @@ CREATE TABLE IF NOT EXISTS ParkCarType (
   IsShare tinyint(1) DEFAULT 0,
   IsReserveBit tinyint(1) DEFAULT 0,
   ChangeAmount tinyint(1) DEFAULT 0,
+  TurnTempTimes int DEFAULT 0,
+  ValueCardNobalanceTurnTemp tinyint(1) DEFAULT 0,
+  NormalCarbitMode tinyint(1) DEFAULT 0,
+  InoutPrintInfo tinyint(1) DEFAULT 0,
   PRIMARY KEY (ID),
   KEY IX_ParkCarType (CarTypeID)
 ) ENGINE=InnoDB;
@@ -845,6 +860,7 @@ CREATE TABLE IF NOT EXISTS ParkDevice (
   IsContestDev tinyint(1) DEFAULT 0,
   DisplayMode int DEFAULT 0,
   IsMonitor tinyint(1) DEFAULT 0,
+  NoeffectOpenGate tinyint(1) DEFAULT 0,
   PRIMARY KEY (ID),
   KEY IX_ParkDevice (DeviceID)
 ) ENGINE=InnoDB;
@@ -951,7 +967,7 @@ CREATE TABLE IF NOT EXISTS ParkFeeRuleDetail (
   EndTime varchar(255) DEFAULT NULL,
   Supplement int DEFAULT 0,
   LoopType int DEFAULT 0,
-  `Limit` int DEFAULT 0,
+  `Limit` decimal(18,2) DEFAULT 0,
   FreeTime int DEFAULT 0,
   FirstTime int DEFAULT 0,
   FirstFee decimal(18,2) DEFAULT 0,
@@ -963,6 +979,7 @@ CREATE TABLE IF NOT EXISTS ParkFeeRuleDetail (
   LastUpdateTime datetime DEFAULT CURRENT_TIMESTAMP,
   HaveUpdate int NOT NULL DEFAULT 0,
   DataStatus int DEFAULT 0,
+  FeeRuleTypes int DEFAULT 0,
   PRIMARY KEY (ID),
   KEY IX_ParkFeeRuleDetail (RuleDetailID)
 ) ENGINE=InnoDB;
@@ -1015,8 +1032,24 @@ CREATE TABLE IF NOT EXISTS ParkGate (
   HaveUpdate int NOT NULL DEFAULT 0,
   IsNeedCapturePaper tinyint(1) DEFAULT 0,
   PlateNumberAndCard int DEFAULT 0,
+  TalkbackName varchar(255) DEFAULT NULL,
+  BlueIsInOut tinyint(1) DEFAULT 0,
+  YelowIsInOut tinyint(1) DEFAULT 0,
   PRIMARY KEY (ID),
   KEY IX_ParkGate (GateID)
+) ENGINE=InnoDB;
+
+CREATE TABLE IF NOT EXISTS ParkGateIOTime (
+  ID int NOT NULL AUTO_INCREMENT,
+  GateID varchar(255) DEFAULT NULL,
+  RuleType int DEFAULT 0,
+  WeekIndex int DEFAULT 0,
+  RuleDate datetime DEFAULT NULL,
+  StartTime varchar(255) DEFAULT NULL,
+  EndTime varchar(255) DEFAULT NULL,
+  InOutState int DEFAULT 0,
+  PRIMARY KEY (ID),
+  KEY IX_ParkGateIOTime (GateID)
 ) ENGINE=InnoDB;
 
 CREATE TABLE IF NOT EXISTS ParkGrant (
@@ -1037,6 +1070,8 @@ CREATE TABLE IF NOT EXISTS ParkGrant (
   State int DEFAULT 0,
   DataStatus int DEFAULT 0,
   PKLotNum double DEFAULT 0,
+  DeptID varchar(255) DEFAULT NULL,
+  UserDisplay varchar(255) DEFAULT NULL,
   PRIMARY KEY (ID),
   KEY IX_ParkGrant (GID)
 ) ENGINE=InnoDB;

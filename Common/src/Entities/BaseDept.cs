@@ -1,4 +1,5 @@
 using System;
+using System.Collections.ObjectModel;
 
 namespace Common.Entities
 {
@@ -19,5 +20,15 @@ namespace Common.Entities
         public int HaveUpdate { get; set; }
         public DataStatus DataStatus { get; set; }
         public string Phone { get; set; }
+
+        /// <summary>
+        /// 下级部门（部门树显示用，不存库）
+        /// </summary>
+        public ObservableCollection<BaseDept> Depts { get; set; } = new ObservableCollection<BaseDept>();
+
+        /// <summary>
+        /// 上级部门（部门树用，不存库）
+        /// </summary>
+        public BaseDept Parent { get; set; }
     }
 }

@@ -18,7 +18,7 @@ namespace Common.Entities
         public string Email { get; set; }
         public string FamilyAddr { get; set; }
         public DateTime RegTime { get; set; }
-        public int EmployeeType { get; set; }
+        public EmployeeType EmployeeType { get; set; }
         public string Remark { get; set; }
         public DateTime LastUpdateTime { get; set; }
         public int HaveUpdate { get; set; }

@@ -14,8 +14,13 @@ namespace Common.Entities
         public DateTime LastUpdateTime { get; set; }
         public int HaveUpdate { get; set; }
         public DataStatus DataStatus { get; set; }
-        public int Color { get; set; }
+        public PlateColor Color { get; set; }
         public string CarBrand { get; set; }
         public decimal Balance { get; set; }
+
+        /// <summary>
+        /// 车身颜色
+        /// </summary>
+        public string CarColor { get; set; }
     }
 }

@@ -18,9 +18,47 @@ namespace Common.Entities
 
     /// <summary>
     /// Base class of a car type (ParkCarType.BaseTypeID); the controller interfaces take it for
-    /// their voice prompts.
+    /// their voice prompts. Values follow the item order of CarTypeEditWin's base-type combo
+    /// (临时车, 储值车, 月租车, 免费车); the other names are the spellings the screens use for the same classes.
     /// </summary>
     public enum BaseCarType
     {
+        /// <summary>
+        /// 临时车
+        /// </summary>
+        Temp = 0,
+        TEMP = 0,
+        TempPark = 0,
+        /// <summary>
+        /// 临时车（车辆授权的通道权限可按车类批量修改的车类之一）
+        /// </summary>
+        StandardCar = 0,
+
+        /// <summary>
+        /// 储值车
+        /// </summary>
+        ValuePark = 1,
+        Credit = 1,
+        /// <summary>
+        /// 储值车（收费规则扩展所支持的车类之一）
+        /// </summary>
+        LongCar = 1,
+
+        /// <summary>
+        /// 月租车（固定车）
+        /// </summary>
+        MonthlyCar = 2,
+        FIX = 2,
+        Fixed = 2,
+        FixedPark = 2,
+        /// <summary>
+        /// 月租车（车辆授权的通道权限可按车类批量修改的车类之一）
+        /// </summary>
+        BigCar = 2,
+
+        /// <summary>
+        /// 免费车（贵宾车）
+        /// </summary>
+        Venue = 3
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Common.Entities
 {
@@ -20,5 +21,29 @@ namespace Common.Entities
         public int TwoCameraWait { get; set; }
         public string Remark { get; set; }
         public DataStatus DataStatus { get; set; }
+
+        /// <summary>
+        /// 区域编号
+        /// </summary>
+        public string AreaNo { get; set; }
+
+        /// <summary>
+        /// 下级区域（区域树显示用，不存库）
+        /// </summary>
+        public List<ParkArea> Areas { get; set; } = new List<ParkArea>();
+
+        /// <summary>
+        /// 上级区域（区域树显示用，不存库）
+        /// </summary>
+        public ParkArea Parent { get; set; }
+
+        /// <summary>
+        /// 上级区域：Parent 的另一个名称
+        /// </summary>
+        public ParkArea ParentArea
+        {
+            get { return Parent; }
+            set { Parent = value; }
+        }
     }
 }

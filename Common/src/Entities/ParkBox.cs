@@ -20,5 +20,30 @@ namespace Common.Entities
         public bool IsOnLine { get; set; }
         public string ProxyNo { get; set; }
         public int IsProxyClient { get; set; }
+
+        /// <summary>
+        /// 对讲地址
+        /// </summary>
+        public string TalkbackIP { get; set; }
+
+        /// <summary>
+        /// 对讲用户
+        /// </summary>
+        public string TalkbackUser { get; set; }
+
+        /// <summary>
+        /// 对讲密码
+        /// </summary>
+        public string Talkbackpwd { get; set; }
+
+        /// <summary>
+        /// 是否有对讲
+        /// </summary>
+        public bool IsTalkback { get; set; }
+
+        /// <summary>
+        /// 是否中央收费（YesOrNo）
+        /// </summary>
+        public int IsCenterPayment { get; set; }
     }
 }

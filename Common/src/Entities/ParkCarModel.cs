@@ -17,14 +17,19 @@ namespace Common.Entities
         public DataStatus DataStatus { get; set; }
         public decimal MaxUseMoney { get; set; }
         public bool? IsNaturalDay { get; set; }
-        public int PlateColor { get; set; }
+        public string PlateColor { get; set; }
         public int NoWeightCantOut { get; set; }
         public decimal DayMaxMoney { get; set; }
         public decimal NightMaxMoney { get; set; }
-        public string DayStartTime { get; set; }
-        public string DayEndTime { get; set; }
-        public string NightStartTime { get; set; }
-        public string NightEndTime { get; set; }
+        public DateTime DayStartTime { get; set; }
+        public DateTime DayEndTime { get; set; }
+        public DateTime NightStartTime { get; set; }
+        public DateTime NightEndTime { get; set; }
         public int NaturalTime { get; set; }
+
+        /// <summary>
+        /// 限定车牌开头（按车牌前缀识别车型时）
+        /// </summary>
+        public string CarLimitEnter { get; set; }
     }
 }

@@ -11,7 +11,7 @@ namespace Common.Entities
         public string CarTypeID { get; set; }
         public string CarTypeName { get; set; }
         public string PKID { get; set; }
-        public int BaseTypeID { get; set; }
+        public BaseCarType BaseTypeID { get; set; }
         public int RepeatIn { get; set; }
         public int RepeatOut { get; set; }
         public int AffirmIn { get; set; }
@@ -31,8 +31,8 @@ namespace Common.Entities
         public int MaxMonth { get; set; }
         public decimal MaxValue { get; set; }
         public DataStatus DataStatus { get; set; }
-        public int OverdueToTemp { get; set; }
-        public int LotOccupy { get; set; }
+        public OverdueToTemp OverdueToTemp { get; set; }
+        public LotOccupy LotOccupy { get; set; }
         public decimal Deposit { get; set; }
         public double MonthCardExpiredEnterDay { get; set; }
         public string AffirmBegin { get; set; }
@@ -43,6 +43,26 @@ namespace Common.Entities
         public bool? IsIgnoreHZ { get; set; }
         public bool IsShare { get; set; }
         public bool? IsReserveBit { get; set; }
-        public bool? ChangeAmount { get; set; }
+        public bool ChangeAmount { get; set; }
+
+        /// <summary>
+        /// 连续停车转临时车次数
+        /// </summary>
+        public int TurnTempTimes { get; set; }
+
+        /// <summary>
+        /// 储值车余额不足转临时车
+        /// </summary>
+        public bool ValueCardNobalanceTurnTemp { get; set; }
+
+        /// <summary>
+        /// 普通车位模式
+        /// </summary>
+        public bool NormalCarbitMode { get; set; }
+
+        /// <summary>
+        /// 进出场打印信息
+        /// </summary>
+        public bool InoutPrintInfo { get; set; }
     }
 }

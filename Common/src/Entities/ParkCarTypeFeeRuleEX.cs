@@ -10,8 +10,8 @@ namespace Common.Entities
         public int ID { get; set; }
         public string RecordID { get; set; }
         public string FeeRuleDes { get; set; }
-        public int CrossRegionalRule { get; set; }
-        public int CrossUnitDayRule { get; set; }
+        public CalculateParkingFeeRule CrossRegionalRule { get; set; }
+        public CalculateParkingFeeRule CrossUnitDayRule { get; set; }
         public int CrossUnitDayFillTime { get; set; }
         public int FreeTime { get; set; }
         public decimal MaxFee { get; set; }
@@ -21,6 +21,21 @@ namespace Common.Entities
         public string CarModelId { get; set; }
         public string CarTypeId { get; set; }
         public string ParkingID { get; set; }
-        public int CrossUnitDayPattern { get; set; }
+        public FeeType CrossUnitDayPattern { get; set; }
+
+        /// <summary>
+        /// 跨区域规则说明（列表显示用，不存库）
+        /// </summary>
+        public string StrCrossRegionalRule { get; set; }
+
+        /// <summary>
+        /// 跨天模式说明（列表显示用，不存库）
+        /// </summary>
+        public string StrCrossUnitDayPattern { get; set; }
+
+        /// <summary>
+        /// 跨天规则说明（列表显示用，不存库）
+        /// </summary>
+        public string StrCrossUnitDayRule { get; set; }
     }
 }

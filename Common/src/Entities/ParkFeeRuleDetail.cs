@@ -14,7 +14,7 @@ namespace Common.Entities
         public string EndTime { get; set; }
         public int Supplement { get; set; }
         public int LoopType { get; set; }
-        public int Limit { get; set; }
+        public decimal Limit { get; set; }
         public int FreeTime { get; set; }
         public int FirstTime { get; set; }
         public decimal FirstFee { get; set; }
@@ -26,5 +26,10 @@ namespace Common.Entities
         public DateTime LastUpdateTime { get; set; }
         public int HaveUpdate { get; set; }
         public DataStatus DataStatus { get; set; }
+
+        /// <summary>
+        /// 收费方式（收费规则编辑窗口的下拉序号）
+        /// </summary>
+        public int FeeRuleTypes { get; set; }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Common.Entities
 {
@@ -11,7 +12,7 @@ namespace Common.Entities
         public string RecordID { get; set; }
         public string ParkAreaFeeRuleID { get; set; }
         public string TimePeriodName { get; set; }
-        public int AvailableRange { get; set; }
+        public AvailableRange AvailableRange { get; set; }
         public string StartTime { get; set; }
         public string EndTime { get; set; }
         public int FreeTime { get; set; }
@@ -21,5 +22,10 @@ namespace Common.Entities
         public DateTime LastUpdateTime { get; set; }
         public int HaveUpdate { get; set; }
         public DataStatus DataStatus { get; set; }
+
+        /// <summary>
+        /// 子时段（不存库，查询时填入）
+        /// </summary>
+        public List<ParkFeeRuleEXSubTimePeriod> SubTimeReriods { get; set; }
     }
 }

@@ -22,5 +22,25 @@ namespace Common.Entities
         public int HaveUpdate { get; set; }
         public bool? IsNeedCapturePaper { get; set; }
         public int PlateNumberAndCard { get; set; }
+
+        /// <summary>
+        /// 对讲名称
+        /// </summary>
+        public string TalkbackName { get; set; }
+
+        /// <summary>
+        /// 禁止蓝牌车通行
+        /// </summary>
+        public bool BlueIsInOut { get; set; }
+
+        /// <summary>
+        /// 禁止黄牌车通行
+        /// </summary>
+        public bool YelowIsInOut { get; set; }
+
+        /// <summary>
+        /// 是否选中（通道权限列表用，不存库）
+        /// </summary>
+        public bool IsChecked { get; set; }
     }
 }

@@ -23,6 +23,26 @@ namespace Common.Entities
         public string GateID { get; set; }
         public int State { get; set; }
         public DataStatus DataStatus { get; set; }
-        public double PKLotNum { get; set; }
+        public int PKLotNum { get; set; }
+
+        /// <summary>
+        /// 部门
+        /// </summary>
+        public string DeptID { get; set; }
+
+        /// <summary>
+        /// 进出场提示信息
+        /// </summary>
+        public string UserDisplay { get; set; }
+
+        /// <summary>
+        /// 车牌号码（不存库，查询时由车牌信息填入）
+        /// </summary>
+        public string PlateNo { get; set; }
+
+        /// <summary>
+        /// 车主车牌（不存库）
+        /// </summary>
+        public EmployeePlate OwnerPlateNumber { get; set; }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using Common.Entities.Enum;
 
 namespace Common.Entities.Parking
 {
@@ -15,6 +16,11 @@ namespace Common.Entities.Parking
         public DateTime LastUpdateTime { get; set; }
         public int HaveUpdate { get; set; }
         public DataStatus DataStatus { get; set; }
-        public int Status { get; set; }
+        public BlackListStatus Status { get; set; }
+
+        /// <summary>
+        /// 截止日期
+        /// </summary>
+        public DateTime EndTime { get; set; }
     }
 }

@@ -10,8 +10,8 @@ namespace Common.Entities.Parking
         public int ID { get; set; }
         public string DeviceID { get; set; }
         public string GateID { get; set; }
-        public int DeviceType { get; set; }
-        public int PortType { get; set; }
+        public DeviceType DeviceType { get; set; }
+        public PortType PortType { get; set; }
         public int Baudrate { get; set; }
         public int SerialPort { get; set; }
         public string IpAddr { get; set; }
@@ -28,9 +28,19 @@ namespace Common.Entities.Parking
         public bool? IsCapture { get; set; }
         public bool? IsSVoice { get; set; }
         public bool? IsCarBit { get; set; }
-        public int ControllerType { get; set; }
+        public DeviceTypeBK ControllerType { get; set; }
         public bool? IsContestDev { get; set; }
         public int DisplayMode { get; set; }
         public bool? IsMonitor { get; set; }
+
+        /// <summary>
+        /// 开闸不生效（不发送开闸指令）
+        /// </summary>
+        public bool NoeffectOpenGate { get; set; }
+
+        /// <summary>
+        /// 设备类型名称（列表显示用，不存库）
+        /// </summary>
+        public string DeviceTypeName { get; set; }
     }
 }

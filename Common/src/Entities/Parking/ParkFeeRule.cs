@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Common.Entities.Parking
 {
@@ -19,5 +20,10 @@ namespace Common.Entities.Parking
         public DataStatus DataStatus { get; set; }
         public string RuleText { get; set; }
         public bool IsOffline { get; set; }
+
+        /// <summary>
+        /// 时段明细（ParkFeeRuleDetail，RuleID 为本规则）；查询时按存入顺序填入，第一条为白天（或唯一）时段，第二条为夜间时段
+        /// </summary>
+        public List<ParkFeeRuleDetail> FeeRuleDetails { get; set; } = new List<ParkFeeRuleDetail>();
     }
 }
