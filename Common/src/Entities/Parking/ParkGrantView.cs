@@ -12,16 +12,6 @@ namespace Common.Entities.Parking
         public string EmployeeName { get; set; }
 
         /// <summary>
-        /// 车主电话
-        /// </summary>
-        public string MobilePhone { get; set; }
-
-        /// <summary>
-        /// 车类名称
-        /// </summary>
-        public string CarTypeName { get; set; }
-
-        /// <summary>
         /// 车类的基础类型（ParkCarType.BaseTypeID）
         /// </summary>
         public BaseCarType BaseCarType { get; set; }

@@ -16,15 +16,15 @@ namespace Common.Services.Park
 
         private const string GrantColumns = "GID,PKID,BeginDate,EndDate,CarTypeID,CarModelID,PKLot,PlateID,AreaIDS,GateID,PKLotNum,DeptID,UserDisplay";
 
-        // Order type and pay way of the orders that renewals and top-ups book (ParkOrder.OrderType /
-        // PayWay): the values of OrderType.MonthCardExtend, OrderType.StoredValueCharge and
-        // OrderPayWay.Cash.
+        // The orders that renewals and top-ups book (ParkOrder): OrderType.MonthCardExtend (2) and
+        // OrderType.StoredRecharge (4), paid OrderPayWay.Cash (1), from OrderSource.CSManualv2 (1).
         private const int OrderTypeMonthCardExtend = 2;
-        private const int OrderTypeStoredValueCharge = 3;
-        private const int PayWayCash = 0;
+        private const int OrderTypeStoredRecharge = 4;
+        private const int PayWayCash = 1;
+        private const int OrderSourceManual = 1;
 
         /// <summary>
-        /// 保存车主、车牌与授权（新的添加，已有的修改），一并写入；授权没有编号（GID）时生成一个
+        /// 保存车主、车牌与授权（新的添加，已有的修改），一并写入；授权归于该车牌，没有编号（GID）时生成一个
         /// </summary>
         public static bool Add(BaseEmployee employee, EmployeePlate plate, ParkGrant model)
         {
@@ -32,6 +32,7 @@ namespace Common.Services.Park
             {
                 model.GID = GuidGenerator.GetGuidString();
             }
+            model.PlateID = plate.PlateID;
             return ServiceSql.Write(logger, "保存车辆授权失败", db =>
             {
                 db.BeginTransaction();
@@ -139,30 +140,12 @@ namespace Common.Services.Park
                     return false;
                 }
                 ParkGrant grant = grants[0];
-                DateTime now = DateTime.Now;
-                ParkOrder order = new ParkOrder
-                {
-                    RecordID = GuidGenerator.GetGuidString(),
-                    OrderNo = GuidGenerator.GetGuidString(),
-                    TagID = gid,
-                    PayWay = PayWayCash,
-                    Amount = amount,
-                    PayAmount = amount,
-                    Status = 1,
-                    OrderTime = now,
-                    PayTime = now,
-                    PKID = grant.PKID,
-                    UserID = operatorID
-                };
+                DateTime oldBegin = grant.BeginDate;
+                DateTime oldEnd = grant.EndDate;
+                decimal oldMoney = 0m;
                 db.BeginTransaction();
                 if (monthNum > 0)
                 {
-                    order.OrderType = OrderTypeMonthCardExtend;
-                    order.Remark = "月卡续期" + monthNum + "个月";
-                    order.OldUserBegin = grant.BeginDate;
-                    order.OldUserulDate = grant.EndDate;
-                    order.NewUserBegin = beginDate;
-                    order.NewUsefulDate = endDate;
                     grant.BeginDate = beginDate;
                     grant.EndDate = endDate;
                     ServiceSql.Update(db, "ParkGrant", grant, "BeginDate,EndDate", "GID");
@@ -178,14 +161,35 @@ namespace Common.Services.Park
                         return false;
                     }
                     EmployeePlate plate = plates[0];
-                    order.OrderType = OrderTypeStoredValueCharge;
-                    order.Remark = amount < 0 ? "储值退款" : "储值充值";
-                    order.OldMoney = plate.Balance;
-                    order.NewMoney = plate.Balance + amount;
+                    oldMoney = plate.Balance;
                     plate.Balance += amount;
                     ServiceSql.Update(db, "EmployeePlate", plate, "Balance", "PlateID");
                 }
-                ServiceSql.Insert(db, "ParkOrder", order, "RecordID,OrderNo,TagID,OrderType,PayWay,Amount,PayAmount,Status,OrderTime,PayTime,"
+                DateTime now = DateTime.Now;
+                var order = new
+                {
+                    RecordID = GuidGenerator.GetGuidString(),
+                    OrderNo = GuidGenerator.GetGuidString(),
+                    TagID = gid,
+                    OrderType = monthNum > 0 ? OrderTypeMonthCardExtend : OrderTypeStoredRecharge,
+                    PayWay = PayWayCash,
+                    OrderSource = OrderSourceManual,
+                    Amount = amount,
+                    PayAmount = amount,
+                    Status = 1,
+                    OrderTime = now,
+                    PayTime = now,
+                    OldUserBegin = monthNum > 0 ? oldBegin : DateTime.MinValue,
+                    OldUserulDate = monthNum > 0 ? oldEnd : DateTime.MinValue,
+                    NewUserBegin = monthNum > 0 ? beginDate : DateTime.MinValue,
+                    NewUsefulDate = monthNum > 0 ? endDate : DateTime.MinValue,
+                    OldMoney = oldMoney,
+                    NewMoney = monthNum > 0 ? 0m : oldMoney + amount,
+                    PKID = grant.PKID,
+                    UserID = operatorID,
+                    Remark = monthNum > 0 ? "月卡续期" + monthNum + "个月" : (amount < 0 ? "储值退款" : "储值充值")
+                };
+                ServiceSql.Insert(db, "ParkOrder", order, "RecordID,OrderNo,TagID,OrderType,PayWay,OrderSource,Amount,PayAmount,Status,OrderTime,PayTime,"
                     + "OldUserBegin,OldUserulDate,NewUserBegin,NewUsefulDate,OldMoney,NewMoney,PKID,UserID,Remark");
                 db.CommitTransaction();
                 return true;
@@ -215,7 +219,7 @@ namespace Common.Services.Park
         /// </summary>
         public static List<ParkGrantView> QueryParkGrantView(string parkingId, string plateNumber, string employeeName)
         {
-            return ServiceSql.List<ParkGrantView>(@"select g.*,p.PlateNo,p.Balance,e.EmployeeName,e.MobilePhone,t.CarTypeName,t.BaseTypeID as BaseCarType
+            return ServiceSql.List<ParkGrantView>(@"select g.*,p.PlateNo,p.Balance,e.EmployeeName,t.BaseTypeID as BaseCarType
                 from ParkGrant g left join EmployeePlate p on p.PlateID=g.PlateID and p.DataStatus<2
                 left join BaseEmployee e on e.EmployeeID=p.EmployeeID and e.DataStatus<2
                 left join ParkCarType t on t.CarTypeID=g.CarTypeID and t.DataStatus<2
