@@ -44,9 +44,9 @@ namespace BackEnd.Tests
             Assert.Equal("0008", sub.AreaNo);
             Assert.Equal(sub.AreaID, ParkAreaServices.GetParkAreaByMasterId(root.AreaID).Single().AreaID);
 
-            ParkBox box = new ParkBox { AreaID = sub.AreaID, BoxName = "岗亭", BoxNo = (ParkBoxServices.GetBoxMaxId() + 1).ToString().PadLeft(4, '0'), IsProxyClient = 1, IsTalkback = true };
+            ParkBox box = new ParkBox { AreaID = sub.AreaID, BoxName = "岗亭", BoxNo = (ParkBoxServices.GetBoxMaxId() + 1).ToString().PadLeft(4, '0'), IsProxyClient = YesOrNo.Y, IsTalkback = true };
             Assert.True(ParkBoxServices.Add(box));
-            ParkGate gate = new ParkGate { BoxID = box.BoxID, GateName = "岗亭进通道", GateNo = (ParkGateServices.GetGateMaxId() + 1).ToString().PadLeft(4, '0'), IoState = 1 };
+            ParkGate gate = new ParkGate { BoxID = box.BoxID, GateName = "岗亭进通道", GateNo = (ParkGateServices.GetGateMaxId() + 1).ToString().PadLeft(4, '0'), IoState = IoState.进 };
             Assert.True(ParkGateServices.Add(gate));
             ParkDevice device = new ParkDevice { GateID = gate.GateID, DeviceNo = (ParkDeviceServices.GetDeviceMaxId() + 1).ToString().PadLeft(4, '0'),
                 DeviceType = DeviceType.兔起鹘落, ControllerType = DeviceTypeBK.一体机协议, PortType = PortType.网口, IpPort = 30000, NoeffectOpenGate = true };

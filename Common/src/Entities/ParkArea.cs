@@ -16,7 +16,7 @@ namespace Common.Entities
         public double CarbitNum { get; set; }
         public DateTime LastUpdateTime { get; set; }
         public int HaveUpdate { get; set; }
-        public int NeedToll { get; set; }
+        public YesOrNo NeedToll { get; set; }
         public int CameraWaitTime { get; set; }
         public int TwoCameraWait { get; set; }
         public string Remark { get; set; }

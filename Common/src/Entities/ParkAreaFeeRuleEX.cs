@@ -12,7 +12,7 @@ namespace Common.Entities
         public string RecordID { get; set; }
         public string CarTypeFeeRuleID { get; set; }
         public string PKAreaID { get; set; }
-        public int CrossTimePeriodFillTime { get; set; }
+        public YesOrNo CrossTimePeriodFillTime { get; set; }
         public int FreeTime { get; set; }
         public decimal MaxFee { get; set; }
         public DateTime LastUpdateTime { get; set; }

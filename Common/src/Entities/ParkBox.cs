@@ -19,7 +19,7 @@ namespace Common.Entities
         public DateTime LastUpdateTime { get; set; }
         public bool IsOnLine { get; set; }
         public string ProxyNo { get; set; }
-        public int IsProxyClient { get; set; }
+        public YesOrNo IsProxyClient { get; set; }
 
         /// <summary>
         /// 对讲地址
@@ -42,8 +42,8 @@ namespace Common.Entities
         public bool IsTalkback { get; set; }
 
         /// <summary>
-        /// 是否中央收费（YesOrNo）
+        /// 是否中央收费
         /// </summary>
-        public int IsCenterPayment { get; set; }
+        public YesOrNo IsCenterPayment { get; set; }
     }
 }

@@ -11,7 +11,7 @@ namespace Common.Entities
         public string CarModelID { get; set; }
         public string CarModelName { get; set; }
         public string PKID { get; set; }
-        public int IsDefault { get; set; }
+        public YesOrNo IsDefault { get; set; }
         public DateTime LastUpdateTime { get; set; }
         public int HaveUpdate { get; set; }
         public DataStatus DataStatus { get; set; }

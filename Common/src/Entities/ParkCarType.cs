@@ -12,18 +12,18 @@ namespace Common.Entities
         public string CarTypeName { get; set; }
         public string PKID { get; set; }
         public BaseCarType BaseTypeID { get; set; }
-        public int RepeatIn { get; set; }
-        public int RepeatOut { get; set; }
-        public int AffirmIn { get; set; }
-        public int AffirmOut { get; set; }
+        public YesOrNo RepeatIn { get; set; }
+        public YesOrNo RepeatOut { get; set; }
+        public YesOrNo AffirmIn { get; set; }
+        public YesOrNo AffirmOut { get; set; }
         public DateTime InBeginTime { get; set; }
         public DateTime InEdnTime { get; set; }
         public decimal MaxUseMoney { get; set; }
-        public int AllowLose { get; set; }
+        public YesOrNo AllowLose { get; set; }
         public int LpDistinguish { get; set; }
-        public int InOutEditCar { get; set; }
+        public YesOrNo InOutEditCar { get; set; }
         public double InOutTime { get; set; }
-        public int CarNoLike { get; set; }
+        public YesOrNo CarNoLike { get; set; }
         public DateTime LastUpdateTime { get; set; }
         public int HaveUpdate { get; set; }
         public bool IsAllowOnlIne { get; set; }

@@ -12,7 +12,7 @@ namespace Common.Entities
         public string FeeRuleDes { get; set; }
         public CalculateParkingFeeRule CrossRegionalRule { get; set; }
         public CalculateParkingFeeRule CrossUnitDayRule { get; set; }
-        public int CrossUnitDayFillTime { get; set; }
+        public YesOrNo CrossUnitDayFillTime { get; set; }
         public int FreeTime { get; set; }
         public decimal MaxFee { get; set; }
         public DateTime LastUpdateTime { get; set; }

@@ -12,10 +12,10 @@ namespace Common.Entities
         public string GateNo { get; set; }
         public string GateName { get; set; }
         public string BoxID { get; set; }
-        public int IoState { get; set; }
-        public int IsTempInOut { get; set; }
-        public int IsEnterConfirm { get; set; }
-        public int OpenPlateBlurryMatch { get; set; }
+        public IoState IoState { get; set; }
+        public YesOrNo IsTempInOut { get; set; }
+        public YesOrNo IsEnterConfirm { get; set; }
+        public YesOrNo OpenPlateBlurryMatch { get; set; }
         public string Remark { get; set; }
         public DataStatus DataStatus { get; set; }
         public DateTime LastUpdateTime { get; set; }
