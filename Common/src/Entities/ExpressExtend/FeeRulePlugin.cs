@@ -32,6 +32,7 @@ namespace Common.Entities.ExpressExtend
         /// 按区域规则（及其所属的车型车类规则 CarTypeFeeRuleEX、时段 TimeReriods）计算 enterTime 至
         /// exitTime 在该区域停车的费用。freeTimeDisabled：不给免费时间；useHoliday：按车场节假日设置
         /// 区分工作日（否则周六、周日为非工作日）；dayFirst：按日优先（自入场起每 24 小时）计算，否则按区域优先。
+        /// 车型车类规则的跨天模式（CrossUnitDayPattern）不参与，按日或按区域由 dayFirst 决定；
         /// 自定义脚本规则（FeeType 1）不在此计算，为 0。
         /// </summary>
         public decimal GetAmount(ParkAreaFeeRuleEX areaFeeRule, bool freeTimeDisabled, DateTime enterTime, DateTime exitTime, bool useHoliday, bool dayFirst)

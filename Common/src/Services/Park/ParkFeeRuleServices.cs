@@ -94,7 +94,8 @@ namespace Common.Services.Park
         /// (Supplement: the paid time left over is carried into the next band); 12 hours are two bands
         /// of 12 hours from the entry's time of day; natural days are priced day by day, cut at midnight;
         /// any other type is one band of 24 hours from entry. Each day of the stay (24 hours from entry)
-        /// starts the bands over. A custom script rule (RuleText) is not run here: 0.
+        /// starts the bands over. A custom script rule (RuleText) is not run here: 0. The details'
+        /// LoopType and FeeRuleTypes (combos the edit window leaves without items) take no part.
         /// </summary>
         internal static decimal CalculateFee(ParkFeeRule rule, DateTime startTime, DateTime endTime)
         {
