@@ -59,40 +59,45 @@ namespace BackEnd.Tests
         }
 
         /// <summary>
-        /// 安装：002 数据库升级工具连同脚本、主程序的 Option.config 都装进安装目录，且 DBUpdataTool.deps.json
-        /// 列出的每个运行文件都在它所找的位置。
+        /// 安装：主程序（006）连同 SystemModule.xml 与 Option.config、002 数据库升级工具连同脚本都装进安装目录，
+        /// 且两个程序的 deps.json 列出的每个运行文件都在它所找的位置。
         /// </summary>
         [Fact]
         public void Setup_UnpacksCarriedProgramsWhereTheyRun()
         {
             Dictionary<string, byte[]> files = Payload();
 
+            Assert.Contains("ParkSettingManage.exe", files.Keys);
+            Assert.Contains("SystemModule.xml", files.Keys);
             Assert.Contains("DBUpdataTool.exe", files.Keys);
             Assert.Contains("DBUpdataTool.runtimeconfig.json", files.Keys);
             Assert.Contains("Option.config", files.Keys);
             Assert.Equal(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "UpdataDBSql.xml")), Encoding.UTF8.GetString(files["UpdataDBSql.xml"]));
             Assert.DoesNotContain(files.Keys, f => f.EndsWith(".pdb", StringComparison.Ordinal));
 
-            using (JsonDocument deps = JsonDocument.Parse(files["DBUpdataTool.deps.json"]))
+            foreach (string program in new[] { "ParkSettingManage", "DBUpdataTool" })
             {
-                JsonElement target = deps.RootElement.GetProperty("targets").EnumerateObject().First().Value;
-                foreach (JsonProperty library in target.EnumerateObject())
+                using (JsonDocument deps = JsonDocument.Parse(files[program + ".deps.json"]))
                 {
-                    foreach (string kind in new[] { "runtime", "native" })
+                    JsonElement target = deps.RootElement.GetProperty("targets").EnumerateObject().First().Value;
+                    foreach (JsonProperty library in target.EnumerateObject())
                     {
-                        if (library.Value.TryGetProperty(kind, out JsonElement assets))
+                        foreach (string kind in new[] { "runtime", "native" })
                         {
-                            foreach (JsonProperty asset in assets.EnumerateObject())
+                            if (library.Value.TryGetProperty(kind, out JsonElement assets))
                             {
-                                Assert.Contains(Path.GetFileName(asset.Name), files.Keys);
+                                foreach (JsonProperty asset in assets.EnumerateObject())
+                                {
+                                    Assert.Contains(Path.GetFileName(asset.Name), files.Keys);
+                                }
                             }
                         }
-                    }
-                    if (library.Value.TryGetProperty("runtimeTargets", out JsonElement ridAssets))
-                    {
-                        foreach (JsonProperty asset in ridAssets.EnumerateObject())
+                        if (library.Value.TryGetProperty("runtimeTargets", out JsonElement ridAssets))
                         {
-                            Assert.Contains(asset.Name, files.Keys);
+                            foreach (JsonProperty asset in ridAssets.EnumerateObject())
+                            {
+                                Assert.Contains(asset.Name, files.Keys);
+                            }
                         }
                     }
                 }
