@@ -390,7 +390,7 @@ namespace ParkSettingManage.Controls
             ParkFeeRuleEXTimePeriod model = dgSpan.SelectedItem as ParkFeeRuleEXTimePeriod;
             if (model == null)
             {
-                MessageHelper.Show("请选择要删除的项");
+                MessageHelper.Show("请选择要修改的项");
                 return;
             }
             // The dialog edits the selected period object in place. Its result is not checked, and

@@ -207,6 +207,7 @@ namespace ParkSettingManage.Controls
             model.CarTypeId = (cbCarType.SelectedItem as ParkCarType).CarTypeID;
             model.CrossRegionalRule = (CalculateParkingFeeRule)((EnumContext)cbCrossAreeChType.SelectedItem).EnumValue;
             model.CrossUnitDayRule = (CalculateParkingFeeRule)((EnumContext)cbCrossUtilDayChType.SelectedItem).EnumValue;
+            model.CrossUnitDayPattern = (FeeType)((EnumContext)cbCrossDayModel.SelectedItem).EnumValue;
             model.CrossUnitDayFillTime = cbCrossUtilDayBushi.SelectedIndex == 0 ? YesOrNo.No : YesOrNo.Yes;
         }
 

@@ -59,7 +59,7 @@ namespace ParkSettingManage.Controls
                     // changed even if the update fails.
                     if (!ParkHolidayDateServices.Update(_Model))
                     {
-                        MessageHelper.Show("设置黑名单失败");
+                        MessageHelper.Show("设置节假日失败");
                         return;
                     }
                     DialogResult = true;
@@ -70,7 +70,7 @@ namespace ParkSettingManage.Controls
                      UpdateModel(model);
                     if (!ParkHolidayDateServices.Add(model))
                     {
-                        MessageHelper.Show("设置黑名单失败");
+                        MessageHelper.Show("设置节假日失败");
                         return;
                     }
                     // The new record is kept so the caller can read what was saved.
@@ -80,8 +80,8 @@ namespace ParkSettingManage.Controls
             }
             catch (Exception ex)
             {
-                ExceptionsServices.AddExceptions(ex, "设置黑名单失败");
-                MessageHelper.Show("设置黑名单失败");
+                ExceptionsServices.AddExceptions(ex, "设置节假日失败");
+                MessageHelper.Show("设置节假日失败");
             }
         }
         private void UpdateModel(ParkHolidayDate model)

@@ -87,11 +87,11 @@ namespace ParkSettingManage.Controls
                 {
                     if (charge < 0)
                     {
-                        MessageHelper.Show("退款成功", MessageType.Error, 5);
+                        MessageHelper.Show("退款成功", MessageType.Ok, 5);
                     }
                     else
                     {
-                        MessageHelper.Show("充值成功", MessageType.Error, 5);
+                        MessageHelper.Show("充值成功", MessageType.Ok, 5);
                     }
                     // Closing with true only after a successful save lets the caller refresh from
                     // the service.

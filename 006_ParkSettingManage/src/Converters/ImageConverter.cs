@@ -32,7 +32,7 @@ namespace ParkSettingManage.Converters
 
                 if (path.StartsWith("\\"))
                 {
-                    path = path.Substring(1, path.Length - 2);
+                    path = path.Substring(1);
                 }
 
                 string filepath = Path.Combine(ShareData.Parkinfo.ImagePath, path.Replace("\\", "\\"));

@@ -186,7 +186,7 @@ namespace ParkSettingManage.Controls.RecordSetting
             dict.Add("OrderTime", "续期时间");
             dict.Add("Remark", "备注");
             dict.Add("Operator", "操作人");
-            Common.Utilities.ExcelHelperEx.ExportToExcel<Common.Entities.Parking.ParkOrder>(pageList.OrderList, dict.ToList(), "月卡充值");
+            Common.Utilities.ExcelHelperEx.ExportToExcel<Common.Entities.Parking.ParkOrder>(pageList.OrderList, dict.ToList(), "储值卡充值");
         }
     }
 }

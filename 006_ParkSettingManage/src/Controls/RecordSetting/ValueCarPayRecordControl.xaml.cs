@@ -270,7 +270,7 @@ namespace ParkSettingManage.Controls.RecordSetting
             // Keys are ParkOrder property names and values are the Excel column titles. Order of
             // insertion sets column order.
             Dictionary<string, string> headers = new Dictionary<string, string>();
-            headers.Add("OrderNo","车场名称");
+            headers.Add("OrderNo","订单编号");
             headers.Add("PlateNumber", "车牌号码");
             headers.Add("Amount", "金额");
             headers.Add("PayAmount", "已付金额");
