@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.IO;
 using System.Linq;
 using Common.CarInOutValidation;
 using Common.Entities;
@@ -9,6 +11,8 @@ using Common.Entities.Validation;
 using Common.Services;
 using Common.Services.Park;
 using Common.Utilities;
+using NPOI.SS.UserModel;
+using NPOI.XSSF.UserModel;
 using Xunit;
 
 namespace BackEnd.Tests
@@ -242,6 +246,72 @@ namespace BackEnd.Tests
             // An hour later only the new hour is due.
             Assert.Equal(2m, RateProcesser.VerificationAndGetRateResult("粤B88888", "A1", At(14, 13), null).Rate.UnPayAmount);
             Assert.Null(RateProcesser.VerificationAndGetRateResult("粤C00000", "A1", At(14, 13), null).Rate);
+        }
+
+        [Fact]
+        public void Cars_imported_from_an_xlsx_sheet_each_get_an_owner_plate_and_grant()
+        {
+            // The sheet CarImportWin reads: a header row, then a car a row; dates as date cells.
+            string path = Path.Combine(Path.GetTempPath(), "cars-import.xlsx");
+            XSSFWorkbook book = new XSSFWorkbook();
+            ISheet sheet = book.CreateSheet("车辆");
+            ICellStyle date = book.CreateCellStyle();
+            date.DataFormat = book.CreateDataFormat().GetFormat("yyyy-mm-dd");
+            object[][] rows =
+            {
+                new object[] { "车主姓名", "车主电话", "车牌号", "余额", "有效开始日期", "有效结束日期" },
+                new object[] { "李四", "13900000001", "粤A20001", 100d, At(1, 0), At(1, 0).AddYears(1) },
+                new object[] { "王五", "13900000002", "粤A20002", 0d, At(2, 0), At(2, 0).AddMonths(6) }
+            };
+            for (int r = 0; r < rows.Length; r++)
+            {
+                IRow row = sheet.CreateRow(r);
+                for (int c = 0; c < rows[r].Length; c++)
+                {
+                    ICell cell = row.CreateCell(c);
+                    if (rows[r][c] is DateTime)
+                    {
+                        cell.SetCellValue((DateTime)rows[r][c]);
+                        cell.CellStyle = date;
+                    }
+                    else if (rows[r][c] is double)
+                    {
+                        cell.SetCellValue((double)rows[r][c]);
+                    }
+                    else
+                    {
+                        cell.SetCellValue((string)rows[r][c]);
+                    }
+                }
+            }
+            using (FileStream file = File.Create(path))
+            {
+                book.Write(file);
+            }
+            // 王五's plate is known already: the import gives it to the new owner and keeps its key.
+            EmployeePlate known = new EmployeePlate { PlateID = GuidGenerator.GetGuidString(), PlateNo = "粤A20002", Balance = 7 };
+            Assert.True(ParkGrantServices.Add(new BaseEmployee { EmployeeID = GuidGenerator.GetGuidString(), EmployeeName = "旧车主" }, known,
+                new ParkGrant { PKID = "PK-OTHER", BeginDate = At(1, 0), EndDate = At(2, 0) }));
+
+            // As CarImportWin.DoTask, row by row, into the class and model picked in the window.
+            foreach (DataRow dr in ExcelHelperEx.ImportFromExcelFirst(path).Rows)
+            {
+                BaseEmployee employee = new BaseEmployee { EmployeeID = GuidGenerator.GetGuidString(), EmployeeName = dr["车主姓名"].ToString(),
+                    MobilePhone = dr["车主电话"].ToString(), RegTime = DateTime.Now, VID = "V1", EmployeeType = EmployeeType.ParkCar };
+                string err = "";
+                EmployeePlate plate = EmployeePlateServices.GetEmployeePlateNumberByPlateNumber(dr["车牌号"].ToString().ToPlateNo(), ref err)
+                    ?? new EmployeePlate { PlateID = ApplicationServices.GetApplicationId(), PlateNo = dr["车牌号"].ToString().ToPlateNo(), Balance = dr["余额"].ToString().ToDecimal() };
+                plate.EmployeeID = employee.EmployeeID;
+                ParkGrant grant = new ParkGrant { PKID = PKID, PlateID = plate.PlateID, PlateNo = plate.PlateNo, CarTypeID = "T1", CarModelID = "M1", AreaIDS = "", GateID = "",
+                    BeginDate = dr["有效开始日期"].GetDateTimeDefaultNull().Value, EndDate = dr["有效结束日期"].GetDateTimeDefaultNull().Value };
+                Assert.True(ParkGrantServices.Add(employee, plate, grant));
+            }
+            File.Delete(path);
+
+            List<ParkGrantView> grants = ParkGrantServices.QueryParkGrantView(PKID, "粤A2000", "").OrderBy(g => g.PlateNo).ToList();
+            Assert.Equal(new[] { "粤A20001 李四 100.00 2027-12-01", "粤A20002 王五 7.00 2027-06-02" },
+                grants.Select(g => g.PlateNo + " " + g.EmployeeName + " " + g.Balance.ToString("f2") + " " + g.EndDate.ToString("yyyy-MM-dd")));
+            Assert.Equal(known.PlateID, grants[1].PlateID);
         }
     }
 }

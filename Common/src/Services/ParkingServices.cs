@@ -51,6 +51,7 @@ namespace Common.Services
                     dbOperator.AddParameter("PKNo", model.PKNo);
                     dbOperator.AddParameter("PKName", model.PKName);
                     dbOperator.AddParameter("CarBitNum", model.CarBitNum);
+                    dbOperator.AddParameter("CarBitNumLeft", model.CarBitNumLeft);
                     dbOperator.AddParameter("LinkMan", model.LinkMan);
                     dbOperator.AddParameter("Mobile", model.Mobile);
                     dbOperator.AddParameter("Address", model.Address);
@@ -63,7 +64,7 @@ namespace Common.Services
                     dbOperator.AddParameter("PlatformMqttIP", model.PlatformMqttIP);
                     dbOperator.AddParameter("PlatformMqttPort", model.PlatformMqttPort);
                     dbOperator.AddParameter("LastUpdateTime", DateTime.Now);
-                    return dbOperator.ExecuteNonQuery("update BaseParkinfo set PKNo=@PKNo,PKName=@PKName,CarBitNum=@CarBitNum,LinkMan=@LinkMan,Mobile=@Mobile,Address=@Address,Remark=@Remark,"
+                    return dbOperator.ExecuteNonQuery("update BaseParkinfo set PKNo=@PKNo,PKName=@PKName,CarBitNum=@CarBitNum,CarBitNumLeft=@CarBitNumLeft,LinkMan=@LinkMan,Mobile=@Mobile,Address=@Address,Remark=@Remark,"
                         + "ImagePath=@ImagePath,DataSaveDays=@DataSaveDays,PictureSaveDays=@PictureSaveDays,PlatformIP=@PlatformIP,PlatformPort=@PlatformPort,"
                         + "PlatformMqttIP=@PlatformMqttIP,PlatformMqttPort=@PlatformMqttPort,HaveUpdate=1,LastUpdateTime=@LastUpdateTime where PKID=@PKID") > 0;
                 }
