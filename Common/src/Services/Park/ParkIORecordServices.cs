@@ -157,27 +157,7 @@ namespace Common.Services.Park
                 where.Append(" and " + timeColumn + ">=@StartTime and " + timeColumn + "<@EndTime");
                 dbOperator.AddParameter("StartTime", startTime);
                 dbOperator.AddParameter("EndTime", endTime);
-                List<string> typeParams = new List<string>();
-                if (carTypeIds != null)
-                {
-                    foreach (string carTypeId in carTypeIds)
-                    {
-                        if (!carTypeId.IsEmpty())
-                        {
-                            typeParams.Add("@CarTypeID" + typeParams.Count);
-                            dbOperator.AddParameter("CarTypeID" + (typeParams.Count - 1), carTypeId);
-                        }
-                    }
-                }
-                if (typeParams.Count > 0)
-                {
-                    where.Append(" and r.CarTypeID in (" + string.Join(",", typeParams) + ")");
-                }
-                if (!carModelId.IsEmpty())
-                {
-                    where.Append(" and r.CarModelID=@CarModelID");
-                    dbOperator.AddParameter("CarModelID", carModelId);
-                }
+                AppendCarFilter(dbOperator, where, carTypeIds, carModelId);
                 if (!plateNumber.IsEmpty())
                 {
                     where.Append(isExactPlate ? " and r.PlateNumber=@PlateNumber" : " and r.PlateNumber like @PlateNumber");
@@ -207,6 +187,34 @@ namespace Common.Services.Park
                 dbOperator.AddParameter("Offset", (pageIndex - 1) * pageSize);
                 dbOperator.AddParameter("PageSize", pageSize);
                 return dbOperator.ExecuteList<ParkIORecord>("select r.* from ParkIORecord r" + where + " order by " + timeColumn + " desc limit @Offset,@PageSize");
+            }
+        }
+
+        /// <summary>
+        /// 进出场记录 r 的车类（其中任一）与车型条件；为空时不过滤
+        /// </summary>
+        internal static void AppendCarFilter(DbOperator dbOperator, StringBuilder where, List<string> carTypeIds, string carModelId)
+        {
+            List<string> typeParams = new List<string>();
+            if (carTypeIds != null)
+            {
+                foreach (string carTypeId in carTypeIds)
+                {
+                    if (!carTypeId.IsEmpty())
+                    {
+                        typeParams.Add("@CarTypeID" + typeParams.Count);
+                        dbOperator.AddParameter("CarTypeID" + (typeParams.Count - 1), carTypeId);
+                    }
+                }
+            }
+            if (typeParams.Count > 0)
+            {
+                where.Append(" and r.CarTypeID in (" + string.Join(",", typeParams) + ")");
+            }
+            if (!carModelId.IsEmpty())
+            {
+                where.Append(" and r.CarModelID=@CarModelID");
+                dbOperator.AddParameter("CarModelID", carModelId);
             }
         }
 

@@ -56,27 +56,7 @@ namespace Common.Services.Park
                 {
                     where.Append(" and t.IsExit=0");
                 }
-                List<string> typeParams = new List<string>();
-                if (carTypeIds != null)
-                {
-                    foreach (string carTypeId in carTypeIds)
-                    {
-                        if (!carTypeId.IsEmpty())
-                        {
-                            typeParams.Add("@CarTypeID" + typeParams.Count);
-                            dbOperator.AddParameter("CarTypeID" + (typeParams.Count - 1), carTypeId);
-                        }
-                    }
-                }
-                if (typeParams.Count > 0)
-                {
-                    where.Append(" and r.CarTypeID in (" + string.Join(",", typeParams) + ")");
-                }
-                if (!carModelId.IsEmpty())
-                {
-                    where.Append(" and r.CarModelID=@CarModelID");
-                    dbOperator.AddParameter("CarModelID", carModelId);
-                }
+                ParkIORecordServices.AppendCarFilter(dbOperator, where, carTypeIds, carModelId);
                 if (!plateNumber.IsEmpty())
                 {
                     where.Append(" and r.PlateNumber like @PlateNumber");
