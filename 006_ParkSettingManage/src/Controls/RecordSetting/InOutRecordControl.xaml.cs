@@ -129,6 +129,7 @@ namespace ParkSettingManage.Controls.RecordSetting
             // The default range covers today from midnight to the next midnight.
             datestart.Value = DateTime.Now.Date;
             dateend.Value = DateTime.Now.Date.AddDays(1);
+            cmbtimecout.Items.Clear();
             cmbtimecout.Items.Add("全部");
             // Adds 0 to 31 days after "全部", so an item's index is its day count plus one, which
             // BindData relies on.

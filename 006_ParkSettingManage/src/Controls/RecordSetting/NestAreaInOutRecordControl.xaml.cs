@@ -126,6 +126,7 @@ namespace ParkSettingManage.Controls.RecordSetting
             this.dateend.Value = DateTime.Now.Date.AddDays(1);
             // Index 0 is "全部" and index i+1 is "i天", so SelectedIndex - 1 in the query gives -1
             // for all and 0..31 for the day count.
+            this.cmbtimecout.Items.Clear();
             this.cmbtimecout.Items.Add("全部");
             for (int i = 0; i <= 31; i++)
             {
