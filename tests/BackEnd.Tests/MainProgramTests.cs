@@ -2,9 +2,12 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Resources;
 using System.Text;
+using System.Threading;
 using Common.Core.Security;
 using Common.Entities;
 using Common.Entities.Parking;
@@ -118,6 +121,54 @@ namespace BackEnd.Tests
             BaseParkinfo loaded = ParkingServices.QueryAllParking().Single();
             Assert.Equal(new object[] { park.PKID, "阳光停车场", 120, 30, "D:\\Images", "http://127.0.0.1:8090", 1883, park.VID },
                 new object[] { loaded.PKID, loaded.PKName, loaded.CarBitNum, loaded.CarBitNumLeft, loaded.ImagePath, loaded.PlatformIP, loaded.PlatformMqttPort, loaded.VID });
+        }
+
+        /// <summary>
+        /// The update check's download (CheckAPPUpdateTask.StartUpdate) against a folder served over HTTP on
+        /// this machine: the package lands beside the program as tempAppupdate.exe with the same bytes. Reading
+        /// the manifest shows its answer through ShareData.MainWindow, which can't run here.
+        /// </summary>
+        [Fact]
+        public void Update_task_downloads_the_package_beside_the_program()
+        {
+            byte[] package = new byte[5000];
+            new Random(22).NextBytes(package);
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            string prefix = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+            free.Stop();
+            HttpListener server = new HttpListener();
+            server.Prefixes.Add(prefix);
+            server.Start();
+            new Thread(() =>
+            {
+                // The task's length probe drops its connection unread, and Close ends GetContext.
+                while (server.IsListening)
+                {
+                    try
+                    {
+                        HttpListenerContext context = server.GetContext();
+                        context.Response.ContentLength64 = package.Length;
+                        context.Response.OutputStream.Write(package, 0, package.Length);
+                        context.Response.Close();
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
+            }) { IsBackground = true }.Start();
+
+            string landed = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "tempAppupdate.exe");
+            File.Delete(landed);
+            new ParkSettingManage.Task.CheckAPPUpdateTask().StartUpdate(prefix + "ParkSettingManageSetup.exe");
+            for (int i = 0; i < 100 && !File.Exists(landed); i++)
+            {
+                Thread.Sleep(100);
+            }
+            server.Close();
+
+            Assert.Equal(package, File.ReadAllBytes(landed));
+            File.Delete(landed);
         }
     }
 }

@@ -1,4 +1,5 @@
 using Common.Core;
+using Common.Core.Helpers;
 using Common.Utilities.Helpers;
 using Framework.Utils;
 using Framework.Utils.Enums;
@@ -31,6 +32,10 @@ namespace ParkSettingManage.Task
         }
 
         public int UpdateVersion = 21;//默认更新版本
+        /// <summary>
+        /// 更新清单地址：Option.config 的 UpdateUrl 项
+        /// </summary>
+        string UpdateUrl = OptionHelper.GetOption("UpdateUrl", "https://updates.example/ParkingManageUpdate.xml");
         int WaitUpdateVersion = -1;
         int IgnoreAppUpdateVersion = 0;
 
@@ -78,7 +83,7 @@ namespace ParkSettingManage.Task
 
             try
             {
-                string content = HttpHelper.Get("https://updates.example/ParkingManageUpdate.xml", 30000);
+                string content = HttpHelper.Get(UpdateUrl, 30000);
                 Loger.Info("获取更新文件:" + content);
                 XDocument doc = XDocument.Parse(content);
                 var pkRoot = doc.Root.Element("ParkingSetting");
@@ -107,7 +112,7 @@ namespace ParkSettingManage.Task
 
             try
             {
-                string content = HttpHelper.Get("https://updates.example/ParkingManageUpdate.xml", 30000);
+                string content = HttpHelper.Get(UpdateUrl, 30000);
                 Loger.Info("获取更新文件:" + content);
                 AppUpdateInfo info = new AppUpdateInfo();
                 XDocument doc = XDocument.Parse(content);

@@ -54,6 +54,11 @@ namespace ParkSettingManage.Windows
         }
         private void _InitFromLocalControl_OnInitCompeleted(object sender, EventArgs e)
         {
+            // The download task is shared, so a wizard closed earlier hears its end too.
+            if (!IsVisible)
+            {
+                return;
+            }
             MessageHelper.Show("初始化完成", Framework.Utils.Enums.MessageType.WARNING, 5);
             this.DialogResult = true;
         }

@@ -84,6 +84,28 @@ namespace Common.Core.Helpers
             }
         }
 
+        /// <summary>
+        /// Option.config 中 Option/{name} 的值；文件或该项不存在时为 defaultValue。
+        /// </summary>
+        public static string GetOption(string name, string defaultValue)
+        {
+            lock (lockfile)
+            {
+                try
+                {
+                    XElement e = File.Exists(ConfigFile) ? XDocument.Load(ConfigFile).Root.Element(name) : null;
+                    if (e != null)
+                    {
+                        return e.Value;
+                    }
+                }
+                catch
+                {
+                }
+                return defaultValue;
+            }
+        }
+
         private static MySqlConnectionStringBuilder Builder
         {
             get { return new MySqlConnectionStringBuilder(ConnectionString); }
