@@ -1,3 +1,5 @@
+using System.ComponentModel;
+
 namespace Common.Entities
 {
     /// <summary>
@@ -18,47 +20,61 @@ namespace Common.Entities
 
     /// <summary>
     /// Base class of a car type (ParkCarType.BaseTypeID); the controller interfaces take it for
-    /// their voice prompts. Values follow the item order of CarTypeEditWin's base-type combo
-    /// (临时车, 储值车, 月租车, 免费车); the other names are the spellings the screens use for the same classes.
+    /// their voice prompts. Values are the keys the dashboard and the shift and monthly statistics read
+    /// (0 贵宾车, 1 储值车, 2 月租车, 3 临时车) and follow the item order of CarTypeEditWin's base-type combo
+    /// (免费车, 储值车, 月租车, 临时车); the other names are the spellings the screens use for the same classes.
     /// </summary>
     public enum BaseCarType
     {
         /// <summary>
         /// 临时车
         /// </summary>
-        Temp = 0,
-        TEMP = 0,
-        TempPark = 0,
+        [Description("临时车")]
+        Temp = 3,
+        [Description("临时车")]
+        TEMP = 3,
+        [Description("临时车")]
+        TempPark = 3,
         /// <summary>
         /// 临时车（车辆授权的通道权限可按车类批量修改的车类之一）
         /// </summary>
-        StandardCar = 0,
+        [Description("临时车")]
+        StandardCar = 3,
 
         /// <summary>
         /// 储值车
         /// </summary>
+        [Description("储值车")]
         ValuePark = 1,
+        [Description("储值车")]
         Credit = 1,
         /// <summary>
         /// 储值车（收费规则扩展所支持的车类之一）
         /// </summary>
+        [Description("储值车")]
         LongCar = 1,
 
         /// <summary>
         /// 月租车（固定车）
         /// </summary>
+        [Description("月租车")]
         MonthlyCar = 2,
+        [Description("月租车")]
         FIX = 2,
+        [Description("月租车")]
         Fixed = 2,
+        [Description("月租车")]
         FixedPark = 2,
         /// <summary>
         /// 月租车（车辆授权的通道权限可按车类批量修改的车类之一）
         /// </summary>
+        [Description("月租车")]
         BigCar = 2,
 
         /// <summary>
         /// 免费车（贵宾车）
         /// </summary>
-        Venue = 3
+        [Description("免费车")]
+        Venue = 0
     }
 }
