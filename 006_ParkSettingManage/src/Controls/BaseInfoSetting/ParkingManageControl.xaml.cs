@@ -35,6 +35,11 @@ namespace ParkSettingManage.Controls.BaseInfoSetting
             {
                 return;
             }
+            // The area editor and the area delete change the total of bays in the database only, so the
+            // shared park is read again from there (keeping the Village loaded at login).
+            BaseParkinfo stored = ParkingServices.QueryAllParking().Find(p => p.PKID == park.PKID);
+            stored.Village = park.Village;
+            CloneUtil.Clone(park, stored);
             txtPKName.Text = park.PKName;
             txtPKNo.Text = park.PKNo;
             txtCarBitNum.Text = park.CarBitNum.ToString();
