@@ -157,6 +157,7 @@ namespace ParkSettingManage.Controls.BaseInfoSetting
                 MessageHelper.Show("删除失败");
                 return;
             }
+            ParkingServices.UpdateCarBit(ShareData.Parkinfo.PKID);
 
             // The cached entry is removed only after the service reports success.
             if (ShareData.Areas.ContainsKey(model.AreaID))
