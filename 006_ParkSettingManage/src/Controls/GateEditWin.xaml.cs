@@ -30,13 +30,13 @@ namespace ParkSettingManage.Controls
             if (_model != null)
             {
                 this.txtRemark.Text = model.Remark;
+                // IoState is mapped to the combo box index as value minus one, so 进 is expected to
+                // be 1 and 出 2, e.g. 出 (2) selects index 1. UpdateModel maps the index back by
+                // name. Set before the name, which the direction handler would otherwise replace.
+                this.cbIoState.SelectedIndex = ((int)model.IoState-1);
                 this.txtGateName.Text = model.GateName;
                 this.txtGateNo.Text = model.GateNo;
                 this.txttalkName.Text = model.TalkbackName;
-                // IoState is mapped to the combo box index as value minus one, so 进 is expected to
-                // be 1 and 出 2, e.g. 出 (2) selects index 1. UpdateModel maps the index back by
-                // name.
-                this.cbIoState.SelectedIndex = ((int)model.IoState-1);
                 this.chkTempInout.IsChecked = model.IsTempInOut == YesOrNo.是;
                 this.chkAuthID.IsChecked = model.IsNeedCapturePaper;
                 this.chkAutoConfirm.IsChecked = model.IsEnterConfirm == YesOrNo.是;
