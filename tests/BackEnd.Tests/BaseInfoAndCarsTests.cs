@@ -18,7 +18,7 @@ using Xunit;
 namespace BackEnd.Tests
 {
     /// <summary>
-    /// Base info and cars (issue 11) through the services, with the arguments the screens pass:
+    /// Base info and cars through the services, with the arguments the screens pass:
     /// areas, booths, lanes and devices; lane time rules; the extended and the classic fee rules
     /// computed with the fee engine; grants with renewals and top-ups; the fee of a car in the park.
     /// Amounts are worked out by hand from the rules stored here. 2026-12-14 is a Monday.
@@ -216,6 +216,19 @@ namespace BackEnd.Tests
             Assert.True(ParkGrantServices.UpdateEndTime(new List<ParkGrant> { new ParkGrant { GID = grant.GID, EndDate = At(31, 0).AddYears(1) } }));
             Assert.Equal(At(31, 0).AddYears(1), ParkGrantServices.QueryParkGrantView(PKID, "", "张").Single().EndDate);
             Assert.Equal(3, TestDatabase.Query("select ID from ParkOrder").Count);
+        }
+
+        [Fact]
+        public void Class_saved_as_temp_car_is_counted_as_temporary_by_the_dashboard_and_the_statistics()
+        {
+            // As CarTypeEditWin saves 临时车; the dashboard and the statistics read base type 3 as temporary.
+            ParkCarType temp = new ParkCarType { PKID = PKID, CarTypeName = "临时车", BaseTypeID = BaseCarType.Temp };
+            Assert.True(ParkCarTypeServices.Add(temp));
+            TestDatabase.Query(@"insert into ParkIORecord(RecordID,PlateNumber,EntranceTime,CarTypeID,ParkingID,IsExit,DataStatus)
+                values('IO1','粤B88888',@p0,@p1,@p2,0,0)", At(14, 9), temp.CarTypeID, PKID);
+
+            Assert.Equal(3, ParkIORecordServices.QueryIORecordIds(At(14, 0), At(15, 0), PKID, false).Single().BaseTypeID);
+            Assert.Equal("3:1", ParkIORecordServices.GetInCardTypeByParkingID(PKID, At(14, 0), At(15, 0)).Select(k => k.KeyName + ":" + k.Key_Value).Single());
         }
 
         [Fact]
