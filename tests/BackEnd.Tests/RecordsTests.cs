@@ -256,6 +256,21 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void Seller_top_ups_list_online_and_offline_orders_of_the_seller()
+        {
+            Park park = StorePark();
+            string seller = NewKey();
+            StoreOrder(park, seller, OrderType.Recharge, OrderPayWay.OnlineWxzf, 100, 100, 0, 1, Day.AddHours(9), "");
+            StoreOrder(park, seller, OrderType.Recharge, OrderPayWay.Cash, 50, 50, 0, 1, Day.AddHours(10), park.User);
+            InParams inParams = new InParams { ParkingID = park.PKID, StartTime = Day, EndTime = Day.AddDays(1), SellerID = seller, ReportType = Common.Entities.Enum.ReportType.ChargeStatistics };
+
+            Pagination page = StatisticsServices.Search_SellerRecharge(inParams, 50, 1);
+
+            Assert.Equal(2, page.Total);
+            Assert.Equal(new[] { 50m, 100m }, page.OrderList.Select(o => o.Amount));
+        }
+
+        [Fact]
         public void Visitor_added_is_paged_soft_deleted_and_its_visits_summed()
         {
             Park park = StorePark();

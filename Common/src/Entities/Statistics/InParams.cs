@@ -29,9 +29,9 @@ namespace Common.Entities.Statistics
         /// 车主姓名
         /// </summary>
         public string Owner { get; set; }
-        public int OnLineOffLine { get; set; }
-        public int ReleaseType { get; set; }
-        public int Status { get; set; }
+        public int OnLineOffLine { get; set; } = -1;
+        public int ReleaseType { get; set; } = -1;
+        public int Status { get; set; } = -1;
 
         /// <summary>
         /// 只查有未付金额的订单
