@@ -64,9 +64,8 @@ namespace ParkSettingManage.Controls.StatisticsSetting
                     ParkingID = ShareData.Parkinfo.PKID,
                      StartTime= this.dateStart,  EndTime= this.dateEnd
                 };
-                // Rejects any range whose start and end fall in different calendar years, because
-                // Statistics_Daily steps by month number alone. With the constructor defaults, a
-                // week that crosses the new year is therefore rejected.
+                // Rejects any range whose start and end fall in different calendar years. With the
+                // constructor defaults, a week that crosses the new year is therefore rejected.
                 if (inParams.EndTime.Year != inParams.StartTime.Year)
                 {
                     this.Dispatcher.BeginInvoke(new Action(() =>
@@ -112,11 +111,9 @@ namespace ParkSettingManage.Controls.StatisticsSetting
         {
 
             List<Statistics_Gather> lists = new List<Statistics_Gather>();
-            // Months are compared by number only, without the year, so this relies on DoBindData
-            // having rejected ranges that cross a year. The end month is inclusive: start month 3
-            // and end month 5 give three rows (3, 4, 5). A start month later than the end month
-            // gives an empty list.
-            for (DateTime start = stratTime; start.Month <= endTime.Month; start = start.AddMonths(1))
+            // Both dates are firsts of months and compared whole. The end month is inclusive: March
+            // to May gives three rows (3, 4, 5). A start later than the end gives an empty list.
+            for (DateTime start = stratTime; start <= endTime; start = start.AddMonths(1))
             {
                 Statistics_Gather gather = new Statistics_Gather();
                 DateTime reportSectionStartTime = start;
