@@ -357,7 +357,13 @@ namespace ParkSettingManage.Controls.StatisticsSetting
 
         private void Dgincar_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-
+            // The selected month's income report shows below the grid; with no row selected it is hidden.
+            var gather = dgincar.SelectedItem as Statistics_Gather;
+            monthDetailsView.Visibility = gather == null ? Visibility.Collapsed : Visibility.Visible;
+            if (gather != null)
+            {
+                monthDetailsView.InitData(gather);
+            }
         }
 
         #endregion
