@@ -33,6 +33,15 @@ namespace ParkSettingManage.Controls.VisitorSetting
 
             this.Loaded += VisitorManageControl_Loaded;
             dgModes.ItemsSource = _VisitorInfos;
+            myDataPager.OnPageChanged += myDataPager_OnPageChanged;
+        }
+
+        /// <summary>
+        /// 翻页时触发事件，加载当前页的数据
+        /// </summary>
+        void myDataPager_OnPageChanged(object sender, EventArgs e)
+        {
+            LoadData();
         }
 
         private void VisitorManageControl_Loaded(object sender, RoutedEventArgs e)
