@@ -349,7 +349,7 @@ namespace ParkSettingManage.Controls.RecordSetting
 
         private void btnCopyPlate_Click(object sender, RoutedEventArgs e)
         {
-
+            Clipboard.SetDataObject(this._CurrIorecord.PlateNumber);
         }
 
         private void Hyperlink_Click(object sender, RoutedEventArgs e)
