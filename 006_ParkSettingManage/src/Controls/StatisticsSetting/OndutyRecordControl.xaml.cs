@@ -152,7 +152,7 @@ namespace ParkSettingManage.Controls.StatisticsSetting
                 var statisticse = new ChangeShift
                 {
                     BoxID = onduty.BoxID,
-                    ParkingName = ShareData.Parkinfo.PKID,
+                    ParkingName = ShareData.Parkinfo.PKName,
                     StartWorkTime = onduty.StartWorkTime,
                     EndWorkTime = onduty.EndWorkTime,
                     ParkingID = ShareData.Parkinfo.PKID,
