@@ -109,7 +109,7 @@ CREATE TABLE IF NOT EXISTS BaseParkinfo (
   PlatformIP varchar(255) DEFAULT NULL,
   PlatformPort int DEFAULT 0,
   PlatformMqttPort int DEFAULT 0,
-  ImagePath varchar(255) DEFAULT NULL,
+  ImagePath varchar(255) DEFAULT '',
   PRIMARY KEY (ID),
   KEY IX_BaseParkinfo (PKID)
 ) ENGINE=InnoDB;

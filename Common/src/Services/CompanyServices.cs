@@ -106,7 +106,7 @@ namespace Common.Services
                     dbOperator.AddParameter("LastUpdateTime", DateTime.Now);
                     dbOperator.ExecuteNonQuery("insert into BaseCompany(CPID,CPName,HaveUpdate,LastUpdateTime,DataStatus) values(@CPID,@CPName,1,@LastUpdateTime,0)");
                     dbOperator.ExecuteNonQuery("insert into BaseVillage(VID,VName,CPID,HaveUpdate,LastUpdateTime,DataStatus) values(@VID,@VName,@CPID,1,@LastUpdateTime,0)");
-                    dbOperator.ExecuteNonQuery("insert into BaseParkinfo(PKID,PKName,VID,HaveUpdate,LastUpdateTime,DataStatus) values(@PKID,@VName,@VID,1,@LastUpdateTime,0)");
+                    dbOperator.ExecuteNonQuery("insert into BaseParkinfo(PKID,PKName,VID,ImagePath,HaveUpdate,LastUpdateTime,DataStatus) values(@PKID,@VName,@VID,'',1,@LastUpdateTime,0)");
                     SysUserServices.AddDefaultUser(dbOperator, cpid, userAccount, password, moduleFile);
                     dbOperator.CommitTransaction();
                 }
