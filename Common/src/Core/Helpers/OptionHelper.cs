@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Xml.Linq;
+using System.Xml.XPath;
 using MySql.Data.MySqlClient;
 
 namespace Common.Core.Helpers
@@ -33,21 +34,7 @@ namespace Common.Core.Helpers
                 {
                     if (_ConnectionString == null)
                     {
-                        _ConnectionString = "";
-                        try
-                        {
-                            if (File.Exists(ConfigFile))
-                            {
-                                XElement e = XDocument.Load(ConfigFile).Root.Element("MySql");
-                                if (e != null && e.Element("ConnectionString") != null)
-                                {
-                                    _ConnectionString = e.Element("ConnectionString").Value;
-                                }
-                            }
-                        }
-                        catch
-                        {
-                        }
+                        _ConnectionString = GetOption("MySql/ConnectionString", "");
                     }
                     return _ConnectionString;
                 }
@@ -85,7 +72,7 @@ namespace Common.Core.Helpers
         }
 
         /// <summary>
-        /// Option.config 中 Option/{name} 的值；文件或该项不存在时为 defaultValue。
+        /// Option.config 中 Option/{name} 的值（name 可为 MySql/ConnectionString 这样的路径）；文件或该项不存在时为 defaultValue。
         /// </summary>
         public static string GetOption(string name, string defaultValue)
         {
@@ -93,7 +80,7 @@ namespace Common.Core.Helpers
             {
                 try
                 {
-                    XElement e = File.Exists(ConfigFile) ? XDocument.Load(ConfigFile).Root.Element(name) : null;
+                    XElement e = File.Exists(ConfigFile) ? XDocument.Load(ConfigFile).Root.XPathSelectElement(name) : null;
                     if (e != null)
                     {
                         return e.Value;
