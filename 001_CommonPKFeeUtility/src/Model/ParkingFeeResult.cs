@@ -36,7 +36,7 @@ namespace Common.PKFeeUtility.Model
         {
             get
             {
-                return m_DayResults.Count <= 0 ? 0f : m_DayResults.Sum(d => d.CalcFee);
+                return m_DayResults == null || m_DayResults.Count <= 0 ? 0f : m_DayResults.Sum(d => d.CalcFee);
             }
         }
     }
