@@ -99,7 +99,14 @@ namespace Common.PKFeeUtility
                 Model.ParkingDuringInfo info = record.SubInfos.Where(si => si.Range.BeginTime <= dtFlag && si.Range.EndTime > dtFlag).OrderByDescending(si => si.Range.BeginTime).FirstOrDefault();
                 Model.ParkingDuringInfo infoNext = record.SubInfos.Where(si => si.Range.BeginTime > dtFlag).OrderBy(si => si.Range.BeginTime).FirstOrDefault();
 
-                // Assumes some record covers dtFlag. In a gap between records, info is null.
+                // In a gap between records, info is null: jump to the next record's start.
+                if (info == null)
+                {
+                    if (infoNext == null)
+                        break;
+                    nextDT = infoNext.Range.BeginTime;
+                    continue;
+                }
                 nextDT = info.Range.EndTime;
                 if (infoNext != null && infoNext.Range.BeginTime < info.Range.EndTime)
                     nextDT = infoNext.Range.BeginTime;
