@@ -193,9 +193,9 @@ namespace DBUpdataTool
                 (m_sqlTransaction.Connection.State != ConnectionState.Closed))
             {
                 m_sqlTransaction.Commit();
-                // m_sqlTransaction is not cleared, so a later Commit or RollBack sees the same
-                // finished transaction.
+                // m_sqlTransaction is cleared, so a later Commit or RollBack does nothing.
                 if (dispose) m_sqlTransaction.Dispose();
+                m_sqlTransaction = null;
             }
         }
 
@@ -224,6 +224,7 @@ namespace DBUpdataTool
             {
                 m_sqlTransaction.Rollback();
                 if (dispose) m_sqlTransaction.Dispose();
+                m_sqlTransaction = null;
             }
         }
         public MySqlConnection GetSqlConnection(string connectString, int timeOut)
@@ -592,10 +593,12 @@ namespace DBUpdataTool
         public int ExecuteNonQuery(MySqlCommand sqlCommand, Dictionary<string, object> paraList, bool dispose)
         {
             int result = -1;
+            bool succeeded = false;
             try
             {
                 CommnadParametersBuilder(sqlCommand, paraList);
                 result = sqlCommand.ExecuteNonQuery();
+                succeeded = true;
             }
             catch (MySqlException e)
             {
@@ -603,11 +606,12 @@ namespace DBUpdataTool
             }
             finally
             {
-                // dispose true commits the current transaction and closes the connection even when
-                // the command failed.
+                // dispose true commits the current transaction, or rolls it back when the command
+                // failed, and closes the connection.
                 if (dispose)
                 {
-                    Commit(true);
+                    if (succeeded) Commit(true);
+                    else RollBack(true);
                     Close();
                 }
                 // The command is always disposed, including one supplied by the caller.
