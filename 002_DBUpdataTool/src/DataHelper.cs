@@ -74,8 +74,9 @@ namespace DBUpdataTool
 
         public virtual void Open()
         {
-            // The connection is closed and reopened each time, so an open transaction on it is
-            // lost; BeginTrans relies on this to start fresh.
+            // An already open connection is kept as it is, so a pending transaction on it stays
+            // valid; otherwise the connection is closed and reopened.
+            if (DbCon.State == ConnectionState.Open) return;
             DbCon.ConnectionString = ConnectString;
             DbCon.Close();
             DbCon.Open();
@@ -84,11 +85,17 @@ namespace DBUpdataTool
         #region IDisposable 成员
         public virtual void Dispose()
         {
-            Close();
-            if (DbCon != null)
+            try
             {
-                DbCon.Dispose();
-                DbCon = null;
+                Close();
+            }
+            finally
+            {
+                if (DbCon != null)
+                {
+                    DbCon.Dispose();
+                    DbCon = null;
+                }
             }
         }
         public virtual void Close()
@@ -115,6 +122,7 @@ namespace DBUpdataTool
             }
             catch
             {
+                if (DbTrans != null && AutoCommit) throw;
             }
         }
         #endregion
