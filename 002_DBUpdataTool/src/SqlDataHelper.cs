@@ -116,13 +116,14 @@ namespace DBUpdataTool
         /// <param name="dispose">释放事务</param>
         public virtual void RollBack(bool dispose)
         {
-            // Does nothing when no transaction has begun. DbTrans keeps its reference after being
-            // disposed.
+            // Does nothing when no transaction has begun. DbTrans is cleared once the transaction
+            // has been rolled back.
             if (DbTrans != null)
             {
                 (DbTrans as MySqlTransaction).Rollback();
                 if (dispose)
                     DbTrans.Dispose();
+                DbTrans = null;
             }
         }
         #endregion
@@ -253,10 +254,12 @@ namespace DBUpdataTool
         public int ExecuteNonQuery(MySqlCommand sqlCommand, Dictionary<string, object> paraList, bool dispose)
         {
             int result = -1;
+            bool succeeded = false;
             try
             {
                 BuildCommnadParameters(sqlCommand, paraList);
                 result = sqlCommand.ExecuteNonQuery();
+                succeeded = true;
             }
             catch (MySqlException se)
             {
@@ -264,11 +267,14 @@ namespace DBUpdataTool
             }
             finally
             {
-                // With dispose true the helper commits and closes the connection even when the
-                // statement threw. With false the connection stays open for the caller.
+                // With dispose true the helper commits on success, rolls back when the statement
+                // threw, and closes the connection. With false the connection stays open for the caller.
                 if (dispose)
                 {
-                    Commit(true);
+                    if (succeeded)
+                        Commit(true);
+                    else
+                        RollBack(true);
                     Close();
                 }
 
