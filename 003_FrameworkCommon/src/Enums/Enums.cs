@@ -383,7 +383,7 @@ namespace Framework.Common.Enums
         /// 物业管理/卡片授权/卡片注销
         /// </summary>
         [Description("卡片注销")]
-        PropertyManage_GaveManage_CardLogout = 50402,
+        PropertyManage_GaveManage_CardLogout = 50403,
         /// <summary>
         /// 商家管理
         /// </summary>
