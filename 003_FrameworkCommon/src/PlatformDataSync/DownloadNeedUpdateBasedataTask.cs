@@ -31,6 +31,8 @@ namespace Framework.Common.PlatformDataSync
         /// </summary>
         private string ProxyNo = "";
         private bool IsRuning = false;
+        // 最近一次开通检查是否因异常而未得到结果
+        private bool _UploadCheckFailed = false;
 
         private int _TaskInterval = 600;
         // 任务线程
@@ -501,6 +503,7 @@ namespace Framework.Common.PlatformDataSync
         /// <returns></returns>
         public bool IsVillageCanUpload()
         {
+            _UploadCheckFailed = false;
             try
             {
                 PlatformGetData platformGetData = new PlatformGetData();
@@ -520,6 +523,7 @@ namespace Framework.Common.PlatformDataSync
             catch (Exception ex)
             {
                 logger.Error("下载信息异常" + ex.Message + "\r\n");
+                _UploadCheckFailed = true;
             }
             return false;
         }
@@ -530,8 +534,13 @@ namespace Framework.Common.PlatformDataSync
     /// </summary>
     private void DoTask()
         {
-            if (!IsVillageCanUpload())
+            while (_Thread == Thread.CurrentThread && !IsVillageCanUpload())
             {
+                if (_UploadCheckFailed)
+                {
+                    Thread.Sleep(1000 * _TaskInterval);
+                    continue;
+                }
                 // The notice is passed as errorMsg with progress 0, so listeners see it as an
                 // error state rather than as a progress message.
                 ProcessChanged("暂未开通平台管理功能", "", 0);
