@@ -128,8 +128,8 @@ namespace Framework.Common.PlatformDataSync
                 {
                     _MqttClient = new MqttClient(_IP, _Port, false, null, null, MqttSslProtocols.None);
                     string[] topicList = new string[] { ClientID };
-                    // Resubscription here uses QoS 0, whereas Start subscribes with QoS 1.
-                    byte[] qosLevelList = new byte[] { 0 };
+                    // Resubscription here uses QoS 1, the same as Start.
+                    byte[] qosLevelList = new byte[] { 1 };
 
                     // Removing before adding keeps exactly one handler per event on the client.
                     _MqttClient.MqttMsgPublishReceived -= messageReceive;
