@@ -427,8 +427,8 @@ namespace Framework.Common.PlatformDataSync
                                 // RecordID already in the cache is reported as uploaded without
                                 // inserting, so an order sent again within the window (for example
                                 // before the first insert is visible) is not stored twice. A new
-                                // RecordID is added to the cache here, before the insert runs, so
-                                // it stays cached even if the insert throws.
+                                // RecordID is added to the cache here, before the insert runs, and
+                                // is taken out again if the insert does not store it.
                                 if (IsRepeatOrder(model.RecordID))
                                 {
                                     // The repeat is still added to the result, so the caller sees
@@ -523,7 +523,20 @@ namespace Framework.Common.PlatformDataSync
                                 }
                                 dbo.AddParameter("CashMoney", model.CashMoney);
                                 dbo.AddParameter("FeeRuleID", model.FeeRuleID);
-                                if (dbo.ExecuteNonQuery(sql) > 0)
+                                bool inserted = false;
+                                try
+                                {
+                                    inserted = dbo.ExecuteNonQuery(sql) > 0;
+                                }
+                                finally
+                                {
+                                    if (!inserted)
+                                    {
+                                        DateTime cachedTime;
+                                        conOrderDic.TryRemove(model.RecordID, out cachedTime);
+                                    }
+                                }
+                                if (inserted)
                                 {
                                     result.Add(new UploadResult { RecordID = model.RecordID, ID = model.ID });
                                 }
@@ -591,10 +604,8 @@ namespace Framework.Common.PlatformDataSync
                     if (!result)
                     {
                         // TryRemove returning false means another caller removed or replaced the
-                        // key between enumeration and removal. This is turned into an exception,
-                        // which is logged and rethrown, so the whole UpdateParkOrder call fails
-                        // before any order is processed.
-                        throw new Exception(string.Format("移除订单{0}缓存失败,缓存总数据量：{1}", item.Key, conOrderDic.Count));
+                        // key between enumeration and removal. That entry is simply skipped.
+                        continue;
                     }
                 }
             }
