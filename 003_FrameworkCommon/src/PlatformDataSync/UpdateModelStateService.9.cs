@@ -33,11 +33,13 @@ namespace Framework.Common.PlatformDataSync
                         // gate has at most one row per gather hour. Only the first matching row is
                         // read. If duplicates already exist, only the one whose StatisticsGatherID
                         // comes back first is updated.
-                        var strSql = "select ID,StatisticsGatherID from Statistics_GatherGate where GateID=@GateID and GatherTime=@GatherTime ";
+                        var strSql = model.GatherTime == DateTime.MinValue
+                            ? "select ID,StatisticsGatherID from Statistics_GatherGate where GateID=@GateID and GatherTime is null "
+                            : "select ID,StatisticsGatherID from Statistics_GatherGate where GateID=@GateID and GatherTime=@GatherTime ";
 
                         dbAccess.ClearParameters();
                         dbAccess.AddParameter("GateID", model.GateID);
-                        dbAccess.AddParameter("GatherTime", model.GatherTime);
+                        dbAccess.AddParameter("GatherTime", model.GatherTime == DateTime.MinValue ? (object)DBNull.Value : model.GatherTime);
                         using (DbDataReader dataReader = dbAccess.ExecuteReader(strSql.ToString()))
                         {
                             if (dataReader.Read())
@@ -77,9 +79,8 @@ namespace Framework.Common.PlatformDataSync
                                 dbAccess.AddParameter("GateName", model.GateName);
                                 // DateTime.MinValue stands for "no time given" and is written as
                                 // SQL NULL. Many database date types cannot hold year 1. The
-                                // lookup above still binds the raw MinValue, though, so a record
-                                // without a time never matches an existing row and always takes
-                                // the insert path.
+                                // lookup above matches such a record against rows whose
+                                // GatherTime is NULL.
                                 if (model.GatherTime == DateTime.MinValue)
                                 {
                                     dbAccess.AddParameter("GatherTime", DBNull.Value);
