@@ -24,8 +24,8 @@ namespace Framework.Utils
         static string ConfigFileName = "UserConfig.xml";
 
         /// <summary>
-        /// Returns the file's text trimmed, or an empty string when the file is absent or any step
-        /// throws. Callers treat empty as "nothing saved yet".
+        /// Returns the file's text trimmed, an empty string when the file is absent, or null when
+        /// any step throws. Callers treat empty as "nothing saved yet".
         /// </summary>
         private static string ReadSettings()
         {
@@ -58,11 +58,11 @@ namespace Framework.Utils
             }
             catch
             {
-
+                str = null;
             }
             // Trim removes the line break that SaveSettings appends with WriteLine, and it turns a
             // whitespace-only file into the empty string.
-            return str.Trim();
+            return str == null ? null : str.Trim();
         }
 
         /// <summary>
@@ -101,6 +101,10 @@ namespace Framework.Utils
             try
             {
                 string content = ReadSettings();
+                if (content == null)
+                {
+                    return false;
+                }
                 // Covers both a missing file and one holding only whitespace, since ReadSettings
                 // trims.
                 if (string.IsNullOrEmpty(content))
