@@ -254,7 +254,7 @@ namespace ParkSettingManage.Controls
             string gateids = "";
             // Gate IDs are taken only when the gate list is shown, which happens for Venue car
             // types. Otherwise GateID is left empty.
-            if (this.spGate.Visibility == Visibility.Visible)
+            if (this.Dispatcher.Invoke(() => this.spGate.Visibility == Visibility.Visible))
             {
                 gateids = this._ParkGates.FindCollection(g => g.IsChecked).Join(",", g => g.GateID);
             }
