@@ -83,8 +83,9 @@ namespace ParkSettingManage.Controls
                     cbCarmodel.SelectedItem = _ParkCarModels.Find(c=>c.CarModelID==_model.CarModelID);
                     // If this selection changes the type to a fixed type whose ChangeAmount is
                     // false, the SelectionChanged handler replaces the EndDate loaded above with
-                    // the current time and disables the picker.
+                    // the current time and disables the picker, so the stored EndDate is put back.
                     cbCarType.SelectedItem = _ParkCarTypes.Find(c=>c.CarTypeID==_model.CarTypeID);
+                    dtNewdateEnd.Value = _model.EndDate;
                     txtAddress.Text = baseemployee.FamilyAddr;
                     txtAuthID.Text = baseemployee.CertifNo;
                     txtInOutTooltip.Text = _model.UserDisplay;
@@ -240,6 +241,12 @@ namespace ParkSettingManage.Controls
                 return;
             }            
 
+            if (!dtNewdateEnd.Value.HasValue)
+            {
+                Framework.Utils.Helpers.MessageHelper.Show("请选择有效期", Framework.Utils.Enums.MessageType.Warn, 5);
+                return;
+            }
+
             //修改授权
             if (_model != null)
             {                
@@ -329,8 +336,7 @@ namespace ParkSettingManage.Controls
             // either with a new GUID when it is null.
             var dept = cbdepts.SelectedItem as BaseDept;
 
-            // Requires the picker to hold a value. The constructor and the car-type handler always
-            // set one.
+            // Requires the picker to hold a value. btnSave_Click checks that it has one.
             model.EndDate = dtNewdateEnd.Value.Value;
             // BeginDate is reset to today on every save, including edits.
             model.BeginDate = DateTime.Now.Date;
@@ -457,6 +463,9 @@ namespace ParkSettingManage.Controls
             {
                 return;
             }
+
+            dtNewdateEnd.ToolTip = "";
+            dtNewdateEnd.IsEnabled = true;
 
             //固定车
             if (selectcartype.BaseTypeID == BaseCarType.FIX)
