@@ -71,14 +71,19 @@ namespace ParkSettingManage.Controls
         }
 
         /// <summary>
-        /// The name is the only field checked; numeric text boxes are converted as typed in
-        /// UpdateModel.
+        /// The name and the two confirm times are the only fields checked; numeric text boxes are
+        /// converted as typed in UpdateModel.
         /// </summary>
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
             if (txtCarTypeName.Text.IsEmpty())
             {
                 MessageHelper.Show("请输入名称", MessageType.Error, 5);
+                return;
+            }
+            if (dtConfirmStart.Value == null || dtConfirmEnd.Value == null)
+            {
+                MessageHelper.Show("请选择确认时间", MessageType.Error, 5);
                 return;
             }
             if (_model != null)
