@@ -55,9 +55,16 @@ namespace ParkSettingManage.Controls
                 this.cbBkType.SelectedItem = _Bktypes.Find(c => c.EnumValue == (int)model.ControllerType);
                 // Setting the device type raises SelectionChanged and resets port, user and
                 // password, so the stored values must be loaded after this line or they would be
-                // lost. If the stored type is not in the list, Find returns null and the combo box
-                // is left with no selection.
-                this.cbDeviceType.SelectedItem = _Devicetypes.Find(c => c.EnumValue == (int)model.DeviceType);
+                // lost. If the stored type is obsolete and not in the list, it is added so the
+                // combo box still has a selection.
+                var devType = _Devicetypes.Find(c => c.EnumValue == (int)model.DeviceType);
+                if (devType == null)
+                {
+                    devType = EnumHelper.GetEnumContextList(typeof(DeviceType)).Find(c => c.EnumValue == (int)model.DeviceType);
+                    if (devType != null)
+                        this._Devicetypes.Add(devType);
+                }
+                this.cbDeviceType.SelectedItem = devType;
                 // DisplayMode is stored as the combo box index, so the order of cbDisplayType
                 // items must stay fixed.
                 this.cbDisplayType.SelectedIndex = model.DisplayMode;
@@ -162,6 +169,7 @@ namespace ParkSettingManage.Controls
         {
             if (cbDeviceType.SelectedItem == null)
                 return;
+            this.txtIP.IsReadOnly = false;
             var t = (int)(this.cbDeviceType.SelectedItem as EnumContext).EnumValue;
             switch (t)
             {
@@ -271,9 +279,8 @@ namespace ParkSettingManage.Controls
                     this.txtPort.Text = "8000";
                     this.txtUser.Text = "admin";
                     this.txtPwd.Text = "admin";
-                    // This type fills in a fixed IP and locks the field. Nothing in this method
-                    // clears IsReadOnly again, so the IP stays read-only after switching to
-                    // another type.
+                    // This type fills in a fixed IP and locks the field until another type is
+                    // selected.
                     this.txtIP.Text = "203.0.113.10";
                     this.txtIP.IsReadOnly = true;
                     break;
