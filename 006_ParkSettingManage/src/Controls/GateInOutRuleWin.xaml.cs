@@ -92,6 +92,8 @@ namespace ParkSettingManage.Controls
 
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
+            List<ParkGateIOTime> oldRules = ParkGateServices.QueryGateIOTimeByRuleType(this._Model.GateID, 0);
+            oldRules.AddRange(ParkGateServices.QueryGateIOTimeByRuleType(this._Model.GateID, 1));
             ParkGateServices.DelIOTimeByRuleType(this._Model.GateID, 0);
             ParkGateServices.DelIOTimeByRuleType(this._Model.GateID, 1);
             List<ParkGateIOTime> timelist = new List<ParkGateIOTime>();
@@ -147,6 +149,7 @@ namespace ParkSettingManage.Controls
                 var suss = ParkGateServices.AddIOTime(timelist);
                 if (!suss)
                 {
+                    RestoreIOTime(oldRules);
                     MessageHelper.Show("设置通道规则失败",MessageType.Warning);
                     return;
                 }
@@ -156,12 +159,23 @@ namespace ParkSettingManage.Controls
                 var suss = ParkGateServices.AddIOTime(userCustomrule.ToList());
                 if (!suss)
                 {
+                    RestoreIOTime(oldRules);
                     MessageHelper.Show("设置通道规则失败", MessageType.Warning);
                     return;
                 }
             }
 
             this.DialogResult = true;
+        }
+
+        private void RestoreIOTime(List<ParkGateIOTime> oldRules)
+        {
+            ParkGateServices.DelIOTimeByRuleType(this._Model.GateID, 0);
+            ParkGateServices.DelIOTimeByRuleType(this._Model.GateID, 1);
+            if (oldRules.Count > 0)
+            {
+                ParkGateServices.AddIOTime(oldRules);
+            }
         }
 
         private void btnCancel_Click(object sender, RoutedEventArgs e)
