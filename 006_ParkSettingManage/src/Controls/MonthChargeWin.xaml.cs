@@ -233,6 +233,10 @@ namespace ParkSettingManage.Controls
                     pko = order;
                 }
             }
+            if (pko == null)
+            {
+                MessageHelper.Show("结算费用失败。" + msg, MessageType.Warning, 5);
+            }
             // Recompute after settling so the panel reflects what is still unpaid for this plate.
             LoadPlatenumberFee(_Model.PlateNo);
         }
