@@ -35,6 +35,11 @@ namespace ParkSettingManage.Controls
 
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
+            if (dtNewdateEnd.Value == null)
+            {
+                MessageHelper.Show("请选择续期截止日期", MessageType.Warning, 5);
+                return;
+            }
             // Batch renewal books no income, so the operator must confirm before any grant
             // changes.
             if (Framework.Utils.Helpers.MessageHelper.MessageYesNo(ShareData.MainWindow, "批量续期不入账,确认批量续期吗？") != System.Windows.MessageBoxResult.Yes)
@@ -42,8 +47,8 @@ namespace ParkSettingManage.Controls
                 return;
             }
             List<ParkGrant> parklist = new List<ParkGrant>();
-            // Each entry carries only the GID and the shared end date. Value.Value throws if no
-            // date has been picked.
+            // Each entry carries only the GID and the shared end date. A date has been picked
+            // at this point.
             foreach (string g in _GIDs)
             {
                 ParkGrant park = new ParkGrant();
