@@ -570,7 +570,11 @@ namespace ParkSettingManage.Controls.RecordSetting
             // search must have run first to set carType, carModel and currinGate. The page size is
             // the pager's record count and the page is 1, so all matching rows come back in one
             // page.
+            if (carType == null || carModel == null || currinGate == null)
+                return;
             var list = ParkEventServices.GetEventRecWhitPageTab(ShareData.Parkinfo.PKID, myDataPager.RecordCount, 1, carType.CarTypeID, carModel.CarModelID, "", currinGate.GateID, eventID, dateStart, dateEnd, -1, platenumber, ref pageCount);
+            if (list == null)
+                return;
 
             // This runs on the UI thread, so a large export blocks the screen while names and
             // operators are resolved.
@@ -690,6 +694,8 @@ namespace ParkSettingManage.Controls.RecordSetting
             }
             // Like the other full export, this uses the filters copied at the last hand search, so
             // currinGateHand must already be set.
+            if (currinGateHand == null)
+                return;
             var list = ParkEventServices.GetEventRecWhitPageTab(ShareData.Parkinfo.PKID, myhandDataPager.RecordCount, 1, "", "", "", currinGateHand.GateID, eventType, dateStartHand, dateEndHand, -1, platenumberHand, ref pageCount);
 
             foreach (var item in list)
