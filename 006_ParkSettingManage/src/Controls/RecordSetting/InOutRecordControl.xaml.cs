@@ -37,6 +37,7 @@ namespace ParkSettingManage.Controls.RecordSetting
         private int currentPage;//当前页码
 
         private string platenumber;//车牌号码
+        private Thread _bindThread;//当前查询线程
 
         #endregion
 
@@ -174,6 +175,7 @@ namespace ParkSettingManage.Controls.RecordSetting
             // because the worker thread cannot read WPF controls.
             var thread = new Thread(DoBindData);
             thread.IsBackground = true;
+            _bindThread = thread;
             thread.Start();
         }
 
@@ -183,6 +185,7 @@ namespace ParkSettingManage.Controls.RecordSetting
         /// </summary>
         private void DoBindData()
         {
+            var current = Thread.CurrentThread;
             var pageCount = 0;
             var error = "";
             string inGateId = "";
@@ -202,7 +205,7 @@ namespace ParkSettingManage.Controls.RecordSetting
                                                                                                       , dateStart, dateEnd, ref pageCount, ref error, recordType, stayday, ReleaseType, false);
              // Runs on the worker thread, so the pager and the bound collections may only be
              // touched through the Dispatcher.
-             Dispatcher.BeginInvoke(new Action(() => { myDataPager.RecordCount = pageCount; }));
+             Dispatcher.BeginInvoke(new Action(() => { if (_bindThread == current) myDataPager.RecordCount = pageCount; }));
             foreach (var item in ioRecords)
             {
                 // Any failure while filling names or fees is swallowed. The record is still added
@@ -269,14 +272,20 @@ namespace ParkSettingManage.Controls.RecordSetting
                 // wait overlay is still shown.
                 Dispatcher.BeginInvoke(new Action(() =>
                     {
-                        _IORecords.Add(item);
+                        if (_bindThread == current)
+                        {
+                            _IORecords.Add(item);
+                        }
                     }));
             }
             // Queued after all the adds, so the overlay hides only once every record has been
             // posted.
             Dispatcher.BeginInvoke(new Action(() =>
                                                   {
-                                                      logingwait.Visibility = Visibility.Collapsed;
+                                                      if (_bindThread == current)
+                                                      {
+                                                          logingwait.Visibility = Visibility.Collapsed;
+                                                      }
                                                   }));
         }
 
@@ -599,6 +608,11 @@ namespace ParkSettingManage.Controls.RecordSetting
 
         private void btnExportAllModifyPlate_Click(object sender, RoutedEventArgs e)
         {
+            if (currinGate == null)
+            {
+                MessageHelper.Show("请先查询", MessageType.Tip, 5);
+                return;
+            }
             var pageCount = 0;
             var error = "";
             string inGateId = "";
@@ -675,6 +689,9 @@ namespace ParkSettingManage.Controls.RecordSetting
                             item.DiscountAmount = order.DiscountAmount + item.DiscountAmount;
                             item.PayAmount = order.PayAmount + item.PayAmount;
                         }
+                        item.Money = ShareData.LoginUser.DisPlayFeeScale * item.Money;
+                        item.PayAmount = ShareData.LoginUser.DisPlayFeeScale * item.PayAmount;
+                        item.DiscountAmount = ShareData.LoginUser.DisPlayFeeScale * item.DiscountAmount;
                     }
                 }
                 catch
