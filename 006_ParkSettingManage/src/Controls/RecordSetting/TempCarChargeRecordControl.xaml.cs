@@ -54,6 +54,7 @@ namespace ParkSettingManage.Controls.RecordSetting
         Boolean IsDifforder = false;
         Boolean IsUnConfirmorder = false;
         String operatorid = "";
+        Thread bindThread;
 
         /// <summary>
         /// Filter values for the second tab, which lists unconfirmed, unpaid releases. Only the
@@ -66,6 +67,7 @@ namespace ParkSettingManage.Controls.RecordSetting
         string platenumberex;
         string boxidex;
         String operatoridex = "";
+        Thread bindThreadex;
         public TempCarChargeRecordControl()
         {
             InitializeComponent();
@@ -132,12 +134,17 @@ namespace ParkSettingManage.Controls.RecordSetting
         /// </summary>
         private void BindData()
         {
+            if (!datestart.Value.HasValue || !dateend.Value.HasValue)
+            {
+                MessageHelper.Show("请选择时间", MessageType.Hint, 5);
+                return;
+            }
             _ParkOrders.Clear();
             pageSize = myDataPager.PageSize;
             currentPage = myDataPager.CurrentPage;
             OnLineOffLine = cbOrderPayWay.SelectedIndex - 1;
-            // Value is nullable. If a date picker is cleared, .Value throws here, before the
-            // worker thread starts.
+            // Value is nullable. The check at the top of the method returns early when a date
+            // picker is cleared.
             dateStart = datestart.Value.Value;
             dateEnd = dateend.Value.Value;
             platenumber = txtlp.Text;
@@ -149,6 +156,7 @@ namespace ParkSettingManage.Controls.RecordSetting
             logingwait.Visibility = Visibility.Visible;
             Thread search = new Thread(DoBindData);
             search.IsBackground = true;
+            bindThread = search;
             search.Start();
         }
 
@@ -159,6 +167,7 @@ namespace ParkSettingManage.Controls.RecordSetting
         /// </summary>
         private void DoBindData()
         {
+            Thread self = Thread.CurrentThread;
             try
             {
                 InParams inp = new InParams
@@ -179,7 +188,7 @@ namespace ParkSettingManage.Controls.RecordSetting
                 // Returns only the requested page. Total is the full match count, and the pager
                 // uses it to work out how many pages there are.
                 var orderModel = Common.Services.Statistics.StatisticsServices.Search_TempPays(inp,pageSize, currentPage);
-                this.Dispatcher.BeginInvoke(new Action(() => { myDataPager.RecordCount = orderModel.Total; }));
+                this.Dispatcher.BeginInvoke(new Action(() => { if (bindThread != self) return; myDataPager.RecordCount = orderModel.Total; }));
                 
                 foreach (ParkOrder orderControl in orderModel.OrderList)
                 {
@@ -218,6 +227,7 @@ namespace ParkSettingManage.Controls.RecordSetting
                     // scaled values. For example, 10 with a scale of 0.01 shows as 0.1.
                     this.Dispatcher.BeginInvoke(new Action(() =>
                          {
+                             if (bindThread != self) return;
                              orderControl.Amount = orderControl.Amount * ShareData.LoginUser.DisPlayFeeScale;
                              orderControl.DiscountAmount = orderControl.DiscountAmount * ShareData.LoginUser.DisPlayFeeScale;
                              orderControl.UnPayAmount = orderControl.UnPayAmount * ShareData.LoginUser.DisPlayFeeScale;
@@ -229,6 +239,7 @@ namespace ParkSettingManage.Controls.RecordSetting
                 // page, so they need not equal the sum of the rows shown.
                 var amoutmodel = Common.Services.Statistics.StatisticsServices.Search_TempPayCount(inp);
                 this.Dispatcher.BeginInvoke(new Action(() => {
+                    if (bindThread != self) return;
                     txtAmount.Text = (amoutmodel.YS * ShareData.LoginUser.DisPlayFeeScale).ToString();
                     txtSSAmount.Text = (amoutmodel.SS * ShareData.LoginUser.DisPlayFeeScale).ToString();
                     txtUnpayAmount.Text = (amoutmodel.WS * ShareData.LoginUser.DisPlayFeeScale).ToString();
@@ -244,6 +255,7 @@ namespace ParkSettingManage.Controls.RecordSetting
             // fails.
             this.Dispatcher.BeginInvoke(new Action(() =>
             {
+                if (bindThread != self) return;
                 logingwait.Visibility = Visibility.Hidden;
             }));
         }
@@ -316,10 +328,11 @@ namespace ParkSettingManage.Controls.RecordSetting
             };
             var orderModel = Common.Services.Statistics.StatisticsServices.Search_TempPays(inp,myDataPager.RecordCount, 1);
 
-            // The amounts here are not multiplied by DisPlayFeeScale, and PayWayName is not filled
-            // in. The exported file therefore differs from the grid in those columns.
+            // The amounts here are not multiplied by DisPlayFeeScale, so the exported file differs
+            // from the grid in those columns.
             foreach (ParkOrder orderControl in orderModel.OrderList)
             {
+                orderControl.PayWayName = EnumHelper.GetDescription(orderControl.PayWay);
                 if (orderControl.ReleaseType == 0)
                 {
                     orderControl.StrReleaseType = "正常放行";
@@ -419,6 +432,10 @@ namespace ParkSettingManage.Controls.RecordSetting
                 ReportType = Common.Entities.Enum.ReportType.临时车缴费统计
             };
             var orderModel = Common.Services.Statistics.StatisticsServices.Search_TempPays(inp,myDataPagerex.RecordCount, 1);
+            foreach (ParkOrder orderControl in orderModel.OrderList)
+            {
+                orderControl.PayWayName = EnumHelper.GetDescription(orderControl.PayWay);
+            }
 
             System.Collections.Generic.Dictionary<string, string> dic = new Dictionary<string, string>();
             dic.Add("OrderNo", "订单编号");
@@ -453,11 +470,13 @@ namespace ParkSettingManage.Controls.RecordSetting
             logingwaitex.Visibility = Visibility.Visible;
             Thread search = new Thread(DoBindDataex);
             search.IsBackground = true;
+            bindThreadex = search;
             search.Start();
         }
 
         private void DoBindDataex()
         {
+            Thread self = Thread.CurrentThread;
             try
             {
                 // The filters are fixed: -1 means all channels and all release types, IsNoConfirm
@@ -479,7 +498,7 @@ namespace ParkSettingManage.Controls.RecordSetting
                     ReportType = Common.Entities.Enum.ReportType.临时车缴费统计
                 };
                 var orderModel = Common.Services.Statistics.StatisticsServices.Search_TempPays(inp,pageSizeex, currentPageex);
-                this.Dispatcher.BeginInvoke(new Action(() => { myDataPagerex.RecordCount = orderModel.Total; }));
+                this.Dispatcher.BeginInvoke(new Action(() => { if (bindThreadex != self) return; myDataPagerex.RecordCount = orderModel.Total; }));
 
                 foreach (ParkOrder orderControl in orderModel.OrderList)
                 {
@@ -488,6 +507,7 @@ namespace ParkSettingManage.Controls.RecordSetting
 
                     this.Dispatcher.BeginInvoke(new Action(() =>
                     {
+                        if (bindThreadex != self) return;
                         orderControl.Amount = orderControl.Amount * ShareData.LoginUser.DisPlayFeeScale;
                         orderControl.DiscountAmount = orderControl.DiscountAmount * ShareData.LoginUser.DisPlayFeeScale;
                         orderControl.UnPayAmount = orderControl.UnPayAmount * ShareData.LoginUser.DisPlayFeeScale;
@@ -499,6 +519,7 @@ namespace ParkSettingManage.Controls.RecordSetting
                 // are ignored.
                 var amoutmodel = Common.Services.Statistics.StatisticsServices.Search_TempPayCount(inp);
                 this.Dispatcher.BeginInvoke(new Action(() => {
+                    if (bindThreadex != self) return;
                     txtAmountex.Text = (amoutmodel.YS * ShareData.LoginUser.DisPlayFeeScale).ToString();
                     txtDiscountex.Text = (amoutmodel.ZK * ShareData.LoginUser.DisPlayFeeScale).ToString();
                 }));
@@ -509,6 +530,7 @@ namespace ParkSettingManage.Controls.RecordSetting
             }
             this.Dispatcher.BeginInvoke(new Action(() =>
             {
+                if (bindThreadex != self) return;
                 logingwaitex.Visibility = Visibility.Hidden;
             }));
         }
