@@ -241,7 +241,7 @@ namespace ParkSettingManage.Controls.RecordSetting
                 DiffAmount = IsDifforder,
                 OutOperator = operatorid,
                 ReleaseType = releaseType,
-                ReportType = ReportType.临时车缴费
+                ReportType = ReportType.储值车缴费
             };
             // Asking for page 1 with a page size equal to the total count fetches every matching
             // record in one call. RecordCount comes from the last search, so it is 0 if no search
@@ -265,7 +265,11 @@ namespace ParkSettingManage.Controls.RecordSetting
                 {
                     item.StrReleaseType = "异常放行";
                 }
-
+                //应缴金额/已缴金额按显示比例换算
+                item.Amount = item.Amount * ShareData.LoginUser.DisPlayFeeScale;
+                item.DiscountAmount = item.DiscountAmount * ShareData.LoginUser.DisPlayFeeScale;
+                item.UnPayAmount = item.UnPayAmount * ShareData.LoginUser.DisPlayFeeScale;
+                item.PayAmount = item.PayAmount * ShareData.LoginUser.DisPlayFeeScale;
             }
             // Keys are ParkOrder property names and values are the Excel column titles. Order of
             // insertion sets column order.
