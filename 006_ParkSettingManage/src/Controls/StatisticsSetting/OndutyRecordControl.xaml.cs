@@ -362,8 +362,9 @@ namespace ParkSettingManage.Controls.StatisticsSetting
                 // The box name comes from the combo box list, which holds every box from
                 // ShareData.Boxs.
                 statisticse.BoxName = this._ParkBoxs.Find(b => b.BoxID == boxid).BoxName;
-                //计算储值卡现金收款=现金-临时车现金
-                statisticse.StordCard_CashAmount = statisticse.Cash_Amount - statisticse.Temp_Amount;
+                //计算储值卡现金收款=现金-临时车现金-月卡延期现金
+                statisticse.StordCard_CashAmount = statisticse.Cash_Amount - statisticse.Temp_Amount -
+                                                   statisticse.MonthCardExtend_Amount;
                 //小数点后几位统一转换
                 statisticse.CashDiscount_Amount = statisticse.CashDiscount_Amount *
                                                   ShareData.LoginUser.DisPlayFeeScale;
