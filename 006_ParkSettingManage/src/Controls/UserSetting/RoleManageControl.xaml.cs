@@ -169,10 +169,12 @@ namespace ParkSettingManage.Controls.UserSetting
             {
                 return;
             }
-            // Clearing starts from the first top-level node only, so checks under any other
-            // top-level node stay set from the previously selected role. An empty tree makes index
-            // 0 throw.
-            DoSetChecked(_SysRoleAuthorizeTree[0], false);
+            // Clearing runs over every top-level node, so no check from the previously selected
+            // role stays set.
+            foreach (var root in _SysRoleAuthorizeTree)
+            {
+                DoSetChecked(root, false);
+            }
 
             SysRoles role = lbRoles.SelectedItem as SysRoles;
 
@@ -285,10 +287,13 @@ namespace ParkSettingManage.Controls.UserSetting
             {
 
                 var nodes = new List<SysRoleAuthorize>();
-                // Only the subtree under the first top-level node is collected, and only along
+                // The subtree under every top-level node is collected, but only along
                 // checked paths: an unchecked node hides its whole subtree even if descendants are
                 // checked.
-                nodes = GetSelectModel(_SysRoleAuthorizeTree[0]);
+                foreach (var root in _SysRoleAuthorizeTree)
+                {
+                    nodes.AddRange(GetSelectModel(root));
+                }
 
                 //如果没有选择任何权限
                 if (nodes.Count == 0)
