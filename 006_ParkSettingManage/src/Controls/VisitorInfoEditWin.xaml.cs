@@ -69,8 +69,8 @@ namespace ParkSettingManage.Controls
 
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
-            // Checks run in order plate, visitor number, name, and stop at the first empty one, so
-            // only one message shows.
+            // Checks run in order plate, visitor number, name, dates, and stop at the first empty
+            // one, so only one message shows.
             if (txtPlateNo.Text.IsEmpty())
             {
                 MessageHelper.Show("请输入车牌号码");
@@ -84,6 +84,11 @@ namespace ParkSettingManage.Controls
             if (txtVisitorName.Text.IsEmpty())
             {
                 MessageHelper.Show("请输入访客姓名");
+                return;
+            }
+            if (!datestart.Value.HasValue || !dateend.Value.HasValue)
+            {
+                MessageHelper.Show("请选择开始时间和结束时间");
                 return;
             }
 
