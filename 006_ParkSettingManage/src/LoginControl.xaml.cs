@@ -473,6 +473,8 @@ namespace ParkSettingManage
                             MessageHelper.Show("创建数据库失败");
                             loadingWait.Visibility = Visibility.Collapsed;
                         }), null);
+                        sdr.Close();
+                        return false;
                     }
 
                     MySqlConnectionStringBuilder mSqlBulider = MySqlStringHelper.GetConnectBuilder(IP, DataBase, UserName, Password, Port);
