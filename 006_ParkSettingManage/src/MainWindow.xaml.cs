@@ -219,6 +219,11 @@ namespace ParkSettingManage
             catch (Exception ex)
             {
                 LogerHelper.Loger.Error("AutoBackupData:", ex);
+                string dt = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                IsolatedStorageHelper.LastBackUpDataBaseTime = dt;
+                ShareData.LastBackUpDataBaseTime = dt;
+                IsRunBackuping = false;
+                spBackup.Visibility = System.Windows.Visibility.Collapsed;
             }
         }
         /// <summary>
