@@ -186,8 +186,18 @@ namespace ParkSettingManage.Task
         {
             IsDownLoading = true;
             string localFile = Path.Combine(AppDomain.CurrentDomain.SetupInformation.ApplicationBase, "tempAppupdate");
-            DownloadFile(DownLoadUrl, (localFile));
+            int result = DownloadFile(DownLoadUrl, (localFile));
             IsDownLoading = false;
+            if (result != 0)
+                ShowDownloadFailed();
+        }
+
+        private void ShowDownloadFailed()
+        {
+            ShareData.MainWindow.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                MessageHelper.Show("下载更新失败", MessageType.Warning);
+            }));
         }
 
         int DownloadFile(string url, string localfile)
@@ -253,6 +263,12 @@ namespace ParkSettingManage.Task
                     if (localLength > 0)
                         myRequest.AddRange((int)localLength);
                     myResponse = (HttpWebResponse)myRequest.GetResponse();
+                    if (localLength > 0 && myResponse.StatusCode != HttpStatusCode.PartialContent)
+                    {
+                        localFstream.SetLength(0);
+                        localFstream.Seek(0, System.IO.SeekOrigin.Begin);
+                        localLength = 0;
+                    }
 
                     using (Stream ns = myResponse.GetResponseStream())
                     {
