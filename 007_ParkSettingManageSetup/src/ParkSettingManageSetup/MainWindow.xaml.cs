@@ -65,13 +65,18 @@ namespace ParkSettingManageSetup
             }
             if (ParkingProcess != null)
             {
-                var parent = Directory.GetParent(ParkingProcess.MainModule.FileName);
-                if (parent != null)
+                try
                 {
-                    // This goes up two levels because DoSetup appends "ParkingSettingLite". For
-                    // example, D:\Apps\ParkingSettingLite\ParkSettingManage.exe fills in D:\Apps.
-                    txtSetupPath.Text = parent.Parent.FullName;
+                    var parent = Directory.GetParent(ParkingProcess.MainModule.FileName);
+                    if (parent != null)
+                    {
+                        // This goes up two levels because DoSetup appends "ParkingSettingLite". For
+                        // example, D:\Apps\ParkingSettingLite\ParkSettingManage.exe fills in D:\Apps.
+                        txtSetupPath.Text = parent.Parent.FullName;
+                    }
                 }
+                catch
+                { }
             }
         }
         /// <summary>
@@ -263,19 +268,19 @@ namespace ParkSettingManageSetup
                     {
                         iscontin = false;
                         MessageBox.Show("安装失败:" + ex.Message, "异常");
-                        // This leaves only the loop. Autostart, database and shortcut steps below
-                        // still run, and iscontin only picks the final message.
+                        // This leaves the loop. iscontin then skips the autostart, database and
+                        // shortcut steps below and picks the final message.
                         break;
                     }
                 }
 
 
             }
-            if (isCreateQuickStart)
+            if (iscontin && isCreateQuickStart)
             {
                 CreateQuickStart(System.IO.Path.Combine(DirPath, Rootfilename));
             }
-            if (IsSetupMysqlDb)
+            if (iscontin && IsSetupMysqlDb)
             {
                 //进行系统服务异常修复
                 WindowsRepair();
@@ -306,7 +311,7 @@ namespace ParkSettingManageSetup
                     RunBat(batPath);
                 }
             }
-            if (isCreateShoutcut)
+            if (iscontin && isCreateShoutcut)
             {
                 var desktopFolder = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
                 CreateShoutcut(System.IO.Path.Combine(DirPath, Rootfilename), desktopFolder);
