@@ -171,8 +171,12 @@ namespace ParkSettingManage.Controls.RecordSetting
                 AdminID = operatorid
             };
             // Requests a single page as large as the last known total, so all matching rows come
-            // back in one call; amounts here are not scaled by DisPlayFeeScale.
+            // back in one call; the amounts are scaled by DisPlayFeeScale as in the grid.
             var pageList = Common.Services.Statistics.StatisticsServices.Search_CardRecharge(inparams, myDataPager.RecordCount, 1);
+            foreach (var order in pageList.OrderList)
+            {
+                order.Amount = order.Amount * ParkSetting.Common.ShareData.LoginUser.DisPlayFeeScale;
+            }
             // Keys are ParkOrder property names, values are the column headers; insertion order
             // sets the column order of the sheet.
             Dictionary<string, string> dict = new Dictionary<string, string>();

@@ -169,8 +169,12 @@ namespace ParkSettingManage.Controls.RecordSetting
                 AdminID = operatorid
             };
             // Page size equals the last reported total, fetching every matching row in one page;
-            // these amounts are left unscaled.
+            // the amounts are scaled as in the grid.
             var pageList = Common.Services.Statistics.StatisticsServices.Search_CardExtension(inparams, myDataPager.RecordCount, 1);
+            foreach (var order in pageList.OrderList)
+            {
+                order.Amount = order.Amount * ParkSetting.Common.ShareData.LoginUser.DisPlayFeeScale;
+            }
             // Dictionary order gives the sheet's column order; keys must match ParkOrder property
             // names exactly, as in OldUserulDate.
             Dictionary<string, string> dict = new Dictionary<string, string>();

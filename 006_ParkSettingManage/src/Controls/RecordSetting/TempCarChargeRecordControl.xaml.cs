@@ -328,11 +328,14 @@ namespace ParkSettingManage.Controls.RecordSetting
             };
             var orderModel = Common.Services.Statistics.StatisticsServices.Search_TempPays(inp,myDataPager.RecordCount, 1);
 
-            // The amounts here are not multiplied by DisPlayFeeScale, so the exported file differs
-            // from the grid in those columns.
+            // The amounts are multiplied by DisPlayFeeScale, as in the grid.
             foreach (ParkOrder orderControl in orderModel.OrderList)
             {
                 orderControl.PayWayName = EnumHelper.GetDescription(orderControl.PayWay);
+                orderControl.Amount = orderControl.Amount * ShareData.LoginUser.DisPlayFeeScale;
+                orderControl.DiscountAmount = orderControl.DiscountAmount * ShareData.LoginUser.DisPlayFeeScale;
+                orderControl.UnPayAmount = orderControl.UnPayAmount * ShareData.LoginUser.DisPlayFeeScale;
+                orderControl.PayAmount = orderControl.PayAmount * ShareData.LoginUser.DisPlayFeeScale;
                 if (orderControl.ReleaseType == 0)
                 {
                     orderControl.StrReleaseType = "正常放行";
@@ -435,6 +438,8 @@ namespace ParkSettingManage.Controls.RecordSetting
             foreach (ParkOrder orderControl in orderModel.OrderList)
             {
                 orderControl.PayWayName = EnumHelper.GetDescription(orderControl.PayWay);
+                orderControl.Amount = orderControl.Amount * ShareData.LoginUser.DisPlayFeeScale;
+                orderControl.DiscountAmount = orderControl.DiscountAmount * ShareData.LoginUser.DisPlayFeeScale;
             }
 
             System.Collections.Generic.Dictionary<string, string> dic = new Dictionary<string, string>();
