@@ -38,9 +38,12 @@ namespace DBUpdataTool
                     }
                 }
             }
-            catch { }
-            // Returns an empty string when the file is missing or cannot be read.
-            return str.Trim();
+            catch
+            {
+                str = null;
+            }
+            // Returns an empty string when the file is missing, or null when it cannot be read.
+            return str == null ? null : str.Trim();
         }
         /// <summary>
         ///  保存设置
@@ -71,6 +74,10 @@ namespace DBUpdataTool
             try
             {
                 string str = ReadSettings();
+                if (str == null)
+                {
+                    return false;
+                }
                 if (string.IsNullOrEmpty(str))
                 {
                     xDocument = new XDocument(new XElement("Option"));
