@@ -93,6 +93,9 @@ namespace BackEnd.Tests
             Assert.Equal(new[] { 6f, 6f }, result.DayResults.Select(d => d.CalcFee));
             Assert.Equal(new[] { 4f, 4f }, result.DayResults[1].AreaResults.Select(a => a.CalcFee));
             Assert.Equal(new[] { 4f, 5f, 20f }, result.DayResults[0].AreaResults[0].DuringResults.Select(r => r.CalcFee));
+
+            // The hour between leaving A and entering B is not charged: A 10:00-11:00 is 2, B 12:00-13:00 is 2.
+            Assert.Equal(4f, Calc(ParkingFeeCalcDayFirst.Current, Rule(), Stay(("A", At(14, 10), At(14, 11)), ("B", At(14, 12), At(14, 13)))).CalcFee);
         }
 
         [Fact]
