@@ -137,6 +137,13 @@ namespace BackEnd.Tests
             Assert.Equal(recordId, row[0]);
             Assert.Equal(90, Convert.ToInt32(row[1]));
             Assert.Equal(3, Convert.ToInt32(row[2]));
+
+            // A gate summary without a gather time is stored with a NULL time; sent again, it
+            // updates that row.
+            string gateId = NewKey();
+            service.UpdateGatherGate(new List<Statistics_GatherGate> { new Statistics_GatherGate { GateID = gateId, StatisticsGatherID = NewKey(), Entrance_Count = 1 } });
+            service.UpdateGatherGate(new List<Statistics_GatherGate> { new Statistics_GatherGate { GateID = gateId, StatisticsGatherID = NewKey(), Entrance_Count = 4 } });
+            Assert.Equal(4, Convert.ToInt32(Query("select Entrance_Count from Statistics_GatherGate where GateID=@p0", gateId).Single()[0]));
         }
 
         [Fact]
