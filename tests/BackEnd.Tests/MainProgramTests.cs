@@ -159,15 +159,24 @@ namespace BackEnd.Tests
             }) { IsBackground = true }.Start();
 
             string landed = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "tempAppupdate.exe");
-            File.Delete(landed);
-            new ParkSettingManage.Task.CheckAPPUpdateTask().StartUpdate(prefix + "ParkSettingManageSetup.exe");
-            for (int i = 0; i < 100 && !File.Exists(landed); i++)
+            // The second run resumes a download broken off after 1000 bytes; this server ignores
+            // the range and sends the whole package again.
+            foreach (int leftover in new[] { 0, 1000 })
             {
-                Thread.Sleep(100);
+                File.Delete(landed);
+                if (leftover > 0)
+                {
+                    File.WriteAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "tempAppupdate.downloading"), package.Take(leftover).ToArray());
+                }
+                new ParkSettingManage.Task.CheckAPPUpdateTask().StartUpdate(prefix + "ParkSettingManageSetup.exe");
+                for (int i = 0; i < 100 && !File.Exists(landed); i++)
+                {
+                    Thread.Sleep(100);
+                }
+
+                Assert.Equal(package, File.ReadAllBytes(landed));
             }
             server.Close();
-
-            Assert.Equal(package, File.ReadAllBytes(landed));
             File.Delete(landed);
         }
     }
