@@ -107,17 +107,17 @@ namespace ParkSettingManage.Windows
 
                 // Clamped because MouseMove can report positions outside the board while the
                 // button is held.
-                double saturation = x / width;
+                double hueFraction = x / width;
+                hueFraction = Math.Min(1, Math.Max(0, hueFraction));
+                double saturation = 1 - y / height;
                 saturation = Math.Min(1, Math.Max(0, saturation));
-                double lightness = 1 - y / height;
-                lightness = Math.Min(1, Math.Max(0, lightness));
 
-                Picker.SetValue(Canvas.LeftProperty, saturation * width);
-                Picker.SetValue(Canvas.TopProperty, (1 - lightness) * height);
+                Picker.SetValue(Canvas.LeftProperty, hueFraction * width);
+                Picker.SetValue(Canvas.TopProperty, (1 - saturation) * height);
                 // X picks the hue, e.g. x at half the width gives hue 179.5, while Y sets
                 // saturation stored in slot 1.
-                _tempHsl[0] = saturation * 359;
-                _tempHsl[1] =lightness;
+                _tempHsl[0] = hueFraction * 359;
+                _tempHsl[1] =saturation;
                 showColor(_tempHsl);
 
             }
