@@ -255,9 +255,9 @@ namespace ParkSettingManage.Controls
 
             // Queries run off the UI thread so the control stays responsive. IsBackground lets the
             // process exit while a load is still running.
-            Thread _thTransRecordSync = new Thread(new ThreadStart(DoLoadData));
-            _thTransRecordSync.IsBackground = true;
-            _thTransRecordSync.Start();    
+            Thread loadThread = new Thread(new ThreadStart(DoLoadData));
+            loadThread.IsBackground = true;
+            loadThread.Start();    
         }
 
         /// <summary>
@@ -471,18 +471,18 @@ namespace ParkSettingManage.Controls
                 this.Dispatcher.Invoke(new Action(() =>
                 {
                     EnterTypeChartSeries[0].Values.Clear();
-                    if (dic.ContainsKey(3))
+                    if (dic.ContainsKey((int)BaseCarType.Temp))
                     {
-                        EnterTypeChartSeries[0].Values.Add(new ObservableValue(dic[3]));
+                        EnterTypeChartSeries[0].Values.Add(new ObservableValue(dic[(int)BaseCarType.Temp]));
                     }
                     else
                     {
                         EnterTypeChartSeries[0].Values.Add(new ObservableValue(0));
                     }
                     EnterTypeChartSeries[1].Values.Clear();
-                    if (dic.ContainsKey(2))
+                    if (dic.ContainsKey((int)BaseCarType.MonthlyCar))
                     {
-                        EnterTypeChartSeries[1].Values.Add(new ObservableValue(dic[2]));
+                        EnterTypeChartSeries[1].Values.Add(new ObservableValue(dic[(int)BaseCarType.MonthlyCar]));
                     }
                     else
                     {
@@ -490,9 +490,9 @@ namespace ParkSettingManage.Controls
                     }
 
                     EnterTypeChartSeries[2].Values.Clear();
-                    if (dic.ContainsKey(0))
+                    if (dic.ContainsKey((int)BaseCarType.Venue))
                     {
-                        EnterTypeChartSeries[2].Values.Add(new ObservableValue(dic[0]));
+                        EnterTypeChartSeries[2].Values.Add(new ObservableValue(dic[(int)BaseCarType.Venue]));
                     }
                     else
                     {
@@ -500,9 +500,9 @@ namespace ParkSettingManage.Controls
                     }
 
                     EnterTypeChartSeries[3].Values.Clear();
-                    if (dic.ContainsKey(1))
+                    if (dic.ContainsKey((int)BaseCarType.ValuePark))
                     {
-                        EnterTypeChartSeries[3].Values.Add(new ObservableValue(dic[1]));
+                        EnterTypeChartSeries[3].Values.Add(new ObservableValue(dic[(int)BaseCarType.ValuePark]));
                     }
                     else
                     {
@@ -599,47 +599,47 @@ namespace ParkSettingManage.Controls
 
             // Counts every order in the range, whatever its status, while the amount below uses
             // only Status 1.
-            int ornmodel = _ListParkOrder.Count();
+            int orderCount = _ListParkOrder.Count();
 
             this.Dispatcher.BeginInvoke(new Action(() =>
             {
-                ldTodayChargeCount.Value = ornmodel.ToString();
+                ldTodayChargeCount.Value = orderCount.ToString();
             }));
 
-            decimal decmodel = _ListParkOrder.Where(a => a.Status == 1).Sum(a => a.PayAmount);
+            decimal paidAmount = _ListParkOrder.Where(a => a.Status == 1).Sum(a => a.PayAmount);
             this.Dispatcher.BeginInvoke(new Action(() =>
             {
                 // Scaled, then formatted to two decimals. For example, 1234.5 at scale 1 shows as
                 // "1234.50".
-                ldTodayChargeAmount.Value = (decmodel * ShareData.LoginUser.DisPlayFeeScale).ToString("f2");
+                ldTodayChargeAmount.Value = (paidAmount * ShareData.LoginUser.DisPlayFeeScale).ToString("f2");
             }));
 
             // BaseTypeID 3 is counted as temp car, matching key 3 in the enter type pie.
             string tempenter =
-                _EnterParkIORecords.Count(a => a.BaseTypeID == 3).ToString();
+                _EnterParkIORecords.Count(a => a.BaseTypeID == (int)BaseCarType.Temp).ToString();
 
             this.Dispatcher.BeginInvoke(new Action(() =>
             {
-                ldTempCarEnter.Value = tempenter.ToString();
+                ldTempCarEnter.Value = tempenter;
             }));
 
-            string monthenter = _EnterParkIORecords.Count(a => a.BaseTypeID == 2).ToString();
+            string monthenter = _EnterParkIORecords.Count(a => a.BaseTypeID == (int)BaseCarType.MonthlyCar).ToString();
             this.Dispatcher.BeginInvoke(new Action(() =>
             {
-                ldMonthCarEnter.Value = monthenter.ToString();
+                ldMonthCarEnter.Value = monthenter;
             }));
 
-            string vipenter = _EnterParkIORecords.Count(a => a.BaseTypeID == 0).ToString();
+            string vipenter = _EnterParkIORecords.Count(a => a.BaseTypeID == (int)BaseCarType.Venue).ToString();
             this.Dispatcher.BeginInvoke(new Action(() =>
             {
-                ldVipCarEnter.Value = vipenter.ToString();
+                ldVipCarEnter.Value = vipenter;
             }));
 
 
-            string valueenter = _EnterParkIORecords.Count(a => a.BaseTypeID == 1).ToString();
+            string valueenter = _EnterParkIORecords.Count(a => a.BaseTypeID == (int)BaseCarType.ValuePark).ToString();
             this.Dispatcher.BeginInvoke(new Action(() =>
             {
-                ldValueEnter.Value = valueenter.ToString();
+                ldValueEnter.Value = valueenter;
             }));
         }
 
