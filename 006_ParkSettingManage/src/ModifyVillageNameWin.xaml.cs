@@ -76,8 +76,7 @@ namespace ParkSettingManage
             wc.Headers.Add(HttpRequestHeader.ContentType, "application/x-www-form-urlencoded");
             var bytes = Encoding.UTF8.GetBytes(data);
             var btRes = wc.UploadData(url, "POST", bytes);
-            var strRes = Encoding.UTF8.GetString(btRes);
-            return strRes;
+            return Encoding.UTF8.GetString(btRes);
         }
         #region 修改小区名称
         private void btnclose_Click(object sender, System.Windows.RoutedEventArgs e)

@@ -170,7 +170,7 @@ namespace ParkSettingManage.Controls
             if (cbDeviceType.SelectedItem == null)
                 return;
             this.txtIP.IsReadOnly = false;
-            var t = (int)(this.cbDeviceType.SelectedItem as EnumContext).EnumValue;
+            var t = (this.cbDeviceType.SelectedItem as EnumContext).EnumValue;
             switch (t)
             {
                 case 0:
@@ -382,7 +382,7 @@ namespace ParkSettingManage.Controls
                 MessageHelper.Show("请选择相机类型", Framework.Utils.Enums.MessageType.Error, 5);
                 return;
             }
-            var t = (int)(this.cbDeviceType.SelectedItem as EnumContext).EnumValue;
+            var t = (this.cbDeviceType.SelectedItem as EnumContext).EnumValue;
             // Only types 7, 2 and 3 have a setup tool.
             if (t!=7 && t!=2 && t!=3)
             {

@@ -87,7 +87,7 @@ namespace ParkSettingManage.Task
                 Loger.Info("获取更新文件:" + content);
                 XDocument doc = XDocument.Parse(content);
                 var pkRoot = doc.Root.Element("ParkingSetting");
-                string downloadUrl = pkRoot.Attribute("DownloadUrl").Value.ToString();
+                string downloadUrl = pkRoot.Attribute("DownloadUrl").Value;
                 this.StartUpdate(downloadUrl);
             }
             catch (Exception ex)
@@ -117,7 +117,7 @@ namespace ParkSettingManage.Task
                 AppUpdateInfo info = new AppUpdateInfo();
                 XDocument doc = XDocument.Parse(content);
                 var pkRoot = doc.Root.Element("ParkingSetting");
-                WaitUpdateVersion = pkRoot.Attribute("Version").Value.ToString().ToInt();
+                WaitUpdateVersion = pkRoot.Attribute("Version").Value.ToInt();
                 if (WaitUpdateVersion <= UpdateVersion)
                 {
                     if (!IsSilentChecked)
@@ -140,14 +140,14 @@ namespace ParkSettingManage.Task
                     }
                     return;
                 }
-                info.Version = pkRoot.Attribute("AppVersion").Value.ToString();
-                info.ForceUpdate = pkRoot.Attribute("ForceUpdate").Value.ToString().ToBoolean();
-                info.Updatetime = pkRoot.Attribute("UpdateTime").Value.ToString();
-                info.DownloadUrl = pkRoot.Attribute("DownloadUrl").Value.ToString();
+                info.Version = pkRoot.Attribute("AppVersion").Value;
+                info.ForceUpdate = pkRoot.Attribute("ForceUpdate").Value.ToBoolean();
+                info.Updatetime = pkRoot.Attribute("UpdateTime").Value;
+                info.DownloadUrl = pkRoot.Attribute("DownloadUrl").Value;
 
                 foreach (var node in pkRoot.Elements("UpdateDetail"))
                 {
-                    info.UpdateDetails.Add(node.Attribute("Content").Value.ToString());
+                    info.UpdateDetails.Add(node.Attribute("Content").Value);
                 }
                 ShareData.MainWindow.Dispatcher.BeginInvoke(new Action(() =>
                 {
