@@ -46,7 +46,7 @@ namespace Common.Entities.ExpressExtend
             {
                 Freetime = Seconds(carTypeRule.FreeTime),
                 HighestFee = Fee(carTypeRule.MaxFee),
-                CrossDayBorrow = (int)carTypeRule.CrossUnitDayFillTime == 1,
+                CrossDayBorrow = carTypeRule.CrossUnitDayFillTime == YesOrNo.Yes,
                 CrossDayCalcMode = (EnumParkingFeeDuringCalcMode)(int)carTypeRule.CrossUnitDayRule,
                 CrossAreaCalcMode = (EnumParkingFeeDuringCalcMode)(int)carTypeRule.CrossRegionalRule
             };
@@ -54,7 +54,7 @@ namespace Common.Entities.ExpressExtend
             {
                 Freetime = Seconds(areaFeeRule.FreeTime),
                 HighestFee = Fee(areaFeeRule.MaxFee),
-                CrossDuringBorrow = (int)areaFeeRule.CrossTimePeriodFillTime == 1,
+                CrossDuringBorrow = areaFeeRule.CrossTimePeriodFillTime == YesOrNo.Yes,
                 CrossPhaseRegionalCalcMode = (EnumParkingFeeDuringCalcMode)(int)areaFeeRule.CrossPhaseRegionalRule
             };
             foreach (ParkFeeRuleEXTimePeriod period in areaFeeRule.TimeReriods)

@@ -16,13 +16,6 @@ namespace Common.Services.Park
 
         private const string GrantColumns = "GID,PKID,BeginDate,EndDate,CarTypeID,CarModelID,PKLot,PlateID,AreaIDS,GateID,PKLotNum,DeptID,UserDisplay";
 
-        // The orders that renewals and top-ups book (ParkOrder): OrderType.MonthCardExtend (2) and
-        // OrderType.StoredRecharge (4), paid OrderPayWay.Cash (1), from OrderSource.CSManualv2 (1).
-        private const int OrderTypeMonthCardExtend = 2;
-        private const int OrderTypeStoredRecharge = 4;
-        private const int PayWayCash = 1;
-        private const int OrderSourceManual = 1;
-
         /// <summary>
         /// 保存车主、车牌与授权（新的添加，已有的修改），一并写入；授权归于该车牌，没有编号（GID）时生成一个
         /// </summary>
@@ -171,9 +164,9 @@ namespace Common.Services.Park
                     RecordID = GuidGenerator.GetGuidString(),
                     OrderNo = GuidGenerator.GetGuidString(),
                     TagID = gid,
-                    OrderType = monthNum > 0 ? OrderTypeMonthCardExtend : OrderTypeStoredRecharge,
-                    PayWay = PayWayCash,
-                    OrderSource = OrderSourceManual,
+                    OrderType = monthNum > 0 ? OrderType.MonthCardExtend : OrderType.StoredRecharge,
+                    PayWay = OrderPayWay.Cash,
+                    OrderSource = OrderSource.CSManualv2,
                     Amount = amount,
                     PayAmount = amount,
                     Status = 1,
