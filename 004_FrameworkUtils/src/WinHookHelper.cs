@@ -8,17 +8,17 @@ namespace Framework.Utils
     /// </summary>
     public class WinHookHelper
     {
-        public const string Dirpath = @"SDK\\WinLockDll.dll";
+        public const string DllPath = @"SDK\\WinLockDll.dll";
 
-        [DllImport(Dirpath, EntryPoint = "CtrlAltDel_Enable_Disable", CallingConvention = CallingConvention.StdCall)]
+        [DllImport(DllPath, EntryPoint = "CtrlAltDel_Enable_Disable", CallingConvention = CallingConvention.StdCall)]
 
         public static extern int CtrlAltDel_Enable_Disable(bool bEnableDisable);
 
-        [DllImport(Dirpath, EntryPoint = "AltTab1_Enable_Disable", CallingConvention = CallingConvention.StdCall)]
+        [DllImport(DllPath, EntryPoint = "AltTab1_Enable_Disable", CallingConvention = CallingConvention.StdCall)]
 
         public static extern int AltTab1_Enable_Disable(bool bEnableDisable);
 
-        [DllImport(Dirpath, EntryPoint = "AltTab2_Enable_Disable", CallingConvention = CallingConvention.StdCall)]
+        [DllImport(DllPath, EntryPoint = "AltTab2_Enable_Disable", CallingConvention = CallingConvention.StdCall)]
 
         public static extern int AltTab2_Enable_Disable(System.IntPtr handle, bool bEnableDisable);
 

@@ -43,13 +43,13 @@ namespace Framework.Common.JLSDK
         {
             // The request TimeStamp is whole seconds from DateTimeToUnixTime, computed from local
             // Now.
-            int unxi = DateTimeToUnixTime(DateTime.Now);
+            int unixTime = DateTimeToUnixTime(DateTime.Now);
             JLRequestModel _MsetTime = new JLRequestModel()
             {
                 Name = "timeSynchronizationRequest",
                 ChannelNo = 255,
                 Session = session,
-                TimeStamp = unxi,
+                TimeStamp = unixTime,
                 Data = new JLSyncTime()
                 {
                     TimeMode = 1,//时间模式0-使用本地时间；1-设备时间，默认为0；
@@ -69,13 +69,13 @@ namespace Framework.Common.JLSDK
         /// <returns></returns>
         public string Mdelete(string session,string personid)
         {
-            int unxi = DateTimeToUnixTime(DateTime.Now);
+            int unixTime = DateTimeToUnixTime(DateTime.Now);
             JLRequestModel _Mdelete = new JLRequestModel()
             {
                 Name = "personListRequest",
                 ChannelNo = 255,
                 Session = session,
-                TimeStamp = unxi,
+                TimeStamp = unixTime,
                 Data= new JLDeletePerson()
                 {
                     Action= "deletePerson",
@@ -112,13 +112,13 @@ namespace Framework.Common.JLSDK
             // This replaces any extension the caller set with an empty one, and it mutates the
             // caller's object.
             user.PersonExtension = new JLPersonExtension();
-            int unxi = DateTimeToUnixTime(DateTime.Now);
-            JLRequestModel _Mdelete = new JLRequestModel()
+            int unixTime = DateTimeToUnixTime(DateTime.Now);
+            JLRequestModel _Mcreate = new JLRequestModel()
             {
                 Name = "personListRequest",
                 ChannelNo = 255,
                 Session = session,
-                TimeStamp = unxi,
+                TimeStamp = unixTime,
                 Data = new JLRequestData()
                 {
                     Action = "addPerson",
@@ -127,7 +127,7 @@ namespace Framework.Common.JLSDK
             },
             };
             string url = "http://" + _IP + ":" + _Port;
-            string data = JsonHelper.GetJsonString(_Mdelete);
+            string data = JsonHelper.GetJsonString(_Mcreate);
             return PostData(url, data);
         }
         /// <summary>

@@ -1220,9 +1220,9 @@ namespace Framework.Common.PlatformDataSync
                 // pending. When no branch matches, nothing is stored locally and this call still
                 // sends an empty id list.
                 string postparam = "biz_content=" + JsonHelper.GetJsonString(ids);
-                string uprl = string.Format("{0}/api{1}/updateStatusByIds", IP, typeof(T).Name);
+                string updateUrl = string.Format("{0}/api{1}/updateStatusByIds", IP, typeof(T).Name);
 
-                string results = PostData(uprl, postparam);
+                string results = PostData(updateUrl, postparam);
                 PlatformResultModel resultModels = JsonHelper.GetJson<PlatformResultModel>(results);
                 // A failed confirmation happens after the local store has already been updated.
                 // The same records will be listed again next cycle and written a second time, so
