@@ -305,7 +305,7 @@ namespace DBUpdataTool
 
                 // Any other socket error counts as unreachable; exceptions of other types are not
                 // caught and propagate.
-                if (e.ErrorCode == 10056 && e.SocketErrorCode == SocketError.IsConnected)
+                if (e.ErrorCode == (int)SocketError.IsConnected && e.SocketErrorCode == SocketError.IsConnected)
                 {
                     return true;
                 }
@@ -382,15 +382,15 @@ namespace DBUpdataTool
                 MySqlCommandBuilder myCommandBuilder = new MySqlCommandBuilder(dataAdapter);
 
                 MySqlCommand myCommand = (MySqlCommand)myCommandBuilder.GetDeleteCommand(true);
-                myCommand.Transaction = (MySqlTransaction)dataAdapter.SelectCommand.Transaction;
+                myCommand.Transaction = dataAdapter.SelectCommand.Transaction;
                 dataAdapter.DeleteCommand = myCommand;
 
                 myCommand = (MySqlCommand)myCommandBuilder.GetUpdateCommand(true);
-                myCommand.Transaction = (MySqlTransaction)dataAdapter.SelectCommand.Transaction;
+                myCommand.Transaction = dataAdapter.SelectCommand.Transaction;
                 dataAdapter.UpdateCommand = myCommand;
 
                 myCommand = (MySqlCommand)myCommandBuilder.GetInsertCommand(true);
-                myCommand.Transaction = (MySqlTransaction)dataAdapter.SelectCommand.Transaction;
+                myCommand.Transaction = dataAdapter.SelectCommand.Transaction;
                 dataAdapter.InsertCommand = myCommand;
             }
         }
@@ -656,7 +656,7 @@ namespace DBUpdataTool
                     if (val != null && val.GetType() == typeof(byte[]))
                     {
                         MySqlParameter p = sqlCommand.Parameters.Add(kvp.Key, MySqlDbType.Binary);
-                        p.Value = (byte[])(kvp.Value);
+                        p.Value = val;
                     }
                     else
                     {

@@ -226,7 +226,7 @@ namespace DBUpdataTool
                     if (value != null && value.GetType() == typeof(Byte[]))
                     {
                         MySqlParameter sqlpara = sqlCommand.Parameters.Add(keyValue.Key, MySqlDbType.Binary);
-                        sqlpara.Value = (Byte[])keyValue.Value;
+                        sqlpara.Value = value;
                     }
                     else
                     {
@@ -348,7 +348,7 @@ namespace DBUpdataTool
         /// <returns></returns>
         public int ExecuteNonQuery(MySqlCommand command, string sqlText, CommandType cmdType, bool keepOld)
         {
-            return base.ExecuteNonQuery(command as DbCommand, sqlText, cmdType, keepOld);
+            return base.ExecuteNonQuery(command, sqlText, cmdType, keepOld);
         }
         /// <summary>
         /// 执行已知的语句
@@ -490,7 +490,7 @@ namespace DBUpdataTool
         /// <returns>DataTable</returns>
         public DataTable GetDataTable(MySqlDataAdapter da)
         {
-            return base.GetDataTable(da as DbDataAdapter);
+            return base.GetDataTable(da);
         }
         /// <summary>
         /// 通过Data Adapter取得DataTable
@@ -565,7 +565,7 @@ namespace DBUpdataTool
         /// <returns>DataSet</returns>
         public DataSet GetDataSet(MySqlDataAdapter da)
         {
-            return base.GetDataSet(da as DbDataAdapter);
+            return base.GetDataSet(da);
         }
         /// <summary>
         /// 获取DataSet，提供给DbHelper调用

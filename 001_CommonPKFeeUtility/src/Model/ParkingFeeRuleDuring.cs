@@ -39,15 +39,15 @@ namespace Common.PKFeeUtility.Model
         {
             get
             {
-                int duration = 24 * 60 * 60;
+                int duration = ParkingConst.DAYSECENDS;
                 if (Direct > 0)
                     duration = Convert.ToInt32((DuringEnd - DuringBegin).TotalSeconds);
                 else if (Direct < 0)
                 {
                     // Example: begin 22:00 and end 06:00 gives 16h, so the band lasts 24h-16h = 8h
                     // = 28800s.
-                    duration = Convert.ToInt32((DuringBegin - DuringEnd).TotalSeconds) % (24 * 60 * 60);
-                    duration = 24 * 60 * 60 - duration;
+                    duration = Convert.ToInt32((DuringBegin - DuringEnd).TotalSeconds) % (ParkingConst.DAYSECENDS);
+                    duration = ParkingConst.DAYSECENDS - duration;
                 }
                 return duration;
             }
