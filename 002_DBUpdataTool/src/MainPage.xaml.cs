@@ -193,7 +193,7 @@ namespace DBUpdataTool
                 }
 
                 _XDocument = XDocument.Load(xmlName);
-                XElement xEtt = null;
+                XElement root = null;
                 if (_XDocument == null || _XDocument.Root == null)
                 {
                     _XDocument = new XDocument();
@@ -202,37 +202,37 @@ namespace DBUpdataTool
                 }
                 else
                 {
-                    xEtt = _XDocument.Root;
+                    root = _XDocument.Root;
                 }
 
-                foreach (XElement tname in xEtt.Elements("SqlContent"))
+                foreach (XElement contentElement in root.Elements("SqlContent"))
                 {
-                    SqlContent ht = new SqlContent();
+                    SqlContent content = new SqlContent();
                     // A missing attribute throws here. The error is shown, and scripts read before
                     // it stay in the list and still run.
-                    ht.Name = tname.Attribute("Name").Value;
-                    ht.Remark = tname.Attribute("Remark").Value;
-                    ht.Date = tname.Attribute("Date").Value;
-                    ht.UserName = tname.Attribute("UserName").Value;
+                    content.Name = contentElement.Attribute("Name").Value;
+                    content.Remark = contentElement.Attribute("Remark").Value;
+                    content.Date = contentElement.Attribute("Date").Value;
+                    content.UserName = contentElement.Attribute("UserName").Value;
 
                     int version = 0;
                     // A non-integer Version or Index becomes 0.
-                    int.TryParse(tname.Attribute("Version").Value, out version);
-                    ht.Version = version;
+                    int.TryParse(contentElement.Attribute("Version").Value, out version);
+                    content.Version = version;
 
                     // Statements run in file order; Index is not used to sort them here.
-                    foreach (XElement tname2 in tname.Elements("SqlItem"))
+                    foreach (XElement itemElement in contentElement.Elements("SqlItem"))
                     {
                         SqlItem item = new SqlItem();
                         int index = 0;
-                        int.TryParse(tname2.Attribute("Index").Value, out index);
+                        int.TryParse(itemElement.Attribute("Index").Value, out index);
 
                         item.Index = index;
-                        item.Content = tname2.Attribute("Content").Value;
+                        item.Content = itemElement.Attribute("Content").Value;
 
-                        ht.SqlItems.Add(item);
+                        content.SqlItems.Add(item);
                     }
-                    _SqlContentes.Add(ht);
+                    _SqlContentes.Add(content);
                 }
             }
             catch (Exception ex)

@@ -26,20 +26,20 @@ namespace BackEnd.Tests
         private static List<string> Upgrade(string xmlName)
         {
             List<string> results = new List<string>();
-            foreach (XElement tname in XDocument.Load(xmlName).Root.Elements("SqlContent"))
+            foreach (XElement contentElement in XDocument.Load(xmlName).Root.Elements("SqlContent"))
             {
-                SqlContent ht = new SqlContent();
-                ht.Name = tname.Attribute("Name").Value;
-                ht.Remark = tname.Attribute("Remark").Value;
-                ht.Date = tname.Attribute("Date").Value;
-                ht.UserName = tname.Attribute("UserName").Value;
-                ht.Version = int.Parse(tname.Attribute("Version").Value);
-                foreach (XElement tname2 in tname.Elements("SqlItem"))
+                SqlContent content = new SqlContent();
+                content.Name = contentElement.Attribute("Name").Value;
+                content.Remark = contentElement.Attribute("Remark").Value;
+                content.Date = contentElement.Attribute("Date").Value;
+                content.UserName = contentElement.Attribute("UserName").Value;
+                content.Version = int.Parse(contentElement.Attribute("Version").Value);
+                foreach (XElement itemElement in contentElement.Elements("SqlItem"))
                 {
-                    ht.SqlItems.Add(new SqlItem { Index = int.Parse(tname2.Attribute("Index").Value), Content = tname2.Attribute("Content").Value });
+                    content.SqlItems.Add(new SqlItem { Index = int.Parse(itemElement.Attribute("Index").Value), Content = itemElement.Attribute("Content").Value });
                 }
 
-                foreach (SqlItem item in ht.SqlItems)
+                foreach (SqlItem item in content.SqlItems)
                 {
                     string errorMsg = "";
                     using (SqlDataHelper sqldata = new SqlDataHelper(IsolatedStorageHelper.ConnectionString))
