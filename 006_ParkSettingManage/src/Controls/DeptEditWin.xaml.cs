@@ -19,26 +19,26 @@ namespace ParkSettingManage.Controls
         /// Holds the department passed in for editing; after a successful add it holds the new
         /// department, so the caller can read it once the dialog closes.
         /// </summary>
-        public BaseDept _Area = null;
-        BaseDept _ParentArea = null;
+        public BaseDept _Dept = null;
+        BaseDept _ParentDept = null;
         /// <summary>
-        /// With no area the dialog adds a new department; with an area it edits that object in
+        /// With no dept the dialog adds a new department; with a dept it edits that object in
         /// place. The parent only fills the read-only parent field and sets MasterID on save.
         /// </summary>
-        public DeptEditWin(BaseDept area = null, BaseDept parentArea = null)
+        public DeptEditWin(BaseDept dept = null, BaseDept parentDept = null)
         {
             InitializeComponent();
-            _Area = area;
-            _ParentArea = parentArea;
-            if (parentArea != null)
+            _Dept = dept;
+            _ParentDept = parentDept;
+            if (parentDept != null)
             {
-                txtSjName.Text = parentArea.DeptName;
+                txtSjName.Text = parentDept.DeptName;
             }
-            if (area != null)
+            if (dept != null)
             {
-                txtAreaName.Text = area.DeptName;
-                txtAreaNo.Text = area.DeptNo;
-                txtRemark.Text = area.Remark;
+                txtAreaName.Text = dept.DeptName;
+                txtAreaNo.Text = dept.DeptNo;
+                txtRemark.Text = dept.Remark;
             }
         }
         private void btnSave_Click(object sender, RoutedEventArgs e)
@@ -55,19 +55,19 @@ namespace ParkSettingManage.Controls
                 MessageHelper.Show("请输入部门编号", MessageType.Error);
                 return;
             }
-            if (_Area != null)
+            if (_Dept != null)
             {
-                _Area.DeptNo = txtAreaNo.Text;
-                _Area.DeptName = txtAreaName.Text;
-                _Area.Remark = txtRemark.Text;
+                _Dept.DeptNo = txtAreaNo.Text;
+                _Dept.DeptName = txtAreaName.Text;
+                _Dept.Remark = txtRemark.Text;
                 // The park identifier is stamped on every save, so an edited department takes the
                 // current park's CPID.
-                _Area.CPID = ShareData.Parkinfo.Village.CPID;
-                if (_ParentArea != null)
+                _Dept.CPID = ShareData.Parkinfo.Village.CPID;
+                if (_ParentDept != null)
                 {
-                    _Area.MasterID = _ParentArea.DeptID;
+                    _Dept.MasterID = _ParentDept.DeptID;
                 }
-                if (!BaseDeptServices.Update(_Area))
+                if (!BaseDeptServices.Update(_Dept))
                 {
                     MessageHelper.Show("修改失败", MessageType.Error);
                     return;
@@ -75,25 +75,25 @@ namespace ParkSettingManage.Controls
             }
             else
             {
-                BaseDept area = new BaseDept();
-                area.DeptNo = txtAreaNo.Text;
-                area.DeptName = txtAreaName.Text;
-                area.Remark = txtRemark.Text;
-                area.CPID = ShareData.Parkinfo.Village.CPID;
-                if (_ParentArea != null)
+                BaseDept dept = new BaseDept();
+                dept.DeptNo = txtAreaNo.Text;
+                dept.DeptName = txtAreaName.Text;
+                dept.Remark = txtRemark.Text;
+                dept.CPID = ShareData.Parkinfo.Village.CPID;
+                if (_ParentDept != null)
                 {
-                    area.MasterID = _ParentArea.DeptID;
+                    dept.MasterID = _ParentDept.DeptID;
                     // The new child joins the parent's Depts before the service call, so a failed
                     // add still leaves it in the parent's list.
-                    _ParentArea.Depts.Add(area);
+                    _ParentDept.Depts.Add(dept);
                 }
-                if (!BaseDeptServices.Add(area))
+                if (!BaseDeptServices.Add(dept))
                 {
                     MessageHelper.Show("添加失败", MessageType.Error);
                     return;
                 }
                 // Exposes the created department to the caller only after the add succeeds.
-                _Area = area;
+                _Dept = dept;
             }
             // Setting DialogResult closes the dialog; ShowDialog returns true only on this path.
             DialogResult = true;

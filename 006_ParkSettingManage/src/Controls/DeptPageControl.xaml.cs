@@ -60,11 +60,11 @@ namespace ParkSettingManage.Controls
                     // A child already went into the parent's Depts inside the dialog, so here only
                     // its Parent link is set, which delete uses to find the list to remove it
                     // from.
-                    win._Area.Parent = selectArea;                    
+                    win._Dept.Parent = selectArea;                    
                 }
                 else
                 {
-                    _BaseDepts.Add(win._Area);
+                    _BaseDepts.Add(win._Dept);
                 }
             }
         }
