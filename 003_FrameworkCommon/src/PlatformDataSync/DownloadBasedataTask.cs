@@ -408,312 +408,312 @@ namespace Framework.Common.PlatformDataSync
             UpdateModelStateService uMSS = new UpdateModelStateService();
             if (typeof(T) == typeof(ParkDevice))
             {
-                List<ParkDevice> lpd = new List<ParkDevice>();
+                List<ParkDevice> models = new List<ParkDevice>();
                 foreach (T m in listmodel)
                 {
                     // The cast through object is needed because C# does not allow a direct cast
                     // from an unconstrained T to a concrete class. It cannot fail here, since
                     // typeof(T) was just compared.
-                    lpd.Add((ParkDevice)((object)m));
+                    models.Add((ParkDevice)((object)m));
                 }
-                uMSS.UpdateParkDevice(lpd);
+                uMSS.UpdateParkDevice(models);
             }
             else if (typeof(T) == typeof(BaseCompany))
             {
-                List<BaseCompany> lpd = new List<BaseCompany>();
+                List<BaseCompany> models = new List<BaseCompany>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((BaseCompany)((object)m));
+                    models.Add((BaseCompany)((object)m));
                 }
-                uMSS.UpdateBaseCompany(lpd);
+                uMSS.UpdateBaseCompany(models);
             }
             else if (typeof(T) == typeof(BaseEmployee))
             {
-                List<BaseEmployee> lpd = new List<BaseEmployee>();
+                List<BaseEmployee> models = new List<BaseEmployee>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((BaseEmployee)((object)m));
+                    models.Add((BaseEmployee)((object)m));
                 }
-                uMSS.UpdateBaseEmployee(lpd);
+                uMSS.UpdateBaseEmployee(models);
             }
             else if (typeof(T) == typeof(BaseParkinfo))
             {
-                List<BaseParkinfo> lpd = new List<BaseParkinfo>();
+                List<BaseParkinfo> models = new List<BaseParkinfo>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((BaseParkinfo)((object)m));
+                    models.Add((BaseParkinfo)((object)m));
                 }
-                uMSS.UpdateBaseParkinfo(lpd);
+                uMSS.UpdateBaseParkinfo(models);
             }
             else if (typeof(T) == typeof(BasePassRemark))
             {
-                List<BasePassRemark> lpd = new List<BasePassRemark>();
+                List<BasePassRemark> models = new List<BasePassRemark>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((BasePassRemark)((object)m));
+                    models.Add((BasePassRemark)((object)m));
                 }
-                uMSS.UpdateBasePassRemark(lpd);
+                uMSS.UpdateBasePassRemark(models);
             }
             else if (typeof(T) == typeof(BaseVillage))
             {
-                List<BaseVillage> lpd = new List<BaseVillage>();
+                List<BaseVillage> models = new List<BaseVillage>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((BaseVillage)((object)m));
+                    models.Add((BaseVillage)((object)m));
                 }
-                uMSS.UpdateBaseVillage(lpd);
+                uMSS.UpdateBaseVillage(models);
             }
             else if (typeof(T) == typeof(EmployeePlate))
             {
-                List<EmployeePlate> lpd = new List<EmployeePlate>();
+                List<EmployeePlate> models = new List<EmployeePlate>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((EmployeePlate)((object)m));
+                    models.Add((EmployeePlate)((object)m));
                 }
-                uMSS.UpdateEmployeePlate(lpd);
+                uMSS.UpdateEmployeePlate(models);
             }
             else if (typeof(T) == typeof(ParkArea))
             {
-                List<ParkArea> lpd = new List<ParkArea>();
+                List<ParkArea> models = new List<ParkArea>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((ParkArea)((object)m));
+                    models.Add((ParkArea)((object)m));
                 }
-                uMSS.UpdateParkArea(lpd);
+                uMSS.UpdateParkArea(models);
             }
             else if (typeof(T) == typeof(ParkBlacklist))
             {
-                List<ParkBlacklist> lpd = new List<ParkBlacklist>();
+                List<ParkBlacklist> models = new List<ParkBlacklist>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((ParkBlacklist)((object)m));
+                    models.Add((ParkBlacklist)((object)m));
                 }
-                uMSS.UpdateParkBlacklist(lpd);
+                uMSS.UpdateParkBlacklist(models);
             }
             else if (typeof(T) == typeof(ParkBox))
             {
-                List<ParkBox> lpd = new List<ParkBox>();
+                List<ParkBox> models = new List<ParkBox>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((ParkBox)((object)m));
+                    models.Add((ParkBox)((object)m));
                 }
-                uMSS.UpdateParkBox(lpd);
+                uMSS.UpdateParkBox(models);
             }
             else if (typeof(T) == typeof(ParkCardSuspendPlan))
             {
-                List<ParkCardSuspendPlan> lpd = new List<ParkCardSuspendPlan>();
+                List<ParkCardSuspendPlan> models = new List<ParkCardSuspendPlan>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((ParkCardSuspendPlan)((object)m));
+                    models.Add((ParkCardSuspendPlan)((object)m));
                 }
-                uMSS.UpdateParkCardSuspendPlan(lpd);
+                uMSS.UpdateParkCardSuspendPlan(models);
             }
             else if (typeof(T) == typeof(ParkCarModel))
             {
-                List<ParkCarModel> lpd = new List<ParkCarModel>();
+                List<ParkCarModel> models = new List<ParkCarModel>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((ParkCarModel)((object)m));
+                    models.Add((ParkCarModel)((object)m));
                 }
-                uMSS.UpdateParkCarModel(lpd);
+                uMSS.UpdateParkCarModel(models);
             }
             else if (typeof(T) == typeof(ParkCarType))
             {
-                List<ParkCarType> lpd = new List<ParkCarType>();
+                List<ParkCarType> models = new List<ParkCarType>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((ParkCarType)((object)m));
+                    models.Add((ParkCarType)((object)m));
                 }
-                uMSS.UpdateParkCarType(lpd);
+                uMSS.UpdateParkCarType(models);
             }
             else if (typeof(T) == typeof(ParkDeviceParam))
             {
-                List<ParkDeviceParam> lpd = new List<ParkDeviceParam>();
+                List<ParkDeviceParam> models = new List<ParkDeviceParam>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((ParkDeviceParam)((object)m));
+                    models.Add((ParkDeviceParam)((object)m));
                 }
-                uMSS.UpdateParkDeviceParam(lpd);
+                uMSS.UpdateParkDeviceParam(models);
             }
             else if (typeof(T) == typeof(ParkFeeRule))
             {
-                List<ParkFeeRule> lpd = new List<ParkFeeRule>();
+                List<ParkFeeRule> models = new List<ParkFeeRule>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((ParkFeeRule)((object)m));
+                    models.Add((ParkFeeRule)((object)m));
                 }
-                uMSS.UpdateParkFeeRule(lpd);
+                uMSS.UpdateParkFeeRule(models);
             }
             else if (typeof(T) == typeof(ParkFeeRuleDetail))
             {
-                List<ParkFeeRuleDetail> lpd = new List<ParkFeeRuleDetail>();
+                List<ParkFeeRuleDetail> models = new List<ParkFeeRuleDetail>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((ParkFeeRuleDetail)((object)m));
+                    models.Add((ParkFeeRuleDetail)((object)m));
                 }
-                uMSS.UpdateParkFeeRuleDetail(lpd);
+                uMSS.UpdateParkFeeRuleDetail(models);
             }
             else if (typeof(T) == typeof(ParkGate))
             {
-                List<ParkGate> lpd = new List<ParkGate>();
+                List<ParkGate> models = new List<ParkGate>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((ParkGate)((object)m));
+                    models.Add((ParkGate)((object)m));
                 }
-                uMSS.UpdateParkGate(lpd);
+                uMSS.UpdateParkGate(models);
             }
             else if (typeof(T) == typeof(ParkGrant))
             {
-                List<ParkGrant> lpd = new List<ParkGrant>();
+                List<ParkGrant> models = new List<ParkGrant>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((ParkGrant)((object)m));
+                    models.Add((ParkGrant)((object)m));
                 }
-                uMSS.UpdateParkGrant(lpd);
+                uMSS.UpdateParkGrant(models);
             }
             else if (typeof(T) == typeof(ParkSeller))
             {
-                List<ParkSeller> lpd = new List<ParkSeller>();
+                List<ParkSeller> models = new List<ParkSeller>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((ParkSeller)((object)m));
+                    models.Add((ParkSeller)((object)m));
                 }
-                uMSS.UpdateParkSeller(lpd);
+                uMSS.UpdateParkSeller(models);
             }
             else if (typeof(T) == typeof(SysRoleAuthorize))
             {
-                List<SysRoleAuthorize> lpd = new List<SysRoleAuthorize>();
+                List<SysRoleAuthorize> models = new List<SysRoleAuthorize>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((SysRoleAuthorize)((object)m));
+                    models.Add((SysRoleAuthorize)((object)m));
                 }
-                uMSS.UpdateSysRoleAuthorize(lpd);
+                uMSS.UpdateSysRoleAuthorize(models);
             }
             else if (typeof(T) == typeof(SysRoles))
             {
-                List<SysRoles> lpd = new List<SysRoles>();
+                List<SysRoles> models = new List<SysRoles>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((SysRoles)((object)m));
+                    models.Add((SysRoles)((object)m));
                 }
-                uMSS.UpdateSysRoles(lpd);
+                uMSS.UpdateSysRoles(models);
             }
             else if (typeof(T) == typeof(SysScope))
             {
-                List<SysScope> lpd = new List<SysScope>();
+                List<SysScope> models = new List<SysScope>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((SysScope)((object)m));
+                    models.Add((SysScope)((object)m));
                 }
-                uMSS.UpdateSysScope(lpd);
+                uMSS.UpdateSysScope(models);
             }
             else if (typeof(T) == typeof(SysScopeAuthorize))
             {
-                List<SysScopeAuthorize> lpd = new List<SysScopeAuthorize>();
+                List<SysScopeAuthorize> models = new List<SysScopeAuthorize>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((SysScopeAuthorize)((object)m));
+                    models.Add((SysScopeAuthorize)((object)m));
                 }
-                uMSS.UpdateSysScopeAuthorize(lpd);
+                uMSS.UpdateSysScopeAuthorize(models);
             }
             else if (typeof(T) == typeof(SysUser))
             {
-                List<SysUser> lpd = new List<SysUser>();
+                List<SysUser> models = new List<SysUser>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((SysUser)((object)m));
+                    models.Add((SysUser)((object)m));
                 }
-                uMSS.UpdateSysUser(lpd);
+                uMSS.UpdateSysUser(models);
             }
             else if (typeof(T) == typeof(SysUserRolesMapping))
             {
-                List<SysUserRolesMapping> lpd = new List<SysUserRolesMapping>();
+                List<SysUserRolesMapping> models = new List<SysUserRolesMapping>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((SysUserRolesMapping)((object)m));
+                    models.Add((SysUserRolesMapping)((object)m));
                 }
-                uMSS.UpdateSysUserRolesMapping(lpd);
+                uMSS.UpdateSysUserRolesMapping(models);
             }
             else if (typeof(T) == typeof(SysUserScopeMapping))
             {
-                List<SysUserScopeMapping> lpd = new List<SysUserScopeMapping>();
+                List<SysUserScopeMapping> models = new List<SysUserScopeMapping>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((SysUserScopeMapping)((object)m));
+                    models.Add((SysUserScopeMapping)((object)m));
                 }
-                uMSS.UpdateSysUserScopeMapping(lpd);
+                uMSS.UpdateSysUserScopeMapping(models);
             }
             else if (typeof(T) == typeof(ParkCarTypeFeeRuleEX))
             {
-                List<ParkCarTypeFeeRuleEX> lpd = new List<ParkCarTypeFeeRuleEX>();
+                List<ParkCarTypeFeeRuleEX> models = new List<ParkCarTypeFeeRuleEX>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((ParkCarTypeFeeRuleEX)((object)m));
+                    models.Add((ParkCarTypeFeeRuleEX)((object)m));
                 }
-                uMSS.UpdateParkCarTypeFeeRuleEX(lpd);
+                uMSS.UpdateParkCarTypeFeeRuleEX(models);
             }
             else if (typeof(T) == typeof(ParkAreaFeeRuleEX))
             {
-                List<ParkAreaFeeRuleEX> lpd = new List<ParkAreaFeeRuleEX>();
+                List<ParkAreaFeeRuleEX> models = new List<ParkAreaFeeRuleEX>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((ParkAreaFeeRuleEX)((object)m));
+                    models.Add((ParkAreaFeeRuleEX)((object)m));
                 }
-                uMSS.UpdateParkAreaFeeRuleEX(lpd);
+                uMSS.UpdateParkAreaFeeRuleEX(models);
             }
             else if (typeof(T) == typeof(ParkFeeRuleEXTimePeriod))
             {
-                List<ParkFeeRuleEXTimePeriod> lpd = new List<ParkFeeRuleEXTimePeriod>();
+                List<ParkFeeRuleEXTimePeriod> models = new List<ParkFeeRuleEXTimePeriod>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((ParkFeeRuleEXTimePeriod)((object)m));
+                    models.Add((ParkFeeRuleEXTimePeriod)((object)m));
                 }
-                uMSS.UpdateParkFeeRuleEXTimePeriod(lpd);
+                uMSS.UpdateParkFeeRuleEXTimePeriod(models);
             }
             else if (typeof(T) == typeof(ParkFeeRuleEXSubTimePeriod))
             {
-                List<ParkFeeRuleEXSubTimePeriod> lpd = new List<ParkFeeRuleEXSubTimePeriod>();
+                List<ParkFeeRuleEXSubTimePeriod> models = new List<ParkFeeRuleEXSubTimePeriod>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((ParkFeeRuleEXSubTimePeriod)((object)m));
+                    models.Add((ParkFeeRuleEXSubTimePeriod)((object)m));
                 }
-                uMSS.UpdateParkFeeRuleEXSubTimePeriod(lpd);
+                uMSS.UpdateParkFeeRuleEXSubTimePeriod(models);
             }
             else if (typeof(T) == typeof(ParkHolidayDate))
             {
-                List<ParkHolidayDate> lpd = new List<ParkHolidayDate>();
+                List<ParkHolidayDate> models = new List<ParkHolidayDate>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((ParkHolidayDate)((object)m));
+                    models.Add((ParkHolidayDate)((object)m));
                 }
-                uMSS.UpdateParkHolidayDate(lpd);
+                uMSS.UpdateParkHolidayDate(models);
             }
             else if (typeof(T) == typeof(ParkDerateQRcode))
             {
-                List<ParkDerateQRcode> lpd = new List<ParkDerateQRcode>();
+                List<ParkDerateQRcode> models = new List<ParkDerateQRcode>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((ParkDerateQRcode)((object)m));
+                    models.Add((ParkDerateQRcode)((object)m));
                 }
-                uMSS.UpdateParkDerateQRcode(lpd);
+                uMSS.UpdateParkDerateQRcode(models);
             }
             else if (typeof(T) == typeof(ParkReserveBit))
             {
-                List<ParkReserveBit> lpd = new List<ParkReserveBit>();
+                List<ParkReserveBit> models = new List<ParkReserveBit>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((ParkReserveBit)((object)m));
+                    models.Add((ParkReserveBit)((object)m));
                 }
-                uMSS.UpdateParkReserveBit(lpd);
+                uMSS.UpdateParkReserveBit(models);
             }
             else if (typeof(T) == typeof(ParkIORecord))
             {
-                List<ParkIORecord> lpd = new List<ParkIORecord>();
+                List<ParkIORecord> models = new List<ParkIORecord>();
                 foreach (T m in listmodel)
                 {
-                    lpd.Add((ParkIORecord)((object)m));
+                    models.Add((ParkIORecord)((object)m));
                 }
-                uMSS.UpdateParkIORecord(lpd);
+                uMSS.UpdateParkIORecord(models);
             }
         }
     }
