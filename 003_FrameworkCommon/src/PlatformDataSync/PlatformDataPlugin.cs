@@ -47,7 +47,7 @@ namespace Framework.Common.PlatformDataSync
                 sql = string.Format("select  * from {0} where HaveUpdate=2 limit 0,{1}", typeof(T).Name, num);
 
                 dbo.ClearParameters();
-                using (DbDataReader DataReader = dbo.ExecuteReader(sql.ToString()))
+                using (DbDataReader DataReader = dbo.ExecuteReader(sql))
                 {
                     while (DataReader.Read())
                     {

@@ -46,7 +46,7 @@ namespace Framework.Common.PlatformDataSync
                         string sqlText = "select ID from ParkCarType where CarTypeID=@CarTypeID ";
                         db.ClearParameters();
                         db.AddParameter("CarTypeID", model.CarTypeID);
-                        using (DbDataReader reader = db.ExecuteReader(sqlText.ToString()))
+                        using (DbDataReader reader = db.ExecuteReader(sqlText))
                         {
                             if (reader.Read())
                             {
@@ -245,7 +245,7 @@ namespace Framework.Common.PlatformDataSync
                         string sqlText = "select ID from ParkCarModel where CarModelID=@CarModelID ";
                         db.ClearParameters();
                         db.AddParameter("CarModelID", model.CarModelID);
-                        using (DbDataReader reader = db.ExecuteReader(sqlText.ToString()))
+                        using (DbDataReader reader = db.ExecuteReader(sqlText))
                         {
                             if (reader.Read())
                             {
@@ -356,7 +356,7 @@ namespace Framework.Common.PlatformDataSync
                         string sqlText = "select ID from ParkFeeRule where FeeRuleID=@FeeRuleID ";
                         db.ClearParameters();
                         db.AddParameter("FeeRuleID", model.FeeRuleID);
-                        using (DbDataReader reader = db.ExecuteReader(sqlText.ToString()))
+                        using (DbDataReader reader = db.ExecuteReader(sqlText))
                         {
                             if (reader.Read())
                             {
@@ -441,7 +441,7 @@ namespace Framework.Common.PlatformDataSync
                         string sqlText = "select ID from ParkFeeRuleDetail where RuleDetailID=@RuleDetailID ";
                         db.ClearParameters();
                         db.AddParameter("RuleDetailID", model.RuleDetailID);
-                        using (DbDataReader reader = db.ExecuteReader(sqlText.ToString()))
+                        using (DbDataReader reader = db.ExecuteReader(sqlText))
                         {
                             if (reader.Read())
                             {

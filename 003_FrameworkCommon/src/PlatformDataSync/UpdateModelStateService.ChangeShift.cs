@@ -48,7 +48,7 @@ namespace Framework.Common.PlatformDataSync
                         // ChangeShiftID would be added twice.
                         op.ClearParameters();
                         op.AddParameter("ChangeShiftID", model.ChangeShiftID);
-                        using (DbDataReader reader = op.ExecuteReader(sql.ToString()))
+                        using (DbDataReader reader = op.ExecuteReader(sql))
                         {
                             if (reader.Read())
                             {

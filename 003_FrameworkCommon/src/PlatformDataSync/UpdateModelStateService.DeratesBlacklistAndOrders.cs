@@ -38,7 +38,7 @@ namespace Framework.Common.PlatformDataSync
                         // this one.
                         dbo.ClearParameters();
                         dbo.AddParameter("DerateID", model.DerateID);
-                        using (var rdr = dbo.ExecuteReader(sql.ToString()))
+                        using (var rdr = dbo.ExecuteReader(sql))
                         {
                             if (rdr.Read())
                             {
@@ -169,7 +169,7 @@ namespace Framework.Common.PlatformDataSync
                         string sql = "select ID from ParkDerateIntervar where DerateIntervarID=@DerateIntervarID ";
                         dbo.ClearParameters();
                         dbo.AddParameter("DerateIntervarID", model.DerateIntervarID);
-                        using (var rdr = dbo.ExecuteReader(sql.ToString()))
+                        using (var rdr = dbo.ExecuteReader(sql))
                         {
                             if (rdr.Read())
                             {
@@ -240,7 +240,7 @@ namespace Framework.Common.PlatformDataSync
                         string sql = "select ID from ParkBlacklist where RecordID=@RecordID ";
                         dbo.ClearParameters();
                         dbo.AddParameter("RecordID", model.RecordID);
-                        using (var rdr = dbo.ExecuteReader(sql.ToString()))
+                        using (var rdr = dbo.ExecuteReader(sql))
                         {
                             if (rdr.Read())
                             {
@@ -317,7 +317,7 @@ namespace Framework.Common.PlatformDataSync
                         string sql = "select ID from ParkOrder where RecordID=@RecordID ";
                         dbo.ClearParameters();
                         dbo.AddParameter("RecordID", model.RecordID);
-                        using (var rdr = dbo.ExecuteReader(sql.ToString()))
+                        using (var rdr = dbo.ExecuteReader(sql))
                         {
                             // Existing orders are always updated and never consult the repeat
                             // cache. Repeated uploads of a stored order simply overwrite it with

@@ -40,7 +40,7 @@ namespace Framework.Common.PlatformDataSync
                         // record's values would go along with the next command.
                         db.ClearParameters();
                         db.AddParameter("RecordID", model.RecordID);
-                        using (System.Data.Common.DbDataReader dr = db.ExecuteReader(sql.ToString()))
+                        using (System.Data.Common.DbDataReader dr = db.ExecuteReader(sql))
                         {
                             if (dr.Read())
                             {
@@ -181,7 +181,7 @@ LeaveDelay=@LeaveDelay,OpenDelay=@OpenDelay,PwdTime1=@PwdTime1,PwdTime2=@PwdTime
                         // previous record's write are cleared here.
                         db.ClearParameters();
                         db.AddParameter("RecordID", model.RecordID);
-                        using (System.Data.Common.DbDataReader dr = db.ExecuteReader(sql.ToString()))
+                        using (System.Data.Common.DbDataReader dr = db.ExecuteReader(sql))
                         {
                             if (dr.Read())
                             {
@@ -294,7 +294,7 @@ StartTime6=@StartTime6,HaveUpdate=@HaveUpdate,DataStatus=@DataStatus,LastUpdateT
                         // lookup and write commands in turn.
                         db.ClearParameters();
                         db.AddParameter("RecordID", model.RecordID);
-                        using (System.Data.Common.DbDataReader dr = db.ExecuteReader(sql.ToString()))
+                        using (System.Data.Common.DbDataReader dr = db.ExecuteReader(sql))
                         {
                             if (dr.Read())
                             {

@@ -57,7 +57,7 @@ namespace Framework.Common.PlatformDataSync
                         // clears them before adding its own.
                         actOperator.ClearParameters();
                         actOperator.AddParameter("RecordID", model.RecordID);
-                        using (DbDataReader reader = actOperator.ExecuteReader(strSql.ToString()))
+                        using (DbDataReader reader = actOperator.ExecuteReader(strSql))
                         {
                             // Only existence matters; if several rows share a RecordID, the update
                             // below rewrites all of them.

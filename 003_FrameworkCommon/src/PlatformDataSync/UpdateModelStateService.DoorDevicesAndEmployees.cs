@@ -45,7 +45,7 @@ namespace Framework.Common.PlatformDataSync
                         // the lookup runs.
                         db.ClearParameters();
                         db.AddParameter("DeviceID", item.DeviceID);
-                        using (DbDataReader reader = db.ExecuteReader(sqlform.ToString()))
+                        using (DbDataReader reader = db.ExecuteReader(sqlform))
                         {
                             // If the input repeats a DeviceID, the first occurrence inserts the
                             // row and the later one finds it here and updates it. Both occurrences
@@ -179,7 +179,7 @@ namespace Framework.Common.PlatformDataSync
                         string sqlform = "select ID from DoorDevGrant where GrantID=@GrantID ";
                         db.ClearParameters();
                         db.AddParameter("GrantID", item.GrantID);
-                        using (DbDataReader reader = db.ExecuteReader(sqlform.ToString()))
+                        using (DbDataReader reader = db.ExecuteReader(sqlform))
                         {
                             // A GrantID repeated in one batch is inserted once and then updated by
                             // its later copies.
@@ -289,7 +289,7 @@ namespace Framework.Common.PlatformDataSync
                         string sqlform = "select ID from DoorEmployee where EmpID=@EmpID ";
                         db.ClearParameters();
                         db.AddParameter("EmpID", item.EmpID);
-                        using (DbDataReader reader = db.ExecuteReader(sqlform.ToString()))
+                        using (DbDataReader reader = db.ExecuteReader(sqlform))
                         {
                             if (reader.Read())//更新
                             {
@@ -415,7 +415,7 @@ namespace Framework.Common.PlatformDataSync
                         string sqlform = "select ID from DoorEmployeeFollow where RecordId=@RecordId ";
                         db.ClearParameters();
                         db.AddParameter("RecordId", item.RecordId);
-                        using (DbDataReader reader = db.ExecuteReader(sqlform.ToString()))
+                        using (DbDataReader reader = db.ExecuteReader(sqlform))
                         {
                             if (reader.Read())//更新
                             {
@@ -506,7 +506,7 @@ namespace Framework.Common.PlatformDataSync
                         string sqlform = "select ID from DoorEmployeePhoto where RecordID=@RecordID ";
                         db.ClearParameters();
                         db.AddParameter("RecordID", item.RecordID);
-                        using (DbDataReader reader = db.ExecuteReader(sqlform.ToString()))
+                        using (DbDataReader reader = db.ExecuteReader(sqlform))
                         {
                             if (reader.Read())//更新
                             {
@@ -587,7 +587,7 @@ namespace Framework.Common.PlatformDataSync
                         string sqlform = "select ID from DoorTimePeriod where RecordID=@RecordID ";
                         db.ClearParameters();
                         db.AddParameter("RecordID", item.RecordID);
-                        using (DbDataReader reader = db.ExecuteReader(sqlform.ToString()))
+                        using (DbDataReader reader = db.ExecuteReader(sqlform))
                         {
                             if (reader.Read())//更新
                             {

@@ -41,7 +41,7 @@ namespace Framework.Common.PlatformDataSync
                         // would clash with the new RecordID binding.
                         db.ClearParameters();
                         db.AddParameter("RecordID", model.RecordID);
-                        using (DbDataReader DbDataReader = db.ExecuteReader(sqlStr.ToString()))
+                        using (DbDataReader DbDataReader = db.ExecuteReader(sqlStr))
                         {
                             // Only whether a row exists matters here. The ID value returned by the
                             // lookup is never read.
@@ -154,7 +154,7 @@ namespace Framework.Common.PlatformDataSync
                         // for the lookup.
                         db.ClearParameters();
                         db.AddParameter("RecordID", model.RecordID);
-                        using (DbDataReader DbDataReader = db.ExecuteReader(sqlStr.ToString()))
+                        using (DbDataReader DbDataReader = db.ExecuteReader(sqlStr))
                         {
                             if (DbDataReader.Read())
                             {
@@ -252,7 +252,7 @@ namespace Framework.Common.PlatformDataSync
                         string sqlStr = "select ID from ParkFeeRuleEXSubTimePeriod where RecordID=@RecordID ";
                         db.ClearParameters();
                         db.AddParameter("RecordID", model.RecordID);
-                        using (DbDataReader DbDataReader = db.ExecuteReader(sqlStr.ToString()))
+                        using (DbDataReader DbDataReader = db.ExecuteReader(sqlStr))
                         {
                             if (DbDataReader.Read())
                             {
@@ -336,7 +336,7 @@ namespace Framework.Common.PlatformDataSync
                         string sqlStr = "select ID from ParkDerateQRcode where RecordID=@RecordID ";
                         db.ClearParameters();
                         db.AddParameter("RecordID", model.RecordID);
-                        using (DbDataReader DbDataReader = db.ExecuteReader(sqlStr.ToString()))
+                        using (DbDataReader DbDataReader = db.ExecuteReader(sqlStr))
                         {
                             if (DbDataReader.Read())
                             {
@@ -449,7 +449,7 @@ namespace Framework.Common.PlatformDataSync
                         string sqlStr = "select ID from BaseDept where DeptID=@DeptID ";
                         db.ClearParameters();
                         db.AddParameter("DeptID", model.DeptID);
-                        using (DbDataReader DbDataReader = db.ExecuteReader(sqlStr.ToString()))
+                        using (DbDataReader DbDataReader = db.ExecuteReader(sqlStr))
                         {
                             if (DbDataReader.Read())
                             {
@@ -547,7 +547,7 @@ namespace Framework.Common.PlatformDataSync
                         string sqlStr = "select ID from DoorGate where RecordId=@RecordId ";
                         db.ClearParameters();
                         db.AddParameter("RecordId", model.RecordId);
-                        using (DbDataReader DbDataReader = db.ExecuteReader(sqlStr.ToString()))
+                        using (DbDataReader DbDataReader = db.ExecuteReader(sqlStr))
                         {
                             if (DbDataReader.Read())
                             {
@@ -634,7 +634,7 @@ namespace Framework.Common.PlatformDataSync
                         string sqlStr = "select ID from DoorArea where AreaID=@AreaID ";
                         db.ClearParameters();
                         db.AddParameter("AreaID", model.AreaID);
-                        using (DbDataReader DbDataReader = db.ExecuteReader(sqlStr.ToString()))
+                        using (DbDataReader DbDataReader = db.ExecuteReader(sqlStr))
                         {
                             if (DbDataReader.Read())
                             {

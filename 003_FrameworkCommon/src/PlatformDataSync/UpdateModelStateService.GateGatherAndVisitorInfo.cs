@@ -40,7 +40,7 @@ namespace Framework.Common.PlatformDataSync
                         dbAccess.ClearParameters();
                         dbAccess.AddParameter("GateID", model.GateID);
                         dbAccess.AddParameter("GatherTime", model.GatherTime == DateTime.MinValue ? (object)DBNull.Value : model.GatherTime);
-                        using (DbDataReader dataReader = dbAccess.ExecuteReader(strSql.ToString()))
+                        using (DbDataReader dataReader = dbAccess.ExecuteReader(strSql))
                         {
                             if (dataReader.Read())
                             {
@@ -283,7 +283,7 @@ namespace Framework.Common.PlatformDataSync
 
                         dbAccess.ClearParameters();
                         dbAccess.AddParameter("RecordID", model.RecordID);
-                        using (DbDataReader dataReader = dbAccess.ExecuteReader(strSql.ToString()))
+                        using (DbDataReader dataReader = dbAccess.ExecuteReader(strSql))
                         {
                             if (dataReader.Read())
                             {

@@ -40,7 +40,7 @@ namespace Framework.Common.PlatformDataSync
                         dbReader.ClearParameters();
                         dbReader.AddParameter("ParkingID", model.ParkingID);
                         dbReader.AddParameter("GatherTime", model.GatherTime == DateTime.MinValue ? (object)DBNull.Value : model.GatherTime);
-                        using (DbDataReader reader = dbReader.ExecuteReader(strSql1.ToString()))
+                        using (DbDataReader reader = dbReader.ExecuteReader(strSql1))
                         {
 
                             // Only the first row matching ParkingID and GatherTime is used. If
@@ -266,7 +266,7 @@ namespace Framework.Common.PlatformDataSync
                         dbReader.ClearParameters();
                         dbReader.AddParameter("ParkingID", model.ParkingID);
                         dbReader.AddParameter("GatherTime", model.GatherTime == DateTime.MinValue ? (object)DBNull.Value : model.GatherTime);
-                        using (DbDataReader reader = dbReader.ExecuteReader(strSql1.ToString()))
+                        using (DbDataReader reader = dbReader.ExecuteReader(strSql1))
                         {
 
                             if (reader.Read())

@@ -44,7 +44,7 @@ namespace Framework.Common.PlatformDataSync
                         // over from the previous record or statement would still be attached.
                         cmd.ClearParameters();
                         cmd.AddParameter("AreaID", parkarea.AreaID);
-                        using (DbDataReader reader = cmd.ExecuteReader(sql.ToString()))
+                        using (DbDataReader reader = cmd.ExecuteReader(sql))
                         {
                             if (reader.Read())
                             {
@@ -150,7 +150,7 @@ namespace Framework.Common.PlatformDataSync
                         string sql = "select ID from ParkBox where BoxID=@BoxID ";
                         cmd.ClearParameters();
                         cmd.AddParameter("BoxID", parkbox.BoxID);
-                        using (DbDataReader reader = cmd.ExecuteReader(sql.ToString()))
+                        using (DbDataReader reader = cmd.ExecuteReader(sql))
                         {
                             if (reader.Read())
                             {
@@ -239,7 +239,7 @@ namespace Framework.Common.PlatformDataSync
                         string sql = "select ID from ParkGate where GateID=@GateID ";
                         cmd.ClearParameters();
                         cmd.AddParameter("GateID", parkgate.GateID);
-                        using (DbDataReader reader = cmd.ExecuteReader(sql.ToString()))
+                        using (DbDataReader reader = cmd.ExecuteReader(sql))
                         {
                             if (reader.Read())
                             {
@@ -330,7 +330,7 @@ namespace Framework.Common.PlatformDataSync
                         string sql = "select ID from ParkDevice where DeviceID=@DeviceID ";
                         cmd.ClearParameters();
                         cmd.AddParameter("DeviceID", model.DeviceID);
-                        using (DbDataReader reader = cmd.ExecuteReader(sql.ToString()))
+                        using (DbDataReader reader = cmd.ExecuteReader(sql))
                         {
                             if (reader.Read())
                             {
@@ -441,7 +441,7 @@ namespace Framework.Common.PlatformDataSync
                         string sql = "select ID from ParkDeviceParam where RecordID=@RecordID ";
                         cmd.ClearParameters();
                         cmd.AddParameter("RecordID", model.RecordID);
-                        using (DbDataReader reader = cmd.ExecuteReader(sql.ToString()))
+                        using (DbDataReader reader = cmd.ExecuteReader(sql))
                         {
                             if (reader.Read())
                             {
@@ -553,7 +553,7 @@ namespace Framework.Common.PlatformDataSync
                         string sql = "select ID from ParkDeviceDetection where RecordID=@RecordID ";
                         cmd.ClearParameters();
                         cmd.AddParameter("RecordID", model.RecordID);
-                        using (DbDataReader reader = cmd.ExecuteReader(sql.ToString()))
+                        using (DbDataReader reader = cmd.ExecuteReader(sql))
                         {
                             if (reader.Read())
                             {

@@ -54,7 +54,7 @@ namespace Framework.Common.PlatformDataSync
                         Work.ClearParameters();
                         Work.AddParameter("RecordID", iorecord.RecordID);
 
-                        using (DbDataReader Reader = Work.ExecuteReader(strSql.ToString()))
+                        using (DbDataReader Reader = Work.ExecuteReader(strSql))
                         {
 
                             if (Reader.Read())
@@ -287,7 +287,7 @@ namespace Framework.Common.PlatformDataSync
 
                         Work.ClearParameters();
                         Work.AddParameter("TimeseriesID", timeseries.TimeseriesID);
-                        using (DbDataReader Reader = Work.ExecuteReader(strSql.ToString()))
+                        using (DbDataReader Reader = Work.ExecuteReader(strSql))
                         {
 
                             if (Reader.Read())
@@ -426,7 +426,7 @@ namespace Framework.Common.PlatformDataSync
                         Work.ClearParameters();
                         Work.AddParameter("RecordID", Event.RecordID);
 
-                        using (DbDataReader Reader = Work.ExecuteReader(strSql.ToString()))
+                        using (DbDataReader Reader = Work.ExecuteReader(strSql))
                         {
 
                             if (Reader.Read())
@@ -580,7 +580,7 @@ namespace Framework.Common.PlatformDataSync
 
                         Work.ClearParameters();
                         Work.AddParameter("RecordID", changeshift.RecordID);
-                        using (DbDataReader Reader = Work.ExecuteReader(strSql.ToString()))
+                        using (DbDataReader Reader = Work.ExecuteReader(strSql))
                         {
 
                             // The update branch runs when the row exists; otherwise the insert

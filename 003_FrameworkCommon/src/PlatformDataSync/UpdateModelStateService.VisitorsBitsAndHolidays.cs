@@ -42,7 +42,7 @@ namespace Framework.Common.PlatformDataSync
                         // be attached to the operator.
                         dbRead.ClearParameters();
                         dbRead.AddParameter("RecordID", model.RecordID);
-                        using (DbDataReader reader = dbRead.ExecuteReader(strSqlSel.ToString()))
+                        using (DbDataReader reader = dbRead.ExecuteReader(strSqlSel))
                         {
                             if (reader.Read())
                             {
@@ -129,7 +129,7 @@ namespace Framework.Common.PlatformDataSync
                         string strSqlSel = "select ID from ParkReserveBit where RecordID=@RecordID ";
                         dbRead.ClearParameters();
                         dbRead.AddParameter("RecordID", model.RecordID);
-                        using (DbDataReader reader = dbRead.ExecuteReader(strSqlSel.ToString()))
+                        using (DbDataReader reader = dbRead.ExecuteReader(strSqlSel))
                         {
                             if (reader.Read())
                             {
@@ -240,7 +240,7 @@ namespace Framework.Common.PlatformDataSync
                         string strSqlSel = "select ID from ParkCarBitGroup where RecordID=@RecordID ";
                         dbRead.ClearParameters();
                         dbRead.AddParameter("RecordID", model.RecordID);
-                        using (DbDataReader reader = dbRead.ExecuteReader(strSqlSel.ToString()))
+                        using (DbDataReader reader = dbRead.ExecuteReader(strSqlSel))
                         {
                             if (reader.Read())
                             {
@@ -316,7 +316,7 @@ namespace Framework.Common.PlatformDataSync
                         string strSqlSel = "select ID from ParkBoxDetection where RecordID=@RecordID ";
                         dbRead.ClearParameters();
                         dbRead.AddParameter("RecordID", model.RecordID);
-                        using (DbDataReader reader = dbRead.ExecuteReader(strSqlSel.ToString()))
+                        using (DbDataReader reader = dbRead.ExecuteReader(strSqlSel))
                         {
                             if (reader.Read())
                             {
@@ -393,7 +393,7 @@ namespace Framework.Common.PlatformDataSync
                         string strSqlSel = "select ID from OnlineNoticeFailOrder where RecordID=@RecordID ";
                         dbRead.ClearParameters();
                         dbRead.AddParameter("RecordID", model.RecordID);
-                        using (DbDataReader reader = dbRead.ExecuteReader(strSqlSel.ToString()))
+                        using (DbDataReader reader = dbRead.ExecuteReader(strSqlSel))
                         {
                             if (reader.Read())
                             {
@@ -474,7 +474,7 @@ namespace Framework.Common.PlatformDataSync
                         string strSqlSel = "select ID from ParkHolidayDate where RecordID=@RecordID ";
                         dbRead.ClearParameters();
                         dbRead.AddParameter("RecordID", model.RecordID);
-                        using (DbDataReader reader = dbRead.ExecuteReader(strSqlSel.ToString()))
+                        using (DbDataReader reader = dbRead.ExecuteReader(strSqlSel))
                         {
                             if (reader.Read())
                             {
@@ -564,7 +564,7 @@ namespace Framework.Common.PlatformDataSync
                         string strSqlSel = "select ID from ParkCarTypeFeeRuleEX where RecordID=@RecordID ";
                         dbRead.ClearParameters();
                         dbRead.AddParameter("RecordID", model.RecordID);
-                        using (DbDataReader reader = dbRead.ExecuteReader(strSqlSel.ToString()))
+                        using (DbDataReader reader = dbRead.ExecuteReader(strSqlSel))
                         {
                             if (reader.Read())
                             {

@@ -44,7 +44,7 @@ namespace Framework.Common.PlatformDataSync
                         // duplicate names would be bound.
                         oper.ClearParameters();
                         oper.AddParameter("RecordID", model.RecordID);
-                        using (DbDataReader reader = oper.ExecuteReader(sql.ToString()))
+                        using (DbDataReader reader = oper.ExecuteReader(sql))
                         {
                             if (reader.Read())
                             {
@@ -137,7 +137,7 @@ namespace Framework.Common.PlatformDataSync
                         string sql = "select ID from BaseCompany where CPID=@CPID ";
                         oper.ClearParameters();
                         oper.AddParameter("CPID", model.CPID);
-                        using (DbDataReader reader = oper.ExecuteReader(sql.ToString()))
+                        using (DbDataReader reader = oper.ExecuteReader(sql))
                         {
                             if (reader.Read())
                             {
@@ -224,7 +224,7 @@ namespace Framework.Common.PlatformDataSync
                         string sql = "select ID from BaseVillage where VID=@VID ";
                         oper.ClearParameters();
                         oper.AddParameter("VID", model.VID);
-                        using (DbDataReader reader = oper.ExecuteReader(sql.ToString()))
+                        using (DbDataReader reader = oper.ExecuteReader(sql))
                         {
                             if (reader.Read())
                             {
@@ -314,7 +314,7 @@ namespace Framework.Common.PlatformDataSync
                         string sql = "select ID from BaseParkinfo where PKID=@PKID ";
                         oper.ClearParameters();
                         oper.AddParameter("PKID", model.PKID);
-                        using (DbDataReader reader = oper.ExecuteReader(sql.ToString()))
+                        using (DbDataReader reader = oper.ExecuteReader(sql))
                         {
                             if (reader.Read())
                             {
@@ -528,7 +528,7 @@ namespace Framework.Common.PlatformDataSync
                         string sql = "select ID from BasePassRemark where RecordID=@RecordID ";
                         oper.ClearParameters();
                         oper.AddParameter("RecordID", model.RecordID);
-                        using (DbDataReader reader = oper.ExecuteReader(sql.ToString()))
+                        using (DbDataReader reader = oper.ExecuteReader(sql))
                         {
                             if (reader.Read())
                             {
