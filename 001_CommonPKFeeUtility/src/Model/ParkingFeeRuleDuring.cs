@@ -46,7 +46,7 @@ namespace Common.PKFeeUtility.Model
                 {
                     // Example: begin 22:00 and end 06:00 gives 16h, so the band lasts 24h-16h = 8h
                     // = 28800s.
-                    duration = Convert.ToInt32((DuringBegin - DuringEnd).TotalSeconds) % (ParkingConst.DAYSECENDS);
+                    duration = Convert.ToInt32((DuringBegin - DuringEnd).TotalSeconds) % ParkingConst.DAYSECENDS;
                     duration = ParkingConst.DAYSECENDS - duration;
                 }
                 return duration;

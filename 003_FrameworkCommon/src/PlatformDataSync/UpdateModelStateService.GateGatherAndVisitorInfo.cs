@@ -33,9 +33,7 @@ namespace Framework.Common.PlatformDataSync
                         // gate has at most one row per gather hour. Only the first matching row is
                         // read. If duplicates already exist, only the one whose StatisticsGatherID
                         // comes back first is updated.
-                        var strSql = model.GatherTime == DateTime.MinValue
-                            ? "select ID,StatisticsGatherID from Statistics_GatherGate where GateID=@GateID and GatherTime is null "
-                            : "select ID,StatisticsGatherID from Statistics_GatherGate where GateID=@GateID and GatherTime=@GatherTime ";
+                        var strSql = "select ID,StatisticsGatherID from Statistics_GatherGate where GateID=@GateID and GatherTime<=>@GatherTime ";
 
                         dbAccess.ClearParameters();
                         dbAccess.AddParameter("GateID", model.GateID);
@@ -79,8 +77,8 @@ namespace Framework.Common.PlatformDataSync
                                 dbAccess.AddParameter("GateName", model.GateName);
                                 // DateTime.MinValue stands for "no time given" and is written as
                                 // SQL NULL. Many database date types cannot hold year 1. The
-                                // lookup above matches such a record against rows whose
-                                // GatherTime is NULL.
+                                // lookup above compares with the null-safe <=>, so such a record
+                                // matches rows whose GatherTime is NULL.
                                 if (model.GatherTime == DateTime.MinValue)
                                 {
                                     dbAccess.AddParameter("GatherTime", DBNull.Value);

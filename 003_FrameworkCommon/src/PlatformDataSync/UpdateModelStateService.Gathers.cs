@@ -30,9 +30,7 @@ namespace Framework.Common.PlatformDataSync
                     // other failure.
                     foreach (Statistics_Gather model in listmodel)
                     {
-                        string strSql1 = model.GatherTime == DateTime.MinValue
-                            ? "select ID,StatisticsGatherID from Statistics_Gather where ParkingID=@ParkingID and GatherTime is null "
-                            : "select ID,StatisticsGatherID from Statistics_Gather where ParkingID=@ParkingID and GatherTime=@GatherTime ";
+                        string strSql1 = "select ID,StatisticsGatherID from Statistics_Gather where ParkingID=@ParkingID and GatherTime<=>@GatherTime ";
 
                         // Parameters stay on the DbOperator between commands, so they are cleared
                         // before each lookup. Otherwise the previous model's values would be bound
@@ -260,9 +258,7 @@ namespace Framework.Common.PlatformDataSync
                     {
                         // The duration summary is matched on the same ParkingID and GatherTime
                         // pair as the revenue summary, but in its own table with its own RecordID.
-                        string strSql1 = model.GatherTime == DateTime.MinValue
-                            ? "select ID,RecordID from Statistics_GatherLongTime where ParkingID=@ParkingID and GatherTime is null "
-                            : "select ID,RecordID from Statistics_GatherLongTime where ParkingID=@ParkingID and GatherTime=@GatherTime ";
+                        string strSql1 = "select ID,RecordID from Statistics_GatherLongTime where ParkingID=@ParkingID and GatherTime<=>@GatherTime ";
                         dbReader.ClearParameters();
                         dbReader.AddParameter("ParkingID", model.ParkingID);
                         dbReader.AddParameter("GatherTime", model.GatherTime == DateTime.MinValue ? (object)DBNull.Value : model.GatherTime);
