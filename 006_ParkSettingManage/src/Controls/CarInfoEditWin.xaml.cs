@@ -479,11 +479,6 @@ namespace ParkSettingManage.Controls
                     dtNewdateEnd.ToolTip = "禁止修改有效期";
                     dtNewdateEnd.IsEnabled = false;
                 }
-                else
-                {
-                    dtNewdateEnd.ToolTip = "";
-                    dtNewdateEnd.IsEnabled = true;
-                }
                 
                 spPklot.Visibility = Visibility.Visible;
                 spSetGatepruview.Visibility = Visibility.Visible;
