@@ -219,10 +219,7 @@ namespace ParkSettingManage
             catch (Exception ex)
             {
                 LogerHelper.Loger.Error("AutoBackupData:", ex);
-                string dt = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-                IsolatedStorageHelper.LastBackUpDataBaseTime = dt;
-                ShareData.LastBackUpDataBaseTime = dt;
-                IsRunBackuping = false;
+                EndBackup();
                 spBackup.Visibility = System.Windows.Visibility.Collapsed;
             }
         }
@@ -257,14 +254,22 @@ namespace ParkSettingManage
             // daily or monthly window rather than retrying every second. The flag is cleared only
             // after the sleep above, which keeps the result visible for 3 s (success) or 20 s
             // (failure) before the panel is collapsed.
-            string dt = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-            IsolatedStorageHelper.LastBackUpDataBaseTime = dt;
-            ShareData.LastBackUpDataBaseTime = dt;
-            IsRunBackuping = false;
+            EndBackup();
             this.Dispatcher.BeginInvoke(new Action(() =>
             {
                 spBackup.Visibility = System.Windows.Visibility.Collapsed;
             }));
+        }
+
+        /// <summary>
+        /// Records the backup time, failed or not, and clears the busy flag.
+        /// </summary>
+        private void EndBackup()
+        {
+            string dt = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            IsolatedStorageHelper.LastBackUpDataBaseTime = dt;
+            ShareData.LastBackUpDataBaseTime = dt;
+            IsRunBackuping = false;
         }
 
 
