@@ -260,9 +260,7 @@ namespace ParkSettingManage.Controls.RecordSetting
                         }
                         // Scaling is applied once, after all orders are summed. E.g. orders of 10
                         // and 20 with scale 0.5 show 15.
-                        item.Money = ShareData.LoginUser.DisPlayFeeScale * item.Money;
-                        item.PayAmount = ShareData.LoginUser.DisPlayFeeScale * item.PayAmount;
-                        item.DiscountAmount = ShareData.LoginUser.DisPlayFeeScale * item.DiscountAmount;
+                        ScaleFees(item);
                     }
                 }
                 catch
@@ -689,9 +687,7 @@ namespace ParkSettingManage.Controls.RecordSetting
                             item.DiscountAmount = order.DiscountAmount + item.DiscountAmount;
                             item.PayAmount = order.PayAmount + item.PayAmount;
                         }
-                        item.Money = ShareData.LoginUser.DisPlayFeeScale * item.Money;
-                        item.PayAmount = ShareData.LoginUser.DisPlayFeeScale * item.PayAmount;
-                        item.DiscountAmount = ShareData.LoginUser.DisPlayFeeScale * item.DiscountAmount;
+                        ScaleFees(item);
                     }
                 }
                 catch
@@ -764,5 +760,15 @@ namespace ParkSettingManage.Controls.RecordSetting
             BindData();
         }
         #endregion
+
+        /// <summary>
+        /// 费用按显示比例换算，与表格显示一致
+        /// </summary>
+        private static void ScaleFees(ParkIORecord item)
+        {
+            item.Money = ShareData.LoginUser.DisPlayFeeScale * item.Money;
+            item.PayAmount = ShareData.LoginUser.DisPlayFeeScale * item.PayAmount;
+            item.DiscountAmount = ShareData.LoginUser.DisPlayFeeScale * item.DiscountAmount;
+        }
     }
 }

@@ -228,10 +228,7 @@ namespace ParkSettingManage.Controls.RecordSetting
                     this.Dispatcher.BeginInvoke(new Action(() =>
                          {
                              if (bindThread != self) return;
-                             orderControl.Amount = orderControl.Amount * ShareData.LoginUser.DisPlayFeeScale;
-                             orderControl.DiscountAmount = orderControl.DiscountAmount * ShareData.LoginUser.DisPlayFeeScale;
-                             orderControl.UnPayAmount = orderControl.UnPayAmount * ShareData.LoginUser.DisPlayFeeScale;
-                             orderControl.PayAmount = orderControl.PayAmount * ShareData.LoginUser.DisPlayFeeScale;
+                             ScaleAmounts(orderControl);
                              _ParkOrders.Add(orderControl);
                          }));
                 }
@@ -332,10 +329,7 @@ namespace ParkSettingManage.Controls.RecordSetting
             foreach (ParkOrder orderControl in orderModel.OrderList)
             {
                 orderControl.PayWayName = EnumHelper.GetDescription(orderControl.PayWay);
-                orderControl.Amount = orderControl.Amount * ShareData.LoginUser.DisPlayFeeScale;
-                orderControl.DiscountAmount = orderControl.DiscountAmount * ShareData.LoginUser.DisPlayFeeScale;
-                orderControl.UnPayAmount = orderControl.UnPayAmount * ShareData.LoginUser.DisPlayFeeScale;
-                orderControl.PayAmount = orderControl.PayAmount * ShareData.LoginUser.DisPlayFeeScale;
+                ScaleAmounts(orderControl);
                 if (orderControl.ReleaseType == 0)
                 {
                     orderControl.StrReleaseType = "正常放行";
@@ -438,8 +432,7 @@ namespace ParkSettingManage.Controls.RecordSetting
             foreach (ParkOrder orderControl in orderModel.OrderList)
             {
                 orderControl.PayWayName = EnumHelper.GetDescription(orderControl.PayWay);
-                orderControl.Amount = orderControl.Amount * ShareData.LoginUser.DisPlayFeeScale;
-                orderControl.DiscountAmount = orderControl.DiscountAmount * ShareData.LoginUser.DisPlayFeeScale;
+                ScaleAmounts(orderControl);
             }
 
             System.Collections.Generic.Dictionary<string, string> dic = new Dictionary<string, string>();
@@ -513,10 +506,7 @@ namespace ParkSettingManage.Controls.RecordSetting
                     this.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         if (bindThreadex != self) return;
-                        orderControl.Amount = orderControl.Amount * ShareData.LoginUser.DisPlayFeeScale;
-                        orderControl.DiscountAmount = orderControl.DiscountAmount * ShareData.LoginUser.DisPlayFeeScale;
-                        orderControl.UnPayAmount = orderControl.UnPayAmount * ShareData.LoginUser.DisPlayFeeScale;
-                        orderControl.PayAmount = orderControl.PayAmount * ShareData.LoginUser.DisPlayFeeScale;
+                        ScaleAmounts(orderControl);
                         _ParkOrdersex.Add(orderControl);
                     }));
                 }
@@ -540,5 +530,16 @@ namespace ParkSettingManage.Controls.RecordSetting
             }));
         }
         #endregion
+
+        /// <summary>
+        /// 金额按显示比例换算，与表格显示一致
+        /// </summary>
+        private static void ScaleAmounts(ParkOrder order)
+        {
+            order.Amount = order.Amount * ShareData.LoginUser.DisPlayFeeScale;
+            order.DiscountAmount = order.DiscountAmount * ShareData.LoginUser.DisPlayFeeScale;
+            order.UnPayAmount = order.UnPayAmount * ShareData.LoginUser.DisPlayFeeScale;
+            order.PayAmount = order.PayAmount * ShareData.LoginUser.DisPlayFeeScale;
+        }
     }
 }

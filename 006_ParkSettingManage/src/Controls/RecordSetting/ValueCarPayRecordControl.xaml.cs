@@ -174,10 +174,7 @@ namespace ParkSettingManage.Controls.RecordSetting
                     this.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         //应缴金额/已缴金额按显示比例换算
-                        item.Amount = item.Amount * ShareData.LoginUser.DisPlayFeeScale;
-                        item.DiscountAmount = item.DiscountAmount * ShareData.LoginUser.DisPlayFeeScale;
-                        item.UnPayAmount = item.UnPayAmount * ShareData.LoginUser.DisPlayFeeScale;
-                        item.PayAmount = item.PayAmount * ShareData.LoginUser.DisPlayFeeScale;
+                        ScaleAmounts(item);
                         this._ParkOrders.Add(item);
                     }));
                 }
@@ -265,11 +262,7 @@ namespace ParkSettingManage.Controls.RecordSetting
                 {
                     item.StrReleaseType = "异常放行";
                 }
-                //应缴金额/已缴金额按显示比例换算
-                item.Amount = item.Amount * ShareData.LoginUser.DisPlayFeeScale;
-                item.DiscountAmount = item.DiscountAmount * ShareData.LoginUser.DisPlayFeeScale;
-                item.UnPayAmount = item.UnPayAmount * ShareData.LoginUser.DisPlayFeeScale;
-                item.PayAmount = item.PayAmount * ShareData.LoginUser.DisPlayFeeScale;
+                ScaleAmounts(item);
             }
             // Keys are ParkOrder property names and values are the Excel column titles. Order of
             // insertion sets column order.
@@ -290,6 +283,17 @@ namespace ParkSettingManage.Controls.RecordSetting
             headers.Add("Operator", "操作人");
             headers.Add("Remark", "备注");
             ExcelHelperEx.ExportToExcel<ParkOrder>(pagination.OrderList, headers.ToList(), "储值车缴费", null);
+        }
+
+        /// <summary>
+        /// 金额按显示比例换算，与表格显示一致
+        /// </summary>
+        private static void ScaleAmounts(ParkOrder order)
+        {
+            order.Amount = order.Amount * ShareData.LoginUser.DisPlayFeeScale;
+            order.DiscountAmount = order.DiscountAmount * ShareData.LoginUser.DisPlayFeeScale;
+            order.UnPayAmount = order.UnPayAmount * ShareData.LoginUser.DisPlayFeeScale;
+            order.PayAmount = order.PayAmount * ShareData.LoginUser.DisPlayFeeScale;
         }
     }
 }
