@@ -18,7 +18,7 @@ namespace BackEnd.Tests
     /// </summary>
     public class DBUpdataToolTests
     {
-        private static readonly string Db = Environment.GetEnvironmentVariable("BACKEND_TEST_DB");
+        private static readonly string Db = TestDatabase.Shared;
 
         /// <summary>
         /// One result line per statement, as MainPageWin shows them: "执行成功." or the error.

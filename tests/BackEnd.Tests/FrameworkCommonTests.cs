@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Common.Core.Helpers;
 using Common.Entities;
 using Common.Entities.BaseData;
 using Common.Entities.Statistics;
@@ -20,39 +19,12 @@ namespace BackEnd.Tests
     {
         public FrameworkCommonTests()
         {
-            // As LoginControl does: the saved connection, then the process-wide read connection.
-            OptionHelper.ConnectionString = Environment.GetEnvironmentVariable("BACKEND_TEST_DB");
-            SystemDefaultConfig.ReadConnectionString = OptionHelper.ConnectionString;
-            SystemDefaultConfig.WriteConnectionString = OptionHelper.ConnectionString;
+            TestDatabase.Use(TestDatabase.Shared);
         }
 
         private static string NewKey()
         {
             return Guid.NewGuid().ToString("N");
-        }
-
-        private static List<object[]> Query(string sql, params object[] args)
-        {
-            List<object[]> rows = new List<object[]>();
-            using (MySqlConnection cnn = new MySqlConnection(SystemDefaultConfig.ReadConnectionString))
-            {
-                cnn.Open();
-                MySqlCommand cmd = new MySqlCommand(sql, cnn);
-                for (int i = 0; i < args.Length; i++)
-                {
-                    cmd.Parameters.AddWithValue("@p" + i, args[i]);
-                }
-                using (MySqlDataReader rd = cmd.ExecuteReader())
-                {
-                    while (rd.Read())
-                    {
-                        object[] row = new object[rd.FieldCount];
-                        rd.GetValues(row);
-                        rows.Add(row);
-                    }
-                }
-            }
-            return rows;
         }
 
         [Fact]
@@ -66,7 +38,7 @@ namespace BackEnd.Tests
 
             Assert.Equal(pkid, first.Single().RecordID);
             Assert.Equal(pkid, second.Single().RecordID);
-            object[] row = Query("select PKName, CarBitNum, HaveUpdate, PlatformMqttPort from BaseParkinfo where PKID=@p0", pkid).Single();
+            object[] row = TestDatabase.Query("select PKName, CarBitNum, HaveUpdate, PlatformMqttPort from BaseParkinfo where PKID=@p0", pkid).Single();
             Assert.Equal("二号车场", row[0]);
             Assert.Equal(80, Convert.ToInt32(row[1]));
             Assert.Equal(0, Convert.ToInt32(row[2]));
@@ -82,7 +54,7 @@ namespace BackEnd.Tests
 
             service.UpdateBaseParkinfo(new List<BaseParkinfo> { new BaseParkinfo { PKID = pkid, PKName = "未配置车场", PlatformIP = "", PlatformMqttIP = null, PlatformMqttPort = 0 } });
 
-            object[] row = Query("select PlatformIP, PlatformMqttIP, PlatformMqttPort from BaseParkinfo where PKID=@p0", pkid).Single();
+            object[] row = TestDatabase.Query("select PlatformIP, PlatformMqttIP, PlatformMqttPort from BaseParkinfo where PKID=@p0", pkid).Single();
             Assert.False(string.IsNullOrEmpty(CompanyServices.PlatformIP));
             Assert.Equal(CompanyServices.PlatformIP, row[0]);
             Assert.Equal(CompanyServices.PlatformMqttIP, row[1]);
@@ -101,14 +73,14 @@ namespace BackEnd.Tests
                 new ParkGrant { GID = null, PKID = "P1", EndDate = new DateTime(2030, 6, 30) }
             });
             Assert.Equal(gid, inserted.Single().RecordID);
-            object[] row = Query("select BeginDate, EndDate, PKLotNum from ParkGrant where GID=@p0", gid).Single();
+            object[] row = TestDatabase.Query("select BeginDate, EndDate, PKLotNum from ParkGrant where GID=@p0", gid).Single();
             Assert.Equal(DBNull.Value, row[0]);
             Assert.Equal(new DateTime(2030, 6, 30), row[1]);
             Assert.Equal(1.0, Convert.ToDouble(row[2]));
 
             // A later end date from the platform is taken over.
             service.UpdateParkGrant(new List<ParkGrant> { new ParkGrant { GID = gid, PKID = "P1", BeginDate = new DateTime(2030, 1, 1), EndDate = new DateTime(2030, 12, 31), PKLotNum = 2 } });
-            row = Query("select BeginDate, EndDate, PKLotNum from ParkGrant where GID=@p0", gid).Single();
+            row = TestDatabase.Query("select BeginDate, EndDate, PKLotNum from ParkGrant where GID=@p0", gid).Single();
             Assert.Equal(new DateTime(2030, 1, 1), row[0]);
             Assert.Equal(new DateTime(2030, 12, 31), row[1]);
             Assert.Equal(2.0, Convert.ToDouble(row[2]));
@@ -116,7 +88,7 @@ namespace BackEnd.Tests
             // An earlier one leaves the local dates; the other columns are still updated.
             List<UploadResult> updated = service.UpdateParkGrant(new List<ParkGrant> { new ParkGrant { GID = gid, PKID = "P1", BeginDate = new DateTime(2029, 1, 1), EndDate = new DateTime(2029, 12, 31), PKLotNum = 3 } });
             Assert.Equal(gid, updated.Single().RecordID);
-            row = Query("select BeginDate, EndDate, PKLotNum from ParkGrant where GID=@p0", gid).Single();
+            row = TestDatabase.Query("select BeginDate, EndDate, PKLotNum from ParkGrant where GID=@p0", gid).Single();
             Assert.Equal(new DateTime(2030, 1, 1), row[0]);
             Assert.Equal(new DateTime(2030, 12, 31), row[1]);
             Assert.Equal(3.0, Convert.ToDouble(row[2]));
@@ -133,7 +105,7 @@ namespace BackEnd.Tests
             service.UpdateGatherLongTime(new List<Statistics_GatherLongTime> { new Statistics_GatherLongTime { ParkingID = parkingId, GatherTime = gatherTime, RecordID = recordId, LTime = 30, Times = 1 } });
             service.UpdateGatherLongTime(new List<Statistics_GatherLongTime> { new Statistics_GatherLongTime { ParkingID = parkingId, GatherTime = gatherTime, RecordID = NewKey(), LTime = 90, Times = 3 } });
 
-            object[] row = Query("select RecordID, LTime, Times from Statistics_GatherLongTime where ParkingID=@p0", parkingId).Single();
+            object[] row = TestDatabase.Query("select RecordID, LTime, Times from Statistics_GatherLongTime where ParkingID=@p0", parkingId).Single();
             Assert.Equal(recordId, row[0]);
             Assert.Equal(90, Convert.ToInt32(row[1]));
             Assert.Equal(3, Convert.ToInt32(row[2]));
@@ -143,7 +115,7 @@ namespace BackEnd.Tests
             string gateId = NewKey();
             service.UpdateGatherGate(new List<Statistics_GatherGate> { new Statistics_GatherGate { GateID = gateId, StatisticsGatherID = NewKey(), Entrance_Count = 1 } });
             service.UpdateGatherGate(new List<Statistics_GatherGate> { new Statistics_GatherGate { GateID = gateId, StatisticsGatherID = NewKey(), Entrance_Count = 4 } });
-            Assert.Equal(4, Convert.ToInt32(Query("select Entrance_Count from Statistics_GatherGate where GateID=@p0", gateId).Single()[0]));
+            Assert.Equal(4, Convert.ToInt32(TestDatabase.Query("select Entrance_Count from Statistics_GatherGate where GateID=@p0", gateId).Single()[0]));
         }
 
         [Fact]
@@ -151,19 +123,19 @@ namespace BackEnd.Tests
         {
             string pkid = NewKey();
             DateTime before = DateTime.Now.AddMinutes(-1);
-            Query("insert into ParkCarBitGroup(RecordID,CarBitName,CarBitNum,PKID,LastUpdateTime,HaveUpdate,DataStatus) values(@p0,'A',5,@p2,@p3,1,0),(@p1,'B',6,@p2,@p3,1,0)", pkid + "a", pkid + "b", pkid, before);
+            TestDatabase.Query("insert into ParkCarBitGroup(RecordID,CarBitName,CarBitNum,PKID,LastUpdateTime,HaveUpdate,DataStatus) values(@p0,'A',5,@p2,@p3,1,0),(@p1,'B',6,@p2,@p3,1,0)", pkid + "a", pkid + "b", pkid, before);
 
             List<ParkCarBitGroup> picked = PlatformDataPlugin.GetInstance().GetNeedUpdateModles<ParkCarBitGroup>(50).Where(m => m.PKID == pkid).OrderBy(m => m.RecordID).ToList();
 
             Assert.Equal(new[] { "A", "B" }, picked.Select(m => m.CarBitName).ToArray());
             Assert.Equal(new[] { 5, 6 }, picked.Select(m => m.CarBitNum).ToArray());
-            Assert.All(Query("select HaveUpdate from ParkCarBitGroup where PKID=@p0", pkid), r => Assert.Equal(2, Convert.ToInt32(r[0])));
+            Assert.All(TestDatabase.Query("select HaveUpdate from ParkCarBitGroup where PKID=@p0", pkid), r => Assert.Equal(2, Convert.ToInt32(r[0])));
 
             // Row B changes locally again while the upload is under way.
-            Query("update ParkCarBitGroup set HaveUpdate=1 where RecordID=@p0", pkid + "b");
+            TestDatabase.Query("update ParkCarBitGroup set HaveUpdate=1 where RecordID=@p0", pkid + "b");
             PlatformDataPlugin.GetInstance().UpdateModlesStatus<ParkCarBitGroup>(picked.Select(m => m.ID.ToString()).ToList());
 
-            List<object[]> rows = Query("select CarBitName, HaveUpdate from ParkCarBitGroup where PKID=@p0 order by CarBitName", pkid);
+            List<object[]> rows = TestDatabase.Query("select CarBitName, HaveUpdate from ParkCarBitGroup where PKID=@p0 order by CarBitName", pkid);
             Assert.Equal(0, Convert.ToInt32(rows[0][1]));
             Assert.Equal(1, Convert.ToInt32(rows[1][1]));
         }

@@ -50,16 +50,12 @@ namespace BackEnd.Tests
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             string script = Encoding.GetEncoding("gb2312").GetString(bytes);
 
-            MySqlConnectionStringBuilder builder = new MySqlConnectionStringBuilder(TestDatabase.Shared);
-            string database = builder.Database + "_created";
-            using (MySqlConnection cnn = new MySqlConnection(TestDatabase.Shared))
+            string created = TestDatabase.Create("created", script.Trim(), "CHARACTER SET utf8 COLLATE utf8_general_ci");
+            using (MySqlConnection cnn = new MySqlConnection(created))
             {
                 cnn.Open();
-                new MySqlCommand("DROP DATABASE IF EXISTS " + database + "; CREATE DATABASE " + database + " CHARACTER SET utf8 COLLATE utf8_general_ci", cnn).ExecuteNonQuery();
-                cnn.ChangeDatabase(database);
-                new MySqlCommand(script.Trim(), cnn).ExecuteNonQuery();
                 MySqlCommand count = new MySqlCommand("select count(*) from information_schema.TABLES where TABLE_SCHEMA=@db", cnn);
-                count.Parameters.AddWithValue("@db", database);
+                count.Parameters.AddWithValue("@db", cnn.Database);
                 int named = script.Split("CREATE TABLE IF NOT EXISTS").Length - 1;
                 Assert.True(named > 60);
                 Assert.Equal(named, Convert.ToInt32(count.ExecuteScalar()));

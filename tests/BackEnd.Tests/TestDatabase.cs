@@ -36,23 +36,32 @@ namespace BackEnd.Tests
         }
 
         /// <summary>
-        /// Drops and creates the database (named after the shared one plus the suffix) from SmartSystem.sql,
-        /// points the program at it and returns its connection string.
+        /// Drops and creates the database (named after the shared one plus the suffix) with the character
+        /// set given, runs the script in it and returns its connection string.
         /// </summary>
-        public static string UseFresh(string suffix)
+        public static string Create(string suffix, string script, string charset)
         {
             MySqlConnectionStringBuilder builder = new MySqlConnectionStringBuilder(Shared);
             builder.Database = builder.Database + "_" + suffix;
-            string script = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "SmartSystem.sql"));
             using (MySqlConnection cnn = new MySqlConnection(Shared))
             {
                 cnn.Open();
-                new MySqlCommand("DROP DATABASE IF EXISTS " + builder.Database + "; CREATE DATABASE " + builder.Database + " DEFAULT CHARACTER SET utf8mb4", cnn).ExecuteNonQuery();
+                new MySqlCommand("DROP DATABASE IF EXISTS " + builder.Database + "; CREATE DATABASE " + builder.Database + " " + charset, cnn).ExecuteNonQuery();
                 cnn.ChangeDatabase(builder.Database);
                 new MySqlCommand(script, cnn).ExecuteNonQuery();
             }
-            Use(builder.ConnectionString);
             return builder.ConnectionString;
+        }
+
+        /// <summary>
+        /// A database made fresh from SmartSystem.sql, which the program is then pointed at; returns its
+        /// connection string.
+        /// </summary>
+        public static string UseFresh(string suffix)
+        {
+            string connectionString = Create(suffix, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "SmartSystem.sql")), "DEFAULT CHARACTER SET utf8mb4");
+            Use(connectionString);
+            return connectionString;
         }
 
         /// <summary>
