@@ -25,17 +25,20 @@ namespace ParkSettingManage.Converters
         }
 
 
+        /// <summary>
+        /// The file of a record's image path under the image folder. A leading "\" is dropped first,
+        /// since Path.Combine would take the path as rooted and lose the folder.
+        /// </summary>
+        public static string ToImageFile(string root, string path)
+        {
+            return Path.Combine(root, path.StartsWith("\\") ? path.Substring(1) : path);
+        }
+
         private BitmapSource GetContrastsImage(string path)
         {
             try
             {
-
-                if (path.StartsWith("\\"))
-                {
-                    path = path.Substring(1);
-                }
-
-                string filepath = Path.Combine(ShareData.Parkinfo.ImagePath, path.Replace("\\", "\\"));
+                string filepath = ToImageFile(ShareData.Parkinfo.ImagePath, path);
                 if (File.Exists(filepath))
                 {
                     return ImageHelper.LoadBitmapByFileName(filepath);

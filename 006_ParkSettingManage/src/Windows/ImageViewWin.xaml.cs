@@ -2,6 +2,7 @@ using Framework.Controls;
 using Framework.Utils.Helpers;
 using Microsoft.Win32;
 using ParkSetting.Common;
+using ParkSettingManage.Converters;
 using System;
 using System.IO;
 using System.Windows;
@@ -27,10 +28,8 @@ namespace ParkSettingManage.Windows
             _SaveName = saveName;
             if (!string.IsNullOrEmpty(imagePath))
             {
-                // Resolved as Converters/ImageConverter does: a leading "\" is dropped and the
-                // rest joined to the park's image folder; a full path stays as it is.
-                string path = imagePath.StartsWith("\\") ? imagePath.Substring(1) : imagePath;
-                _FilePath = Path.Combine(ShareData.Parkinfo.ImagePath ?? "", path);
+                // Resolved as in the record grids; a full path stays as it is.
+                _FilePath = ImageConverter.ToImageFile(ShareData.Parkinfo.ImagePath ?? "", imagePath);
             }
             if (File.Exists(_FilePath))
             {

@@ -1,6 +1,7 @@
 using Framework.Utils.Extensions;
 using Framework.Utils.Helpers;
 using ParkSetting.Common;
+using ParkSettingManage.Converters;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -37,13 +38,7 @@ namespace ParkSettingManage.Controls.RecordSetting
         }
         private void LoadEnterImage(string path)
         {
-            // A stored path with a leading backslash would make Path.Combine treat it as rooted
-            // and drop the image root, so it is stripped first.
-            if (path.StartsWith("\\"))
-            {
-                path = path.Substring(1);
-            }
-            string imagePath = System.IO.Path.Combine(ShareData.Parkinfo.ImagePath, path);
+            string imagePath = ImageConverter.ToImageFile(ShareData.Parkinfo.ImagePath, path);
             // A missing file is skipped silently and the image stays empty rather than failing.
             if (System.IO.File.Exists(imagePath))
             {
@@ -53,11 +48,7 @@ namespace ParkSettingManage.Controls.RecordSetting
         }
         private void LoadExitImage(string path)
         {
-            if (path.StartsWith("\\"))
-            {
-                path = path.Substring(1);
-            }
-            string imagePath = System.IO.Path.Combine(ShareData.Parkinfo.ImagePath, path);
+            string imagePath = ImageConverter.ToImageFile(ShareData.Parkinfo.ImagePath, path);
             if (System.IO.File.Exists(imagePath))
             {
                 this.imgExitImage.Source =
