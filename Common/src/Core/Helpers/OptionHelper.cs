@@ -43,17 +43,7 @@ namespace Common.Core.Helpers
             {
                 lock (lockfile)
                 {
-                    XDocument doc = null;
-                    try
-                    {
-                        if (File.Exists(ConfigFile))
-                        {
-                            doc = XDocument.Load(ConfigFile);
-                        }
-                    }
-                    catch
-                    {
-                    }
+                    XDocument doc = LoadConfig();
                     if (doc == null || doc.Root == null)
                     {
                         doc = new XDocument(new XElement("Option"));
@@ -80,7 +70,8 @@ namespace Common.Core.Helpers
             {
                 try
                 {
-                    XElement e = File.Exists(ConfigFile) ? XDocument.Load(ConfigFile).Root.XPathSelectElement(name) : null;
+                    XDocument doc = LoadConfig();
+                    XElement e = doc != null ? doc.Root.XPathSelectElement(name) : null;
                     if (e != null)
                     {
                         return e.Value;
@@ -91,6 +82,24 @@ namespace Common.Core.Helpers
                 }
                 return defaultValue;
             }
+        }
+
+        /// <summary>
+        /// 读入 Option.config；文件不存在或读不出时为 null。调用方须持有 lockfile。
+        /// </summary>
+        private static XDocument LoadConfig()
+        {
+            try
+            {
+                if (File.Exists(ConfigFile))
+                {
+                    return XDocument.Load(ConfigFile);
+                }
+            }
+            catch
+            {
+            }
+            return null;
         }
 
         private static MySqlConnectionStringBuilder Builder
