@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Data.Common;
 using System.Reflection;
 
@@ -11,15 +12,19 @@ namespace Common.DataAccess
     public static class DataReaderToModel<T> where T : new()
     {
         /// <summary>
+        /// 列名（不区分大小写）到 T 的同名属性；没有该属性时为 null
+        /// </summary>
+        private static readonly ConcurrentDictionary<string, PropertyInfo> properties = new ConcurrentDictionary<string, PropertyInfo>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>
         /// 由当前行生成实体
         /// </summary>
         public static T ToModel(DbDataReader rd)
         {
             T model = new T();
-            Type type = typeof(T);
             for (int i = 0; i < rd.FieldCount; i++)
             {
-                PropertyInfo pi = type.GetProperty(rd.GetName(i), BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+                PropertyInfo pi = properties.GetOrAdd(rd.GetName(i), name => typeof(T).GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase));
                 if (pi == null || !pi.CanWrite || rd.IsDBNull(i))
                 {
                     continue;
