@@ -32,17 +32,18 @@ namespace Common.Utilities
             IWorkbook workbook = CreateWorkbook(fileName);
             ISheet sheet = workbook.CreateSheet(title);
             IRow headerRow = sheet.CreateRow(0);
+            PropertyInfo[] properties = new PropertyInfo[headers.Count];
             for (int i = 0; i < headers.Count; i++)
             {
                 headerRow.CreateCell(i).SetCellValue(headers[i].Value);
+                properties[i] = typeof(T).GetProperty(headers[i].Key);
             }
             for (int r = 0; r < list.Count; r++)
             {
                 IRow row = sheet.CreateRow(r + 1);
                 for (int i = 0; i < headers.Count; i++)
                 {
-                    PropertyInfo property = typeof(T).GetProperty(headers[i].Key);
-                    SetCellValue(row.CreateCell(i), property == null ? null : property.GetValue(list[r], null));
+                    SetCellValue(row.CreateCell(i), properties[i] == null ? null : properties[i].GetValue(list[r], null));
                 }
             }
             Save(workbook, fileName);
