@@ -1,6 +1,5 @@
 using System;
 using System.Data.Common;
-using System.Linq;
 using Common.Core;
 using Common.DataAccess;
 using Common.Entities;
@@ -45,11 +44,7 @@ namespace Common.Services
         /// </summary>
         public static BaseCompany QueryCompanyByRecordId(string cpid)
         {
-            using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
-            {
-                dbOperator.AddParameter("CPID", cpid);
-                return dbOperator.ExecuteList<BaseCompany>("select * from BaseCompany where CPID=@CPID and DataStatus<2").FirstOrDefault();
-            }
+            return ServiceSql.First<BaseCompany>("select * from BaseCompany where CPID=@CPID and DataStatus<2", "CPID", cpid);
         }
 
         /// <summary>
@@ -57,12 +52,8 @@ namespace Common.Services
         /// </summary>
         public static BaseCompany QueryByParkingId(string parkingId)
         {
-            using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
-            {
-                dbOperator.AddParameter("PKID", parkingId);
-                return dbOperator.ExecuteList<BaseCompany>("select c.* from BaseCompany c join BaseVillage v on v.CPID=c.CPID join BaseParkinfo p on p.VID=v.VID"
-                    + " where p.PKID=@PKID and c.DataStatus<2").FirstOrDefault();
-            }
+            return ServiceSql.First<BaseCompany>("select c.* from BaseCompany c join BaseVillage v on v.CPID=c.CPID join BaseParkinfo p on p.VID=v.VID"
+                + " where p.PKID=@PKID and c.DataStatus<2", "PKID", parkingId);
         }
 
         /// <summary>

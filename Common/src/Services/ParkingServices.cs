@@ -18,10 +18,7 @@ namespace Common.Services
         /// </summary>
         public static List<BaseParkinfo> QueryAllParking()
         {
-            using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
-            {
-                return dbOperator.ExecuteList<BaseParkinfo>("select * from BaseParkinfo where DataStatus<2");
-            }
+            return ServiceSql.List<BaseParkinfo>("select * from BaseParkinfo where DataStatus<2");
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using Common.Core;
 using Common.DataAccess;
 using Common.Entities;
@@ -18,11 +17,7 @@ namespace Common.Services
         /// </summary>
         public static BaseVillage QueryVillageByRecordId(string vid)
         {
-            using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
-            {
-                dbOperator.AddParameter("VID", vid);
-                return dbOperator.ExecuteList<BaseVillage>("select * from BaseVillage where VID=@VID and DataStatus<2").FirstOrDefault();
-            }
+            return ServiceSql.First<BaseVillage>("select * from BaseVillage where VID=@VID and DataStatus<2", "VID", vid);
         }
 
         /// <summary>
