@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Xml.Linq;
 using Common.Core;
 using Common.DataAccess;
@@ -22,10 +21,7 @@ namespace Common.Services
         /// </summary>
         public static List<SysUser> QuerySysUserAll()
         {
-            using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
-            {
-                return dbOperator.ExecuteList<SysUser>("select * from SysUser where DataStatus<2");
-            }
+            return ServiceSql.List<SysUser>("select * from SysUser where DataStatus<2");
         }
 
         /// <summary>
@@ -33,12 +29,8 @@ namespace Common.Services
         /// </summary>
         public static List<SysUser> QuerySysUserByParkingId(string parkingId)
         {
-            using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
-            {
-                dbOperator.AddParameter("PKID", parkingId);
-                return dbOperator.ExecuteList<SysUser>("select u.* from SysUser u where u.DataStatus<2 and u.CPID in"
-                    + " (select v.CPID from BaseVillage v join BaseParkinfo p on p.VID=v.VID where p.PKID=@PKID and v.DataStatus<2)");
-            }
+            return ServiceSql.List<SysUser>("select u.* from SysUser u where u.DataStatus<2 and u.CPID in"
+                + " (select v.CPID from BaseVillage v join BaseParkinfo p on p.VID=v.VID where p.PKID=@PKID and v.DataStatus<2)", "PKID", parkingId);
         }
 
         /// <summary>
@@ -46,11 +38,7 @@ namespace Common.Services
         /// </summary>
         public static SysUser QuerySysUserByRecordId(string recordId)
         {
-            using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
-            {
-                dbOperator.AddParameter("RecordID", recordId);
-                return dbOperator.ExecuteList<SysUser>("select * from SysUser where RecordID=@RecordID and DataStatus<2").FirstOrDefault();
-            }
+            return ServiceSql.First<SysUser>("select * from SysUser where RecordID=@RecordID and DataStatus<2", "RecordID", recordId);
         }
 
         /// <summary>
@@ -58,11 +46,7 @@ namespace Common.Services
         /// </summary>
         public static SysUser QuerySysUserByUserAccount(string userAccount)
         {
-            using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
-            {
-                dbOperator.AddParameter("UserAccount", userAccount);
-                return dbOperator.ExecuteList<SysUser>("select * from SysUser where UserAccount=@UserAccount and DataStatus<2 order by ID limit 1").FirstOrDefault();
-            }
+            return ServiceSql.First<SysUser>("select * from SysUser where UserAccount=@UserAccount and DataStatus<2 order by ID limit 1", "UserAccount", userAccount);
         }
 
         /// <summary>
@@ -70,11 +54,7 @@ namespace Common.Services
         /// </summary>
         public static List<SysUserRolesMapping> QuerySysUserRolesMappingByUserId(string userRecordId)
         {
-            using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
-            {
-                dbOperator.AddParameter("UserRecordID", userRecordId);
-                return dbOperator.ExecuteList<SysUserRolesMapping>("select * from SysUserRolesMapping where UserRecordID=@UserRecordID and DataStatus<2");
-            }
+            return ServiceSql.List<SysUserRolesMapping>("select * from SysUserRolesMapping where UserRecordID=@UserRecordID and DataStatus<2", "UserRecordID", userRecordId);
         }
 
         /// <summary>
