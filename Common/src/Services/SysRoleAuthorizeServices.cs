@@ -68,11 +68,7 @@ namespace Common.Services
         /// </summary>
         public static List<SysRoleAuthorize> QuerySysRoleAuthorizeByRoleId(string roleId)
         {
-            using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
-            {
-                dbOperator.AddParameter("RoleID", roleId);
-                return dbOperator.ExecuteList<SysRoleAuthorize>("select * from SysRoleAuthorize where RoleID=@RoleID and DataStatus<2");
-            }
+            return ServiceSql.List<SysRoleAuthorize>("select * from SysRoleAuthorize where RoleID=@RoleID and DataStatus<2", "RoleID", roleId);
         }
 
         /// <summary>

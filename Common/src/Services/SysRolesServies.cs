@@ -79,11 +79,7 @@ namespace Common.Services
         /// </summary>
         public static List<SysRoles> QuerySysRolesByCompanyId(string cpid)
         {
-            using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
-            {
-                dbOperator.AddParameter("CPID", cpid);
-                return dbOperator.ExecuteList<SysRoles>("select * from SysRoles where CPID=@CPID and DataStatus<2");
-            }
+            return ServiceSql.List<SysRoles>("select * from SysRoles where CPID=@CPID and DataStatus<2", "CPID", cpid);
         }
 
         /// <summary>
@@ -111,11 +107,8 @@ namespace Common.Services
         /// </summary>
         public static List<SysRoles> QuerySysRolesByUserId(string userRecordId)
         {
-            using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
-            {
-                dbOperator.AddParameter("UserRecordID", userRecordId);
-                return dbOperator.ExecuteList<SysRoles>("select r.* from SysRoles r join SysUserRolesMapping m on m.RoleID=r.RecordID where m.UserRecordID=@UserRecordID and m.DataStatus<2 and r.DataStatus<2");
-            }
+            return ServiceSql.List<SysRoles>("select r.* from SysRoles r join SysUserRolesMapping m on m.RoleID=r.RecordID where m.UserRecordID=@UserRecordID and m.DataStatus<2 and r.DataStatus<2",
+                "UserRecordID", userRecordId);
         }
 
         /// <summary>
