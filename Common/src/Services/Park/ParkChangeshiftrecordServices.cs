@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Common.DataAccess;
 using Common.Entities.Parking;
 
 namespace Common.Services.Park
@@ -15,13 +14,8 @@ namespace Common.Services.Park
         /// </summary>
         public static List<ParkChangeshiftrecord> GetChangeShiftRecordByBoxid(string boxId, DateTime startTime, DateTime endTime)
         {
-            using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
-            {
-                dbOperator.AddParameter("BoxID", boxId);
-                dbOperator.AddParameter("StartTime", startTime);
-                dbOperator.AddParameter("EndTime", endTime);
-                return dbOperator.ExecuteList<ParkChangeshiftrecord>("select * from ParkChangeshiftrecord where BoxID=@BoxID and DataStatus<2 and StartWorkTime>=@StartTime and StartWorkTime<@EndTime order by StartWorkTime");
-            }
+            return ServiceSql.List<ParkChangeshiftrecord>("select * from ParkChangeshiftrecord where BoxID=@BoxID and DataStatus<2 and StartWorkTime>=@StartTime and StartWorkTime<@EndTime order by StartWorkTime",
+                "BoxID", boxId, "StartTime", startTime, "EndTime", endTime);
         }
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Common.DataAccess;
 using Common.Entities;
 
 namespace Common.Services.Park
@@ -14,11 +13,7 @@ namespace Common.Services.Park
         /// </summary>
         public static List<ParkDerate> QueryBySellerID(string sellerId)
         {
-            using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
-            {
-                dbOperator.AddParameter("SellerID", sellerId);
-                return dbOperator.ExecuteList<ParkDerate>("select * from ParkDerate where SellerID=@SellerID and DataStatus<2 order by ID");
-            }
+            return ServiceSql.List<ParkDerate>("select * from ParkDerate where SellerID=@SellerID and DataStatus<2 order by ID", "SellerID", sellerId);
         }
     }
 }

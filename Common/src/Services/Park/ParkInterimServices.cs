@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Common.Core;
-using Common.DataAccess;
 using Common.Entities.Parking;
 
 namespace Common.Services.Park
@@ -20,11 +19,7 @@ namespace Common.Services.Park
         {
             try
             {
-                using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
-                {
-                    dbOperator.AddParameter("IORecordID", ioRecordId);
-                    return dbOperator.ExecuteList<ParkInterim>("select * from ParkInterim where IORecordID=@IORecordID and DataStatus<2 order by StartInterimTime");
-                }
+                return ServiceSql.List<ParkInterim>("select * from ParkInterim where IORecordID=@IORecordID and DataStatus<2 order by StartInterimTime", "IORecordID", ioRecordId);
             }
             catch (Exception ex)
             {

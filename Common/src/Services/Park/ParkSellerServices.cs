@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Common.DataAccess;
 using Common.Entities;
 
 namespace Common.Services.Park
@@ -14,10 +13,7 @@ namespace Common.Services.Park
         /// </summary>
         public static List<ParkSeller> QueryAll()
         {
-            using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
-            {
-                return dbOperator.ExecuteList<ParkSeller>("select * from ParkSeller where DataStatus<2 order by SellerNo");
-            }
+            return ServiceSql.List<ParkSeller>("select * from ParkSeller where DataStatus<2 order by SellerNo");
         }
     }
 }
