@@ -256,13 +256,8 @@ namespace Common.Services.Park
         /// </summary>
         public static ParkIORecord QueryCarLastNotExitIORecord(string parkingId, string plateNumber)
         {
-            using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
-            {
-                dbOperator.AddParameter("ParkingID", parkingId);
-                dbOperator.AddParameter("PlateNumber", plateNumber);
-                List<ParkIORecord> list = dbOperator.ExecuteList<ParkIORecord>("select * from ParkIORecord where ParkingID=@ParkingID and PlateNumber=@PlateNumber and IsExit=0 and DataStatus<2 order by EntranceTime desc limit 1");
-                return list.Count > 0 ? list[0] : null;
-            }
+            return ServiceSql.First<ParkIORecord>("select * from ParkIORecord where ParkingID=@ParkingID and PlateNumber=@PlateNumber and IsExit=0 and DataStatus<2 order by EntranceTime desc limit 1",
+                "ParkingID", parkingId, "PlateNumber", plateNumber);
         }
 
         /// <summary>
@@ -271,16 +266,11 @@ namespace Common.Services.Park
         /// </summary>
         public static List<ParkIORecord> QueryIORecordIds(DateTime startTime, DateTime endTime, string parkingId, bool isExit)
         {
-            using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
-            {
-                dbOperator.AddParameter("ParkingID", parkingId);
-                dbOperator.AddParameter("StartTime", startTime);
-                dbOperator.AddParameter("EndTime", endTime);
-                string where = isExit ? "r.IsExit=1 and r.ExitTime>=@StartTime and r.ExitTime<@EndTime" : "r.EntranceTime>=@StartTime and r.EntranceTime<@EndTime";
-                return dbOperator.ExecuteList<ParkIORecord>(@"select r.RecordID,r.EntranceTime,r.ExitTime,r.IsExit,r.CarTypeID,t.BaseTypeID from ParkIORecord r
+            string where = isExit ? "r.IsExit=1 and r.ExitTime>=@StartTime and r.ExitTime<@EndTime" : "r.EntranceTime>=@StartTime and r.EntranceTime<@EndTime";
+            return ServiceSql.List<ParkIORecord>(@"select r.RecordID,r.EntranceTime,r.ExitTime,r.IsExit,r.CarTypeID,t.BaseTypeID from ParkIORecord r
                                                               left join ParkCarType t on t.CarTypeID=r.CarTypeID
-                                                              where r.ParkingID=@ParkingID and r.DataStatus<2 and " + where);
-            }
+                                                              where r.ParkingID=@ParkingID and r.DataStatus<2 and " + where,
+                "ParkingID", parkingId, "StartTime", startTime, "EndTime", endTime);
         }
 
         /// <summary>
@@ -289,15 +279,9 @@ namespace Common.Services.Park
         /// </summary>
         public static List<ParkIORecord> QueryPlatenumberIORecordByTime(DateTime startTime, DateTime endTime, string plateNumber, string parkingId, bool isExit)
         {
-            using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
-            {
-                dbOperator.AddParameter("ParkingID", parkingId);
-                dbOperator.AddParameter("PlateNumber", plateNumber);
-                dbOperator.AddParameter("StartTime", startTime);
-                dbOperator.AddParameter("EndTime", endTime);
-                string where = isExit ? "IsExit=1 and EntranceTime<@EndTime and ExitTime>@StartTime" : "IsExit=0 and EntranceTime<@EndTime";
-                return dbOperator.ExecuteList<ParkIORecord>("select * from ParkIORecord where ParkingID=@ParkingID and PlateNumber=@PlateNumber and DataStatus<2 and " + where + " order by EntranceTime");
-            }
+            string where = isExit ? "IsExit=1 and EntranceTime<@EndTime and ExitTime>@StartTime" : "IsExit=0 and EntranceTime<@EndTime";
+            return ServiceSql.List<ParkIORecord>("select * from ParkIORecord where ParkingID=@ParkingID and PlateNumber=@PlateNumber and DataStatus<2 and " + where + " order by EntranceTime",
+                "ParkingID", parkingId, "PlateNumber", plateNumber, "StartTime", startTime, "EndTime", endTime);
         }
 
         /// <summary>
@@ -319,15 +303,10 @@ namespace Common.Services.Park
         /// </summary>
         private static List<KeyValue> GroupByCarType(string name, string value, string where, DateTime startTime, DateTime endTime)
         {
-            using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
-            {
-                dbOperator.AddParameter(name, value);
-                dbOperator.AddParameter("StartTime", startTime);
-                dbOperator.AddParameter("EndTime", endTime);
-                return dbOperator.ExecuteList<KeyValue>(@"select cast(t.BaseTypeID as char) KeyName,count(*) Key_Value from ParkIORecord r
+            return ServiceSql.List<KeyValue>(@"select cast(t.BaseTypeID as char) KeyName,count(*) Key_Value from ParkIORecord r
                                                           inner join ParkCarType t on t.CarTypeID=r.CarTypeID
-                                                          where r.DataStatus<2 and r.EntranceTime>=@StartTime and r.EntranceTime<@EndTime and " + where + " group by t.BaseTypeID");
-            }
+                                                          where r.DataStatus<2 and r.EntranceTime>=@StartTime and r.EntranceTime<@EndTime and " + where + " group by t.BaseTypeID",
+                name, value, "StartTime", startTime, "EndTime", endTime);
         }
 
         /// <summary>
@@ -335,14 +314,9 @@ namespace Common.Services.Park
         /// </summary>
         private static List<KeyValue> GroupByReleaseType(string name, string value, string where, DateTime startTime, DateTime endTime)
         {
-            using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
-            {
-                dbOperator.AddParameter(name, value);
-                dbOperator.AddParameter("StartTime", startTime);
-                dbOperator.AddParameter("EndTime", endTime);
-                return dbOperator.ExecuteList<KeyValue>(@"select cast(ReleaseType as char) KeyName,count(*) Key_Value from ParkIORecord
-                                                          where DataStatus<2 and IsExit=1 and ExitTime>=@StartTime and ExitTime<@EndTime and " + where + " group by ReleaseType");
-            }
+            return ServiceSql.List<KeyValue>(@"select cast(ReleaseType as char) KeyName,count(*) Key_Value from ParkIORecord
+                                                          where DataStatus<2 and IsExit=1 and ExitTime>=@StartTime and ExitTime<@EndTime and " + where + " group by ReleaseType",
+                name, value, "StartTime", startTime, "EndTime", endTime);
         }
     }
 }

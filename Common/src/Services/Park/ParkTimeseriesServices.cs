@@ -23,12 +23,8 @@ namespace Common.Services.Park
             errorMsg = "";
             try
             {
-                using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
-                {
-                    dbOperator.AddParameter("ParkingID", parkingId);
-                    dbOperator.AddParameter("IORecordID", ioRecordId);
-                    return dbOperator.ExecuteList<ParkTimeseries>("select * from ParkTimeseries where ParkingID=@ParkingID and IORecordID=@IORecordID and DataStatus<2 order by EnterTime");
-                }
+                return ServiceSql.List<ParkTimeseries>("select * from ParkTimeseries where ParkingID=@ParkingID and IORecordID=@IORecordID and DataStatus<2 order by EnterTime",
+                    "ParkingID", parkingId, "IORecordID", ioRecordId);
             }
             catch (Exception ex)
             {
