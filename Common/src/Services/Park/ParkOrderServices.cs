@@ -82,12 +82,7 @@ namespace Common.Services.Park
         /// </summary>
         public static ParkOrder QueryByOrderNo(string orderNo)
         {
-            using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
-            {
-                dbOperator.AddParameter("OrderNo", orderNo);
-                List<ParkOrder> list = dbOperator.ExecuteList<ParkOrder>("select * from ParkOrder where OrderNo=@OrderNo and DataStatus<2 limit 1");
-                return list.Count > 0 ? list[0] : null;
-            }
+            return ServiceSql.First<ParkOrder>("select * from ParkOrder where OrderNo=@OrderNo and DataStatus<2 limit 1", "OrderNo", orderNo);
         }
 
         /// <summary>
@@ -114,12 +109,8 @@ namespace Common.Services.Park
             errorMsg = "";
             try
             {
-                using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
-                {
-                    dbOperator.AddParameter("StartTime", startTime);
-                    dbOperator.AddParameter("EndTime", endTime);
-                    return dbOperator.ExecuteList<ParkOrder>("select * from ParkOrder where DataStatus<2 and OrderTime>=@StartTime and OrderTime<@EndTime");
-                }
+                return ServiceSql.List<ParkOrder>("select * from ParkOrder where DataStatus<2 and OrderTime>=@StartTime and OrderTime<@EndTime",
+                    "StartTime", startTime, "EndTime", endTime);
             }
             catch (Exception ex)
             {
@@ -134,19 +125,13 @@ namespace Common.Services.Park
         /// </summary>
         public static List<ParkOrder> GetOrdersByBoxID(string parkingId, string boxId, DateTime startTime, DateTime endTime)
         {
-            using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
-            {
-                dbOperator.AddParameter("PKID", parkingId);
-                dbOperator.AddParameter("BoxID", boxId);
-                dbOperator.AddParameter("StartTime", startTime);
-                dbOperator.AddParameter("EndTime", endTime);
-                return dbOperator.ExecuteList<ParkOrder>(@"select o.* from ParkOrder o
+            return ServiceSql.List<ParkOrder>(@"select o.* from ParkOrder o
                     where o.PKID=@PKID and o.DataStatus<2 and o.OrderTime>=@StartTime and o.OrderTime<@EndTime
                     and (exists (select 1 from ParkIORecord r inner join ParkGate g on g.GateID=r.ExitGateID where r.RecordID=o.TagID and g.BoxID=@BoxID)
                       or exists (select 1 from ParkChangeshiftrecord c where c.BoxID=@BoxID and c.UserID=o.UserID and c.DataStatus<2
                                  and o.OrderTime>=c.StartWorkTime and (c.EndWorkTime is null or o.OrderTime<c.EndWorkTime)))
-                    order by o.OrderTime");
-            }
+                    order by o.OrderTime",
+                "PKID", parkingId, "BoxID", boxId, "StartTime", startTime, "EndTime", endTime);
         }
 
         /// <summary>
@@ -154,13 +139,8 @@ namespace Common.Services.Park
         /// </summary>
         public static List<ParkOrder> GetOrdersByParkingID(string parkingId, DateTime startTime, DateTime endTime)
         {
-            using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
-            {
-                dbOperator.AddParameter("PKID", parkingId);
-                dbOperator.AddParameter("StartTime", startTime);
-                dbOperator.AddParameter("EndTime", endTime);
-                return dbOperator.ExecuteList<ParkOrder>("select * from ParkOrder where PKID=@PKID and DataStatus<2 and OrderTime>=@StartTime and OrderTime<@EndTime order by OrderTime");
-            }
+            return ServiceSql.List<ParkOrder>("select * from ParkOrder where PKID=@PKID and DataStatus<2 and OrderTime>=@StartTime and OrderTime<@EndTime order by OrderTime",
+                "PKID", parkingId, "StartTime", startTime, "EndTime", endTime);
         }
 
         /// <summary>
@@ -170,12 +150,8 @@ namespace Common.Services.Park
         {
             try
             {
-                using (DbOperator dbOperator = ConnectionManager.CreateReadConnection())
-                {
-                    dbOperator.AddParameter("TagID", tagId);
-                    dbOperator.AddParameter("Status", status);
-                    return dbOperator.ExecuteList<ParkOrder>("select * from ParkOrder where TagID=@TagID and DataStatus<2 and (@Status<0 or Status=@Status) order by OrderTime");
-                }
+                return ServiceSql.List<ParkOrder>("select * from ParkOrder where TagID=@TagID and DataStatus<2 and (@Status<0 or Status=@Status) order by OrderTime",
+                    "TagID", tagId, "Status", status);
             }
             catch (Exception ex)
             {
