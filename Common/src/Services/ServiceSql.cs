@@ -135,7 +135,7 @@ namespace Common.Services
         /// One parameter per property; an unset date (DateTime.MinValue) is stored as NULL, which
         /// reads back as unset.
         /// </summary>
-        private static void AddParameters(DbOperator db, object model, string[] names)
+        internal static void AddParameters(DbOperator db, object model, string[] names)
         {
             foreach (string n in names)
             {

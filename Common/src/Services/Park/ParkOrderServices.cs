@@ -168,15 +168,7 @@ namespace Common.Services.Park
         {
             model.HaveUpdate = 1;
             model.LastUpdateTime = DateTime.Now;
-            foreach (string column in Columns)
-            {
-                object value = typeof(ParkOrder).GetProperty(column).GetValue(model, null);
-                if (value is DateTime && (DateTime)value == DateTime.MinValue)
-                {
-                    value = null;
-                }
-                dbOperator.AddParameter(column, value);
-            }
+            ServiceSql.AddParameters(dbOperator, model, Columns);
         }
     }
 }
