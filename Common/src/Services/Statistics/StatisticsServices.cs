@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Text;
 using Common.DataAccess;
 using Common.Entities;
@@ -8,6 +7,7 @@ using Common.Entities.Other;
 using Common.Entities.Parking;
 using Common.Entities.Statistics;
 using Common.Services.Park;
+using Common.Utilities.Helpers;
 
 namespace Common.Services.Statistics
 {
@@ -298,8 +298,7 @@ namespace Common.Services.Statistics
             page.OrderList = dbOperator.ExecuteList<ParkOrder>(select + fromWhere + " order by o.OrderTime desc limit @Offset,@PageSize");
             foreach (ParkOrder order in page.OrderList)
             {
-                DescriptionAttribute[] description = (DescriptionAttribute[])typeof(OrderPayWay).GetField(order.PayWay.ToString())?.GetCustomAttributes(typeof(DescriptionAttribute), false);
-                order.PayWayName = description != null && description.Length > 0 ? description[0].Description : "";
+                order.PayWayName = Enum.IsDefined(typeof(OrderPayWay), order.PayWay) ? EnumHelper.GetDescription(order.PayWay) : "";
                 if (order.EntranceTime != DateTime.MinValue && order.ExitTime != DateTime.MinValue)
                 {
                     TimeSpan longTime = order.ExitTime - order.EntranceTime;
