@@ -115,6 +115,19 @@ namespace Common.Services
         }
 
         /// <summary>
+        /// One page (numbered from 1) of a query on a connection whose filter parameters are bound:
+        /// total is "select count(*)" + from, the rows are select + from + " order by " + orderBy
+        /// + " limit @Offset,@PageSize".
+        /// </summary>
+        internal static List<T> Page<T>(DbOperator db, string select, string from, string orderBy, int pageSize, int pageIndex, out int total) where T : new()
+        {
+            total = Convert.ToInt32(db.ExecuteScalar("select count(*)" + from));
+            db.AddParameter("Offset", (pageIndex - 1) * pageSize);
+            db.AddParameter("PageSize", pageSize);
+            return db.ExecuteList<T>(select + from + " order by " + orderBy + " limit @Offset,@PageSize");
+        }
+
+        /// <summary>
         /// The largest number among a numbering column's live rows (0 when none), from which the edit
         /// windows propose the next number
         /// </summary>

@@ -59,10 +59,7 @@ namespace Common.Services.Park
                         where.Append(" and PlateNumber like @PlateNumber");
                         dbOperator.AddParameter("PlateNumber", "%" + plateNumber + "%");
                     }
-                    total = Convert.ToInt32(dbOperator.ExecuteScalar("select count(*) from ParkEvent" + where));
-                    dbOperator.AddParameter("Offset", (pageIndex - 1) * pageSize);
-                    dbOperator.AddParameter("PageSize", pageSize);
-                    return dbOperator.ExecuteList<ParkEvent>("select * from ParkEvent" + where + " order by RecTime desc limit @Offset,@PageSize");
+                    return ServiceSql.Page<ParkEvent>(dbOperator, "select *", " from ParkEvent" + where, "RecTime desc", pageSize, pageIndex, out total);
                 }
             }
             catch (Exception ex)

@@ -183,10 +183,7 @@ namespace Common.Services.Park
                     where.Append(" and r.ReleaseType=@ReleaseType");
                     dbOperator.AddParameter("ReleaseType", releaseType);
                 }
-                total = Convert.ToInt32(dbOperator.ExecuteScalar("select count(*) from ParkIORecord r" + where));
-                dbOperator.AddParameter("Offset", (pageIndex - 1) * pageSize);
-                dbOperator.AddParameter("PageSize", pageSize);
-                return dbOperator.ExecuteList<ParkIORecord>("select r.* from ParkIORecord r" + where + " order by " + timeColumn + " desc limit @Offset,@PageSize");
+                return ServiceSql.Page<ParkIORecord>(dbOperator, "select r.*", " from ParkIORecord r" + where, timeColumn + " desc", pageSize, pageIndex, out total);
             }
         }
 
@@ -237,10 +234,7 @@ namespace Common.Services.Park
                         where += " and PlateNumber like @PlateNumber";
                         dbOperator.AddParameter("PlateNumber", "%" + plateNumber + "%");
                     }
-                    total = Convert.ToInt32(dbOperator.ExecuteScalar("select count(*) from ParkIORecord" + where));
-                    dbOperator.AddParameter("Offset", (pageIndex - 1) * pageSize);
-                    dbOperator.AddParameter("PageSize", pageSize);
-                    return dbOperator.ExecuteList<ParkIORecord>("select * from ParkIORecord" + where + " order by ExitTime desc limit @Offset,@PageSize");
+                    return ServiceSql.Page<ParkIORecord>(dbOperator, "select *", " from ParkIORecord" + where, "ExitTime desc", pageSize, pageIndex, out total);
                 }
             }
             catch (Exception ex)

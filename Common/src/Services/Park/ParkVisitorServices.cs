@@ -87,10 +87,7 @@ namespace Common.Services.Park
                     where.Append(" and v.VisitorState=@VisitorState");
                     dbOperator.AddParameter("VisitorState", condition.VisitorState);
                 }
-                total = Convert.ToInt32(dbOperator.ExecuteScalar("select count(*) from VisitorInfo v" + where));
-                dbOperator.AddParameter("Offset", (pageIndex - 1) * pageSize);
-                dbOperator.AddParameter("PageSize", pageSize);
-                return dbOperator.ExecuteList<VisitorInfo>("select v.* from VisitorInfo v" + where + " order by v.BeginDate desc limit @Offset,@PageSize");
+                return ServiceSql.Page<VisitorInfo>(dbOperator, "select v.*", " from VisitorInfo v" + where, "v.BeginDate desc", pageSize, pageIndex, out total);
             }
         }
 

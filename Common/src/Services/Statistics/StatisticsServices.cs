@@ -159,9 +159,9 @@ namespace Common.Services.Statistics
                 }
                 string from = " from ParkCarDerate c left join ParkDerate d on d.DerateID=c.DerateID" + where;
                 Pagination page = new Pagination();
-                page.Total = Convert.ToInt32(dbOperator.ExecuteScalar("select count(*)" + from));
-                AddPaging(dbOperator, pageSize, pageIndex);
-                page.CarDerateList = dbOperator.ExecuteList<ParkCarDerate>("select c.*" + from + " order by c.CreateTime desc limit @Offset,@PageSize");
+                int total;
+                page.CarDerateList = ServiceSql.Page<ParkCarDerate>(dbOperator, "select c.*", from, "c.CreateTime desc", pageSize, pageIndex, out total);
+                page.Total = total;
                 return page;
             }
         }
@@ -293,9 +293,9 @@ namespace Common.Services.Statistics
         private static Pagination OrderPage(DbOperator dbOperator, string select, string fromWhere, int pageSize, int pageIndex)
         {
             Pagination page = new Pagination();
-            page.Total = Convert.ToInt32(dbOperator.ExecuteScalar("select count(*)" + fromWhere));
-            AddPaging(dbOperator, pageSize, pageIndex);
-            page.OrderList = dbOperator.ExecuteList<ParkOrder>(select + fromWhere + " order by o.OrderTime desc limit @Offset,@PageSize");
+            int total;
+            page.OrderList = ServiceSql.Page<ParkOrder>(dbOperator, select, fromWhere, "o.OrderTime desc", pageSize, pageIndex, out total);
+            page.Total = total;
             foreach (ParkOrder order in page.OrderList)
             {
                 order.PayWayName = Enum.IsDefined(typeof(OrderPayWay), order.PayWay) ? EnumHelper.GetDescription(order.PayWay) : "";
@@ -315,15 +315,6 @@ namespace Common.Services.Statistics
         {
             List<AmoutModel> list = dbOperator.ExecuteList<AmoutModel>("select ifnull(sum(o.Amount),0) YS,ifnull(sum(o.PayAmount),0) SS,ifnull(sum(o.UnPayAmount),0) WS,ifnull(sum(o.DiscountAmount),0) ZK" + fromWhere);
             return list[0];
-        }
-
-        /// <summary>
-        /// 分页参数（页码从 1 开始）
-        /// </summary>
-        private static void AddPaging(DbOperator dbOperator, int pageSize, int pageIndex)
-        {
-            dbOperator.AddParameter("Offset", (pageIndex - 1) * pageSize);
-            dbOperator.AddParameter("PageSize", pageSize);
         }
 
         /// <summary>
