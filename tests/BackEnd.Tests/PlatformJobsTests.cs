@@ -133,6 +133,15 @@ namespace BackEnd.Tests
             Assert.Equal("地面", Scalar("select AreaName from ParkArea where AreaID=@k", "A" + _Tag));
             Assert.Equal("西门", Scalar("select GateName from ParkGate where GateID=@k", "G2" + _Tag));
             Assert.Equal("0", Scalar("select HaveUpdate from ParkGate where GateID=@k", "G1" + _Tag));
+
+            // The door-access sequence stores its sets too.
+            string channel = "CH" + _Tag;
+            WriteData(channel + "/DoorArea.json", new[] { new { AreaID = "DA" + _Tag, AreaName = "一号楼", LastUpdateTime = DateTime.Now } });
+            WriteData(channel + "/VisitorInfo.json", new[] { new { RecordID = "VI" + _Tag, PlateNumber = "粤B" + _Tag.Substring(0, 5), LastUpdateTime = DateTime.Now } });
+
+            Assert.Equal(100, RunFullDownload(channel, true).Last());
+            Assert.Equal("一号楼", Scalar("select AreaName from DoorArea where AreaID=@k", "DA" + _Tag));
+            Assert.Equal("粤B" + _Tag.Substring(0, 5), Scalar("select PlateNumber from VisitorInfo where RecordID=@k", "VI" + _Tag));
         }
 
         [Fact]
@@ -310,7 +319,7 @@ namespace BackEnd.Tests
         /// <summary>
         /// Runs DownloadBasedataTask as 006's first-run wizard does and returns the progress reported.
         /// </summary>
-        private List<double> RunFullDownload(string proxy)
+        private List<double> RunFullDownload(string proxy, bool channel = false)
         {
             List<double> progress = new List<double>();
             DownloadBasedataTask.OnDownloadProcessChangedEvent handler = (err, msg, p) =>
@@ -323,7 +332,7 @@ namespace BackEnd.Tests
             DownloadBasedataTask.GetInstance().OnDownloadProcessChanged += handler;
             try
             {
-                DownloadBasedataTask.GetInstance().Start(_Platform.Url, proxy, false);
+                DownloadBasedataTask.GetInstance().Start(_Platform.Url, proxy, channel);
                 WaitFor(() => Snapshot(progress).Contains(100), "全量下载未完成");
             }
             finally

@@ -715,6 +715,105 @@ namespace Framework.Common.PlatformDataSync
                 }
                 uMSS.UpdateParkIORecord(models);
             }
+            else if (typeof(T) == typeof(BaseDept))
+            {
+                List<BaseDept> models = new List<BaseDept>();
+                foreach (T m in listmodel)
+                {
+                    models.Add((BaseDept)((object)m));
+                }
+                uMSS.UpdateBaseDept(models);
+            }
+            else if (typeof(T) == typeof(DoorArea))
+            {
+                List<DoorArea> models = new List<DoorArea>();
+                foreach (T m in listmodel)
+                {
+                    models.Add((DoorArea)((object)m));
+                }
+                uMSS.UpdateDoorArea(models);
+            }
+            else if (typeof(T) == typeof(DoorGate))
+            {
+                List<DoorGate> models = new List<DoorGate>();
+                foreach (T m in listmodel)
+                {
+                    models.Add((DoorGate)((object)m));
+                }
+                uMSS.UpdateDoorGate(models);
+            }
+            else if (typeof(T) == typeof(DoorDevice))
+            {
+                List<DoorDevice> models = new List<DoorDevice>();
+                foreach (T m in listmodel)
+                {
+                    models.Add((DoorDevice)((object)m));
+                }
+                uMSS.UpdateDoorDevice(models);
+            }
+            else if (typeof(T) == typeof(DoorTimePeriod))
+            {
+                List<DoorTimePeriod> models = new List<DoorTimePeriod>();
+                foreach (T m in listmodel)
+                {
+                    models.Add((DoorTimePeriod)((object)m));
+                }
+                uMSS.UpdateDoorTimePeriod(models);
+            }
+            else if (typeof(T) == typeof(DmWeekLmt3))
+            {
+                List<DmWeekLmt3> models = new List<DmWeekLmt3>();
+                foreach (T m in listmodel)
+                {
+                    models.Add((DmWeekLmt3)((object)m));
+                }
+                uMSS.UpdateDmWeekLmt3(models);
+            }
+            else if (typeof(T) == typeof(DmPeriod))
+            {
+                List<DmPeriod> models = new List<DmPeriod>();
+                foreach (T m in listmodel)
+                {
+                    models.Add((DmPeriod)((object)m));
+                }
+                uMSS.UpdateDmPeriod(models);
+            }
+            else if (typeof(T) == typeof(DoorEmployee))
+            {
+                List<DoorEmployee> models = new List<DoorEmployee>();
+                foreach (T m in listmodel)
+                {
+                    models.Add((DoorEmployee)((object)m));
+                }
+                uMSS.UpdateDoorEmployee(models);
+            }
+            else if (typeof(T) == typeof(DoorEmployeePhoto))
+            {
+                List<DoorEmployeePhoto> models = new List<DoorEmployeePhoto>();
+                foreach (T m in listmodel)
+                {
+                    models.Add((DoorEmployeePhoto)((object)m));
+                }
+                uMSS.UpdateDoorEmployeePhoto(models);
+            }
+            else if (typeof(T) == typeof(DoorEmployeeFollow))
+            {
+                List<DoorEmployeeFollow> models = new List<DoorEmployeeFollow>();
+                foreach (T m in listmodel)
+                {
+                    models.Add((DoorEmployeeFollow)((object)m));
+                }
+                uMSS.UpdateDoorEmployeeFollow(models);
+            }
+            else if (typeof(T) == typeof(VisitorInfo))
+            {
+                List<VisitorInfo> models = new List<VisitorInfo>();
+                foreach (T m in listmodel)
+                {
+                    models.Add((VisitorInfo)((object)m));
+                }
+                uMSS.UpdateVisitorInfo(models);
+            }
         }
     }
 
