@@ -152,15 +152,14 @@ namespace ParkSettingManage.Controls
                 }
 
                 UpdateModel(_model);
-                // Old time periods and their sub-periods are deleted from the store first, and
-                // AddTimePeriod then re-inserts the edited list. If Update fails here, the
-                // deletions have already run.
-                RemoveAllTimespan(_model);
                 if (!ParkAreaFeeRuleEXServices.Update(_model))
                 {
                     MessageHelper.Show("修改收费规则失败");
                     return;
                 }
+                // Once the rule is saved, its old time periods and sub-periods are deleted from
+                // the store, and AddTimePeriod then re-inserts the edited list.
+                RemoveAllTimespan(_model);
                 // A failure while adding periods keeps the window open with DialogResult unset,
                 // even though the rule row is already saved.
                 if (!this.AddTimePeriod(_model.RecordID))
