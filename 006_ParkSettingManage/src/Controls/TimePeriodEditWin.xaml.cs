@@ -31,14 +31,15 @@ namespace ParkSettingManage.Controls
             {
                 dtTimeStart.Value = model.StartTime.ToDateTime();
                 dtTimeEnd.Value = model.EndTime.ToDateTime();
+                // The combo index is the integer value of AvailableRange, so the item order in the
+                // XAML must match the enum order. Set before the name, which the day-type handler
+                // would otherwise replace.
+                cbDatType.SelectedIndex =(int) model.AvailableRange;
                 txtName.Text = model.TimePeriodName;
                 txtfreeTime.Text = model.FreeTime.ToString();
                 txtMaxFee.Text = model.MaxFee.ToString();
                 txtUnitFee.Text = model.UnitFee.ToString();
                 txtUnitTime.Text = model.UnitTimePeriod.ToString();
-                // The combo index is the integer value of AvailableRange, so the item order in the
-                // XAML must match the enum order.
-                cbDatType.SelectedIndex =(int) model.AvailableRange;
             }
         }
 
@@ -89,8 +90,7 @@ namespace ParkSettingManage.Controls
         {
             // SelectionChanged can fire while the XAML loads, before txtName exists.
             if (txtName == null) return;
-            // Choosing a day type overwrites any typed name with that type's label, including the
-            // one set when loading an existing model.
+            // Choosing a day type overwrites any typed name with that type's label.
             if (cbDatType.SelectedIndex == 0)
             {
                 txtName.Text = "不限";
