@@ -429,7 +429,7 @@ namespace ParkSettingManage.Controls.RecordSetting
             {
                 return;
             }
-            var win = new ImageViewWin(item.EntranceImage, item.EntranceTime.ToString("yyyy_MM_dd_hh_mm_ss"));
+            var win = new ImageViewWin(item.EntranceImage, item.EntranceTime.ToString("yyyy_MM_dd_HH_mm_ss"));
             win.Owner = ShareData.MainWindow;
             win.ShowDialog();
 
@@ -442,7 +442,7 @@ namespace ParkSettingManage.Controls.RecordSetting
             {
                 return;
             }
-            var win = new ImageViewWin(item.ExitImage, item.ExitTime.ToString("yyyy_MM_dd_hh_mm_ss"));
+            var win = new ImageViewWin(item.ExitImage, item.ExitTime.ToString("yyyy_MM_dd_HH_mm_ss"));
             win.Owner = ShareData.MainWindow;
             win.ShowDialog();
         }
@@ -454,7 +454,7 @@ namespace ParkSettingManage.Controls.RecordSetting
             {
                 return;
             }
-            var win = new ImageViewWin(item.EntranceCertificateImage, item.EntranceTime.ToString("yyyy_MM_dd_hh_mm_ss"));
+            var win = new ImageViewWin(item.EntranceCertificateImage, item.EntranceTime.ToString("yyyy_MM_dd_HH_mm_ss"));
             win.Owner = ShareData.MainWindow;
             win.ShowDialog();
         }
@@ -466,7 +466,7 @@ namespace ParkSettingManage.Controls.RecordSetting
             {
                 return;
             }
-            var win = new ImageViewWin(item.ExitcertificateImage, item.EntranceTime.ToString("yyyy_MM_dd_hh_mm_ss"));
+            var win = new ImageViewWin(item.ExitcertificateImage, item.EntranceTime.ToString("yyyy_MM_dd_HH_mm_ss"));
             win.Owner = ShareData.MainWindow;
             win.ShowDialog();
         }

@@ -237,9 +237,9 @@ namespace ParkSettingManage.Controls.RecordSetting
                 return;
             }
             string imgPath = timeseries.EnterImage;
-            // Caption uses hh (12-hour) for the hour, so e.g. 14:05:30 on March 7 gives
-            // "2024_03_07_02_05_30", as the in/out record screen names its images.
-            Windows.ImageViewWin win = new Windows.ImageViewWin(imgPath, timeseries.EnterTime.ToString("yyyy_MM_dd_hh_mm_ss"));
+            // Caption uses HH (24-hour) for the hour, so e.g. 14:05:30 on March 7 gives
+            // "2024_03_07_14_05_30", as the in/out record screen names its images.
+            Windows.ImageViewWin win = new Windows.ImageViewWin(imgPath, timeseries.EnterTime.ToString("yyyy_MM_dd_HH_mm_ss"));
             win.Owner = ShareData.MainWindow;
             win.ShowDialog();
         }
@@ -275,7 +275,7 @@ namespace ParkSettingManage.Controls.RecordSetting
                 return;
             }
             var imgPath = timeseries.ExitImage;
-            Windows.ImageViewWin win = new Windows.ImageViewWin(imgPath, timeseries.ExitTime.ToString("yyyy_MM_dd_hh_mm_ss"));
+            Windows.ImageViewWin win = new Windows.ImageViewWin(imgPath, timeseries.ExitTime.ToString("yyyy_MM_dd_HH_mm_ss"));
             win.Owner = ShareData.MainWindow;
             win.ShowDialog();
         }
