@@ -440,7 +440,7 @@ namespace Framework.Common.Enums
         /// 未知
         /// </summary>
         [Description("未知")]
-        Unknown = 0,
+        Unknown = -1,
         /// <summary>
         /// 公司
         /// </summary>
