@@ -305,12 +305,12 @@ namespace ParkSettingManage.Controls
             //判断是否存在
             EmployeePlate plate = EmployeePlateServices.GetEmployeePlateNumberByPlateNumber(_EmployeePlate.PlateNo,ref err);
             // A plate record with the same number but another PlateID blocks the save only if it
-            // still has grants in this park. Without grants it is deleted, so the plate built in
+            // still has grants in any park. Without grants it is deleted, so the plate built in
             // UpdateModel can take the number.
             if(plate!=null && _EmployeePlate.PlateID!=plate.PlateID)
             {
-                var grants = ParkGrantServices.GetParkGrantByPlateNumberID(ShareData.Parkinfo.PKID, plate.PlateID,ref err);
-                if(grants!=null && grants.Count>0)
+                var grant = ParkGrantServices.GetCardgrant(plate.PlateID, ref err);
+                if(grant!=null)
                 {
                     Framework.Utils.Helpers.MessageHelper.Show("该车牌已经存在，无法继续添加", Framework.Utils.Enums.MessageType.Warn, 5);
                     return true;

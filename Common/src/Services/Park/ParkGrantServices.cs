@@ -72,22 +72,6 @@ namespace Common.Services.Park
         }
 
         /// <summary>
-        /// 车场中某车牌的授权；出错时为 null 并由 err 带回错误信息
-        /// </summary>
-        public static List<ParkGrant> GetParkGrantByPlateNumberID(string parkingID, string plateID, ref string err)
-        {
-            try
-            {
-                return ServiceSql.List<ParkGrant>("select * from ParkGrant where PKID=@PKID and PlateID=@PlateID and DataStatus<2", "PKID", parkingID, "PlateID", plateID);
-            }
-            catch (Exception ex)
-            {
-                err = ex.Message;
-                return null;
-            }
-        }
-
-        /// <summary>
         /// 把某车类全部授权的通道权限设为 gateIDs（逗号分隔的通道编号，空为全部通道）
         /// </summary>
         public static bool ModifyGatePurviews(string carTypeID, string gateIDs)
