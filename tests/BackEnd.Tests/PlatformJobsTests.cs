@@ -317,7 +317,8 @@ namespace BackEnd.Tests
         }
 
         /// <summary>
-        /// Runs DownloadBasedataTask as 006's first-run wizard does and returns the progress reported.
+        /// Runs DownloadBasedataTask as 006's first-run wizard does (channel: the door-access
+        /// sequence instead) and returns the progress reported.
         /// </summary>
         private List<double> RunFullDownload(string proxy, bool channel = false)
         {
